@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// A VR-only object that tracks the camera's x and y in the Game scene while keeping its depth
+/// fixed at -60.
+/// </summary>
+[System.Serializable]
+public class FollowVRCamera : MonoBehaviour
+{
+
+	public Transform OVRCamera;
+	public Material editorMat;
+
+	public virtual void Start()
+	{
+		// Destroy takes effect at the end of the frame, so the Editor material swap below still
+		// runs this frame.
+		if(!GUISettingss.vr) Destroy (gameObject);
+		if (Application.loadedLevelName == "Editor") 
+		{
+			GetComponent<MeshRenderer> ().material = editorMat;
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (Application.loadedLevelName == "Game") 
+		{
+			float newPosition = OVRCamera.position.x;
+			Vector3 temp1 = transform.position;
+			temp1.x = newPosition;
+			transform.position = temp1;
+
+			newPosition = OVRCamera.position.y;
+			Vector3 temp2 = transform.position;
+			temp2.y = newPosition;
+			transform.position = temp2;
+
+			float newZ = -60f;
+			Vector3 temp3 = transform.position;
+			temp3.z = newZ;
+			transform.position = temp3;
+		}
+	}
+}

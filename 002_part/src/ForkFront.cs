@@ -1,0 +1,103 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ForkFront : MonoBehaviour
+{
+	public AudioClip compSound;
+
+	public AudioClip decompSound;
+
+	public Transform frontWheel;
+
+	private Vector3 initpos;
+
+	public Transform visualwheel;
+
+	public Transform flatwheel;
+
+	private Transform myTransform;
+
+	private Moto2 moto2;
+
+	private AudioSource myAudio;
+
+	private bool isSuspension;
+
+	private bool isInGame;
+
+	private float prevpos;
+
+	private float newPitch;
+
+	private float newVolume;
+
+	private RecordedAnimatedObject recorder;
+
+	public virtual void Start()
+	{
+		myAudio = (AudioSource)base.gameObject.AddComponent(typeof(AudioSource));
+		myAudio.maxDistance = 2000f;
+		myAudio.rolloffMode = AudioRolloffMode.Linear;
+		myTransform = base.transform;
+		initpos = myTransform.localPosition;
+		moto2 = (Moto2)myTransform.parent.parent.parent.gameObject.GetComponent(typeof(Moto2));
+		prevpos = myTransform.localPosition.y;
+		isInGame = Application.loadedLevelName.Equals("Game");
+		if (isInGame)
+		{
+			recorder = (RecordedAnimatedObject)base.gameObject.AddComponent(typeof(RecordedAnimatedObject));
+			recorder.InitScript(compSound, decompSound);
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (GUISettingss.isOnReplay)
+		{
+			myAudio.dopplerLevel = 0f;
+			return;
+		}
+		if ((moto2.playerNumber == 1 && GUISettingss.isPilotCrashed) || (moto2.playerNumber == 2 && GUISettingss.isPilot2Crashed))
+		{
+			myTransform.localPosition = initpos;
+		}
+		else
+		{
+			float y = frontWheel.localPosition.y;
+			Vector3 localPosition = myTransform.localPosition;
+			localPosition.y = y;
+			myTransform.localPosition = localPosition;
+		}
+		visualwheel.position = myTransform.position;
+		flatwheel.position = myTransform.position;
+		float num2 = (myTransform.localPosition.y - prevpos) / Time.deltaTime;
+		if (!isSuspension && myTransform.localPosition.y > -0.55f)
+		{
+			isSuspension = true;
+			newVolume = GUISettingss.volumeFX * num2 * 0.8f;
+			myAudio.volume = newVolume;
+			newPitch = 0.5f + num2;
+			myAudio.pitch = newPitch;
+			myAudio.PlayOneShot(compSound, newVolume);
+			if (isInGame)
+			{
+				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newPitch, newVolume);
+			}
+		}
+		else if (isSuspension && myTransform.localPosition.y <= -0.55f && num2 < 0f)
+		{
+			isSuspension = false;
+			newVolume = GUISettingss.volumeFX * (0f - num2) * 1.2f;
+			myAudio.volume = newVolume;
+			newPitch = 0.6f - num2;
+			myAudio.pitch = newPitch;
+			myAudio.PlayOneShot(decompSound, newVolume);
+			if (isInGame)
+			{
+				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 1, newPitch, newVolume);
+			}
+		}
+		prevpos = myTransform.localPosition.y;
+	}
+}

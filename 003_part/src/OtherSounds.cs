@@ -1,0 +1,6 @@
+/// <summary>
+/// Type with no members or behaviour.
+/// </summary>
+public class OtherSounds
+{
+}
