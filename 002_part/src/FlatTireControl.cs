@@ -78,7 +78,7 @@ public class FlatTireControl : MonoBehaviour
 			myTransform.GetComponent<Renderer>().enabled = true;
 			if (isInGame)
 			{
-				recorder.RecordShowData(Time.time - Recorder.Instance.StartTime, val: true);
+				recorder.RecordShowData(Time.time - Recorder.Instance.StartTime, state: true);
 			}
 		}
 		if (hasShown && ((!isBackWheel && ((playerNumber == 1 && Moto2.isFrontOnAir) || (playerNumber == 2 && Moto2.isFrontOnAir2))) || (isBackWheel && ((playerNumber == 1 && Moto2.isRearOnAir) || (playerNumber == 2 && Moto2.isRearOnAir2)))))
@@ -89,7 +89,7 @@ public class FlatTireControl : MonoBehaviour
 				myTransform.GetComponent<Renderer>().enabled = false;
 				if (isInGame)
 				{
-					recorder.RecordShowData(Time.time - Recorder.Instance.StartTime, val: false);
+					recorder.RecordShowData(Time.time - Recorder.Instance.StartTime, state: false);
 				}
 			}
 			prevShown = false;

@@ -8,6 +8,7 @@ public class TrackElementControl : MonoBehaviour
 {
 
 	public bool isCreated = true;
+	public float distancefromFinish;
 	public bool isDynamic = true;
 	public bool isForeverStatic;
 	public bool isForeverDynamic;

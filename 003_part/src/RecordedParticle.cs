@@ -1,16 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-
-/// <summary>
-/// One sampled state of a particle emitter and its wheel audio, stored at a time offset from the
-/// recording start.
-/// </summary>
-public class ParticleRecordData {
-	public float timefr;
-	public bool isEmitting;
-	public bool isPlayingSound;
-}
 public class RecordedParticle : MonoBehaviour {
 	
 	public ParticleSystem bikeParticleEmitter;

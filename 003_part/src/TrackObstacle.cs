@@ -9,6 +9,7 @@ public class TrackObstacle {
     public float[] position;
     public float[] rotation;
     public float scale;
+    public float distancefromFinish;
 
 
 
