@@ -176,7 +176,7 @@ public class PlayIntroSound : MonoBehaviour {
 		GUISettingss.helmetStyle[0] = PlayerPrefs.GetInt ("HelmetStyle1", 0);
 		GUISettingss.helmetStyle[1] = PlayerPrefs.GetInt ("HelmetStyle2", 0);
 		
-		GUISettingss.trackTimeList = new System.Collections.Generic.List<System.Object>(PlayerPrefs.GetString ("TrackTimes").Split("�"[0]));
+		GUISettingss.trackTimeList = new System.Collections.Generic.List<System.Object>(PlayerPrefs.GetString ("TrackTimes").Split("\n"[0]));
 		GUISettingss.ratedTracks = new System.Collections.Generic.List<System.Object>(PlayerPrefs.GetString ("RatedTracks", "").Split("\n"[0]));
 
 		Analytiks.runs = PlayerPrefs.GetInt ("Runs", 0);

@@ -129,12 +129,17 @@ public static class NormalSolver
 		if (sourceOf.Count > vertexCount)
 		{
 			Vector2[] uv = mesh.uv;
+			Vector2[] uv2 = mesh.uv2;
 			Color[] colors = mesh.colors;
 			Vector4[] tangents = mesh.tangents;
 			mesh.vertices = Expand(vertices, sourceOf);
 			if (uv != null && uv.Length == vertexCount)
 			{
 				mesh.uv = Expand(uv, sourceOf);
+			}
+			if (uv2 != null && uv2.Length == vertexCount)
+			{
+				mesh.uv2 = Expand(uv2, sourceOf);
 			}
 			if (colors != null && colors.Length == vertexCount)
 			{
@@ -144,7 +149,23 @@ public static class NormalSolver
 			{
 				mesh.tangents = Expand(tangents, sourceOf);
 			}
-			mesh.triangles = newTriangles;
+			if (mesh.subMeshCount <= 1)
+			{
+				mesh.triangles = newTriangles;
+			}
+			else
+			{
+				// mesh.triangles lists the sub-meshes one after another: give each its own part back.
+				int start = 0;
+				for (int sub = 0; sub < mesh.subMeshCount; sub++)
+				{
+					int count = mesh.GetTriangles(sub).Length;
+					int[] part = new int[count];
+					Array.Copy(newTriangles, start, part, 0, count);
+					mesh.SetTriangles(part, sub);
+					start += count;
+				}
+			}
 		}
 		mesh.normals = normals.ToArray();
 	}

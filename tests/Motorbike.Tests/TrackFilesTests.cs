@@ -9,9 +9,7 @@ public class TrackFilesTests
 {
 	public TrackFilesTests()
 	{
-		string home = Path.Combine(Path.GetTempPath(), "motorbike-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
+		GameRun.NewHome();
 	}
 
 	[Fact]

@@ -64,7 +64,6 @@ namespace UnityEngine
 		public virtual bool isDone { get { return m_done; } }
 		public virtual float progress { get { return m_done ? 1f : m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		// For subclasses and the loop: sets the progress shown while not done.

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -35,11 +34,9 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
-		public Scene scene { get { return m_asset || transform.root.gameObject.m_asset ? default(Scene) : SceneManager.GetActiveScene(); } }
 		public int layer { get { return m_layer; } set { m_layer = value; } }
 		public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
 		public bool CompareTag(string tag) { return m_tag == tag; }
-		public bool isStatic { get; set; }
 
 		// --- activation ---
 		public bool activeSelf { get { return m_activeSelf; } }
@@ -136,7 +133,6 @@ namespace UnityEngine
 				if (c.GetType().Name == type || c.GetType().FullName == type) return c;
 			return null;
 		}
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public Component[] GetComponents(Type type) { return (Component[])ToArray(Elem(type), Collect(type, false, false)); }
 		public T[] GetComponents<T>() { return (T[])ToArray(typeof(T), Collect(typeof(T), false, false)); }
 
@@ -164,15 +160,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
-		{
-			var l = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					foreach (Component c in t.gameObject.m_components) if (type.IsInstanceOfType(c)) l.Add(c);
-			return (Component[])ToArray(Elem(type), l);
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return (T[])ToArray(typeof(T), new List<Component>(GetComponentsInParent(typeof(T), includeInactive))); }
 
 		internal List<Component> Collect(Type type, bool children, bool includeInactive, bool firstOnly = false)
 		{
@@ -214,12 +201,6 @@ namespace UnityEngine
 			bool any = false;
 			foreach (GameObject go in Host.Subtree(this)) any |= go.Deliver(methodName, parameter);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (Transform t = m_transform; t != null; t = t.m_parent) any |= t.gameObject.Deliver(methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
 		}
 		internal bool Deliver(string methodName, object value)
 		{

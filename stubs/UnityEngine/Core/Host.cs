@@ -389,7 +389,6 @@ namespace UnityEngine
 		// ---------------- scenes ----------------
 		internal static int SceneIndex(string name) { return s_scenes.FindIndex(s => s.Key == name); }
 		internal static string SceneName(int index) { return index >= 0 && index < s_scenes.Count ? s_scenes[index].Key : null; }
-		internal static int sceneCountInBuildSettings { get { return s_scenes.Count; } }
 		internal static void RequestLoad(string name, int index, LoadSceneMode mode) { s_pendingLoad = Tuple.Create(name, index, mode); }
 		internal static AsyncOperation RequestLoadAsync(string name, int index, LoadSceneMode mode)
 		{

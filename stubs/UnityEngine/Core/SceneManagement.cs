@@ -12,14 +12,11 @@ namespace UnityEngine.SceneManagement
 		internal Scene(string name, int index) { m_name = name; m_index = index; }
 		public string name { get { return m_name; } }
 		public int buildIndex { get { return m_index; } }
-		public bool isLoaded { get { return m_name != null; } }
-		public bool IsValid() { return m_name != null; }
 		public override string ToString() { return m_name; }
 	}
 
 	public static class SceneManager
 	{
-		public static int sceneCountInBuildSettings { get { return Host.sceneCountInBuildSettings; } }
 		public static Scene GetActiveScene() { return Host.s_active; }
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Host.RequestLoad(sceneName, Host.SceneIndex(sceneName), mode); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)

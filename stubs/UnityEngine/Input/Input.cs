@@ -64,11 +64,12 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 position, int button, bool down) { mouse = position; SetKey(KeyCode.Mouse0 + button, down); }
 		public static void EndFrame() => frame++;
 
-		// Clears every key, button, axis, touch and the mouse (for hosts and tests starting afresh).
+		// Clears every key, button, axis, touch, the mouse and the current gamepad (for hosts and tests starting afresh).
 		public static void Reset()
 		{
 			keys.Clear(); buttons.Clear(); axes.Clear();
 			joystickNames = new string[0]; touchList = new Touch[0]; mouse = Vector3.zero;
+			UnityEngine.InputSystem.Gamepad.current = null;
 		}
 
 		public static bool GetKey(KeyCode key) => Peek(keys, key)?.held ?? false;

@@ -1,10 +1,9 @@
 // Stand-in of the Unity engine: Bounds (axis-aligned box).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Bounds : IEquatable<Bounds>, IFormattable
+	public struct Bounds
 	{
 		Vector3 m_Center;
 		Vector3 m_Extents;
@@ -17,49 +16,12 @@ namespace UnityEngine
 		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
 
-		public void SetMinMax(Vector3 min, Vector3 max)
+		void SetMinMax(Vector3 min, Vector3 max)
 		{
 			m_Extents = (max - min) * 0.5f;
 			m_Center = min + m_Extents;
 		}
-		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
-		public void Expand(float amount)
-		{
-			amount *= 0.5f;
-			m_Extents += new Vector3(amount, amount, amount);
-		}
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-		}
-		public bool Intersects(Bounds bounds)
-		{
-			Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
-			return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-		}
-		public Vector3 ClosestPoint(Vector3 point) { return Vector3.Max(min, Vector3.Min(max, point)); }
-		public float SqrDistance(Vector3 point) { return (ClosestPoint(point) - point).sqrMagnitude; }
 
-		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
-
-		public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
-		public override bool Equals(object other) { return other is Bounds b && Equals(b); }
-		public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
-		public override string ToString() { return ToString(null, null); }
-		public string ToString(string format) { return ToString(format, null); }
-		public string ToString(string format, IFormatProvider formatProvider)
-		{
-			if (string.IsNullOrEmpty(format)) format = "F2";
-			if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("Center: {0}, Extents: {1}", m_Center.ToString(format, formatProvider), m_Extents.ToString(format, formatProvider));
-		}
+		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 }

@@ -1,23 +1,16 @@
 // Stand-in of the Unity engine: Matrix4x4 (column vectors, m<row><column>).
 using System;
 using System.Globalization;
+using System.Text;
 
 namespace UnityEngine
 {
-	public struct Matrix4x4 : IEquatable<Matrix4x4>, IFormattable
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
-
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-			m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-			m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-			m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-		}
 
 		public float this[int row, int column]
 		{
@@ -75,7 +68,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 		public static Matrix4x4 identity
 		{
 			get
@@ -86,30 +78,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isIdentity { get { return this == identity; } }
 		public Matrix4x4 inverse { get { return Inverse(this); } }
-		public Matrix4x4 transpose { get { return Transpose(this); } }
-		public Quaternion rotation
-		{
-			get
-			{
-				Vector3 c0 = GetColumn(0), c1 = GetColumn(1), c2 = GetColumn(2);
-				return Quaternion.FromBasis(c0.normalized, c1.normalized, c2.normalized);
-			}
-		}
-		public Vector3 lossyScale { get { return new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude); } }
-
-		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
-		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w;
-		}
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w;
-		}
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
 		public Vector3 MultiplyPoint(Vector3 point)
 		{
@@ -135,19 +104,7 @@ namespace UnityEngine
 				m20 * vector.x + m21 * vector.y + m22 * vector.z);
 		}
 
-		public static Matrix4x4 Translate(Vector3 vector)
-		{
-			Matrix4x4 m = identity;
-			m.m03 = vector.x; m.m13 = vector.y; m.m23 = vector.z;
-			return m;
-		}
-		public static Matrix4x4 Scale(Vector3 vector)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = vector.x; m.m11 = vector.y; m.m22 = vector.z; m.m33 = 1f;
-			return m;
-		}
-		public static Matrix4x4 Rotate(Quaternion q)
+		static Matrix4x4 Rotate(Quaternion q)
 		{
 			Vector3 c0 = q * Vector3.right, c1 = q * Vector3.up, c2 = q * Vector3.forward;
 			Matrix4x4 m = identity;
@@ -166,31 +123,20 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static Matrix4x4 Transpose(Matrix4x4 m)
+		static Matrix4x4 Inverse(Matrix4x4 m)
 		{
-			Matrix4x4 r = new Matrix4x4();
-			for (int i = 0; i < 4; i++)
-				for (int j = 0; j < 4; j++)
-					r[i, j] = m[j, i];
-			return r;
-		}
-
-		public static Matrix4x4 Inverse(Matrix4x4 m)
-		{
-			double[] a = new double[16];
-			for (int i = 0; i < 16; i++) a[i] = m[i];
-			// a[row + col * 4]; Gauss-Jordan with partial pivoting on an augmented copy.
+			// Gauss-Jordan with partial pivoting on [m | identity].
 			double[,] w = new double[4, 8];
 			for (int r = 0; r < 4; r++)
 			{
-				for (int c = 0; c < 4; c++) w[r, c] = a[r + c * 4];
+				for (int c = 0; c < 4; c++) w[r, c] = m[r, c];
 				w[r, 4 + r] = 1.0;
 			}
 			for (int c = 0; c < 4; c++)
 			{
 				int pivot = c;
 				for (int r = c + 1; r < 4; r++) if (Math.Abs(w[r, c]) > Math.Abs(w[pivot, c])) pivot = r;
-				if (Math.Abs(w[pivot, c]) < 1E-30) return zero;
+				if (Math.Abs(w[pivot, c]) < 1E-30) return new Matrix4x4();
 				if (pivot != c)
 					for (int k = 0; k < 8; k++) { double t = w[c, k]; w[c, k] = w[pivot, k]; w[pivot, k] = t; }
 				double p = w[c, c];
@@ -218,46 +164,27 @@ namespace UnityEngine
 					r[i, j] = lhs[i, 0] * rhs[0, j] + lhs[i, 1] * rhs[1, j] + lhs[i, 2] * rhs[2, j] + lhs[i, 3] * rhs[3, j];
 			return r;
 		}
-		public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-		{
-			return new Vector4(
-				lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-				lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-		}
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1) && lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-		}
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
 
-		public bool Equals(Matrix4x4 other)
+		public override bool Equals(object other)
 		{
-			for (int i = 0; i < 16; i++) if (!this[i].Equals(other[i])) return false;
+			if (!(other is Matrix4x4 m)) return false;
+			for (int i = 0; i < 16; i++) if (!this[i].Equals(m[i])) return false;
 			return true;
 		}
-		public override bool Equals(object other) { return other is Matrix4x4 m && Equals(m); }
 		public override int GetHashCode()
 		{
-			return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
+			int h = 0;
+			for (int i = 0; i < 16; i++) h = h * 31 + this[i].GetHashCode();
+			return h;
 		}
-		public override string ToString() { return ToString(null, null); }
-		public string ToString(string format) { return ToString(format, null); }
-		public string ToString(string format, IFormatProvider formatProvider)
+		public override string ToString() { return ToString("F5"); }
+		public string ToString(string format)
 		{
-			if (string.IsNullOrEmpty(format)) format = "F5";
-			if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			IFormatProvider p = CultureInfo.InvariantCulture;
+			StringBuilder sb = new StringBuilder();
 			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++)
-				{
-					if (c > 0) sb.Append('\t');
-					sb.Append(this[r, c].ToString(format, formatProvider));
-				}
-				sb.Append('\n');
-			}
+				sb.Append(this[r, 0].ToString(format, p)).Append('\t').Append(this[r, 1].ToString(format, p)).Append('\t')
+					.Append(this[r, 2].ToString(format, p)).Append('\t').Append(this[r, 3].ToString(format, p)).Append('\n');
 			return sb.ToString();
 		}
 	}

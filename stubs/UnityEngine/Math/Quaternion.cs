@@ -4,42 +4,14 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Quaternion : IEquatable<Quaternion>, IFormattable
+	public struct Quaternion
 	{
-		public const float kEpsilon = 1E-06f;
-
 		public float x;
 		public float y;
 		public float z;
 		public float w;
 
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
@@ -49,30 +21,7 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 
-		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
-		public void Normalize() { this = Normalize(this); }
-		public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-		public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			double s = Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z);
-			if (s < 1E-07)
-			{
-				angle = 0f;
-				axis = Vector3.right;
-				return;
-			}
-			angle = (float)(2.0 * Math.Atan2(s, q.w) * (180.0 / Math.PI));
-			axis = new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
-		}
-
-		public static Quaternion Normalize(Quaternion q)
+		static Quaternion Normalize(Quaternion q)
 		{
 			float mag = (float)Math.Sqrt(Dot(q, q));
 			if (mag < Mathf.Epsilon) return identity;
@@ -157,7 +106,7 @@ namespace UnityEngine
 		}
 
 		// Rotation whose matrix has the columns right, up, forward.
-		internal static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
+		static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
 		{
 			double m00 = c0.x, m10 = c0.y, m20 = c0.z;
 			double m01 = c1.x, m11 = c1.y, m21 = c1.z;
@@ -226,20 +175,20 @@ namespace UnityEngine
 		public static float Angle(Quaternion a, Quaternion b)
 		{
 			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return dot > 1f - kEpsilon ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
+			return dot > 1f - 1E-06f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
-		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
 		{
+			t = Mathf.Clamp01(t);
 			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			float u = 1f - t;
 			return Normalize(new Quaternion(a.x * u + b.x * t, a.y * u + b.y * t, a.z * u + b.z * t, a.w * u + b.w * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
-		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
+		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
 		{
+			t = Mathf.Clamp01(t);
 			a = Normalize(a);
 			b = Normalize(b);
 			double dot = Dot(a, b);
@@ -248,19 +197,12 @@ namespace UnityEngine
 				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 				dot = -dot;
 			}
-			if (dot > 0.9995) return LerpUnclamped(a, b, t);
+			if (dot > 0.9995) return Lerp(a, b, t);
 			double theta = Math.Acos(Math.Min(dot, 1.0));
 			double sinTheta = Math.Sin(theta);
 			double wa = Math.Sin((1.0 - t) * theta) / sinTheta;
 			double wb = Math.Sin(t * theta) / sinTheta;
 			return new Quaternion((float)(a.x * wa + b.x * wb), (float)(a.y * wa + b.y * wb), (float)(a.z * wa + b.z * wb), (float)(a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f) return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -284,19 +226,13 @@ namespace UnityEngine
 				(xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
 		}
 
-		public static bool operator ==(Quaternion lhs, Quaternion rhs) { return Dot(lhs, rhs) > 1f - kEpsilon; }
-		public static bool operator !=(Quaternion lhs, Quaternion rhs) { return !(lhs == rhs); }
-
-		public bool Equals(Quaternion other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
-		public override bool Equals(object other) { return other is Quaternion q && Equals(q); }
+		public override bool Equals(object other) { return other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString() { return ToString(null, null); }
-		public string ToString(string format) { return ToString(format, null); }
-		public string ToString(string format, IFormatProvider formatProvider)
+		public override string ToString() { return ToString("F5"); }
+		public string ToString(string format)
 		{
-			if (string.IsNullOrEmpty(format)) format = "F5";
-			if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
-			return string.Format("({0}, {1}, {2}, {3})", x.ToString(format, formatProvider), y.ToString(format, formatProvider), z.ToString(format, formatProvider), w.ToString(format, formatProvider));
+			IFormatProvider p = CultureInfo.InvariantCulture;
+			return "(" + x.ToString(format, p) + ", " + y.ToString(format, p) + ", " + z.ToString(format, p) + ", " + w.ToString(format, p) + ")";
 		}
 	}
 }

@@ -6,23 +6,15 @@ namespace UnityEngine
 	public static class Random
 	{
 		static uint s0, s1, s2, s3;
-		static int s_Seed;
 
 		static Random() { InitState(Environment.TickCount); }
 
 		public static void InitState(int seed)
 		{
-			s_Seed = seed;
 			s0 = (uint)seed;
 			s1 = s0 * 1812433253u + 1u;
 			s2 = s1 * 1812433253u + 1u;
 			s3 = s2 * 1812433253u + 1u;
-		}
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { InitState(value); }
 		}
 
 		static uint NextUInt()
@@ -58,32 +50,6 @@ namespace UnityEngine
 				float angle = value * Mathf.PI * 2f;
 				float r = Mathf.Sqrt(value);
 				return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = value * Mathf.PI * 2f;
-				float r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r, z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				float u1 = value, u2 = value * Mathf.PI * 2f, u3 = value * Mathf.PI * 2f;
-				float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
-				return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
 			}
 		}
 	}

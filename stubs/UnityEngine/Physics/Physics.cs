@@ -91,7 +91,7 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Registered colliders that are alive, enabled, active in the hierarchy and on the mask's layers.
+		// Registered colliders that are alive, in the scene (not prefab assets), enabled, active and on the mask's layers.
 		static List<Collider> Live(int layerMask, QueryTriggerInteraction query)
 		{
 			Collider.all.RemoveAll(c => c == null);
@@ -100,7 +100,7 @@ namespace UnityEngine
 			foreach (Collider c in Collider.all)
 			{
 				GameObject go = c.gameObject;
-				if (go == null || !c.enabled || !go.activeInHierarchy) continue;
+				if (go == null || !go.inScene || !c.enabled || !go.activeInHierarchy) continue;
 				if ((layerMask & (1 << go.layer)) == 0) continue;
 				if (c.isTrigger && !triggers) continue;
 				live.Add(c);

@@ -10,7 +10,7 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		protected int w, h;
+		internal int w, h;
 		protected Texture() { }
 		public virtual int width { get => w; set => w = value; }
 		public virtual int height { get => h; set => h = value; }

@@ -1,0 +1,44 @@
+// The scenes that the scripts load, built as Unity would load them from the project: their objects, names, tags and inspector values.
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Scenes
+{
+	public static void Register()
+	{
+		Host.RegisterScene("Splash", BuildSplash);
+		Host.RegisterScene("Game", BuildGame);
+		Host.RegisterScene("About", BuildAbout);
+	}
+
+	// Unity's runtime takes Environment.SpecialFolder.Personal (where the game keeps its tracks) to be $HOME; .NET takes the XDG documents folder.
+	public static void UseHome(string home)
+	{
+		System.Environment.SetEnvironmentVariable("HOME", home);
+		System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", home);
+	}
+
+	// Runs frames until the named scene is loaded, or the seconds (of unscaled time) have passed.
+	public static bool RunUntilLoaded(string scene, float seconds)
+	{
+		for (float t = 0; t < seconds && SceneManager.GetActiveScene().name != scene; t += 0.1f) Host.RunSeconds(0.1f);
+		return SceneManager.GetActiveScene().name == scene;
+	}
+
+	// The game's built-in tracks, shipped beside the program as .trk files.
+	public static TextAsset[] BuiltInTracks()
+	{
+		string[] files = Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Tracks"), "*.trk");
+		System.Array.Sort(files);
+		TextAsset[] tracks = new TextAsset[files.Length];
+		for (int i = 0; i < files.Length; i++) tracks[i] = new TextAsset(Path.GetFileNameWithoutExtension(files[i]), File.ReadAllBytes(files[i]));
+		return tracks;
+	}
+
+	// A blank placeholder sound of the given length.
+	public static AudioClip Sound(string name, float seconds)
+	{
+		return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+	}
+}

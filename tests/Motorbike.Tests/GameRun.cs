@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Starts each test as a fresh run of the game: a new home folder, a fresh engine world and the game's statics as at launch.
+public static class GameRun
+{
+	public static string NewHome()
+	{
+		string home = Path.Combine(Path.GetTempPath(), "motorbike-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Scenes.UseHome(home);
+		Host.Reset();
+		Splash.copyDone = false;
+		foreach (string name in new[] { "instance", "loadedOnce" })
+			typeof(TrackDownloader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, name == "instance" ? null : (object)false);
+		Scenes.Register();
+		return home;
+	}
+
+	// Loads Splash as the engine does at launch and runs it until it hands over to Game.
+	public static void StartToGame()
+	{
+		Host.LoadScene("Splash");
+		Assert.True(Scenes.RunUntilLoaded("Game", 60f), "Game was not loaded");
+	}
+}
