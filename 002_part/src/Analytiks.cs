@@ -95,7 +95,7 @@ public class Analytiks : MonoBehaviour {
 			// The UTC offset TimeSpan as text, cut to 9 characters, gives "01:00:00" for +1h; for
 			// -5h, "-05:00:00" keeps all 9, so the trailing-dot check only trims fractional
 			// output.
-			string timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().Substring(0,9) ;
+			string timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().PadRight(9,'.').Substring(0,9) ;
 			if(timeZone[8].ToString() == ".")timeZone=timeZone.Substring(0,8);
 
 			WWWForm form = new WWWForm();
@@ -154,7 +154,7 @@ public class Analytiks : MonoBehaviour {
 		// The date and time substrings below assume DateTime.Now.ToString puts a 10-character date
 		// at 0 and an 8-character time at 11, so other culture formats shift or throw.
 		logDate = System.DateTime.Now.ToString();
-		timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().Substring(0,9) ;
+		timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().PadRight(9,'.').Substring(0,9) ;
 		if(timeZone[8].ToString() == ".")timeZone=timeZone.Substring(0,8);
 		
 		// With no queue file, the event is sent on its own, and it starts the queue only if that
