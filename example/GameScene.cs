@@ -14,5 +14,20 @@ public static partial class Scenes
 		GameObject manager = new GameObject("Manager");
 		manager.AddComponent<AudioSource>();
 		manager.AddComponent<LockControl>().koin = Sound("Koin", 1f);
+
+		BuildLevel(manager);
+		BuildRiding(manager);
+		BuildHud(manager);
+		BuildObstacles(manager);
+		BuildOnline(manager);
+		BuildMenus(manager);
 	}
+
+	// Each part of the scene is built in its own file.
+	static partial void BuildLevel(GameObject manager);
+	static partial void BuildRiding(GameObject manager);
+	static partial void BuildHud(GameObject manager);
+	static partial void BuildObstacles(GameObject manager);
+	static partial void BuildOnline(GameObject manager);
+	static partial void BuildMenus(GameObject manager);
 }

@@ -9,7 +9,10 @@ public static partial class Scenes
 	{
 		Host.RegisterScene("Splash", BuildSplash);
 		Host.RegisterScene("Game", BuildGame);
+		Host.RegisterScene("Settings", BuildSettings);
 		Host.RegisterScene("About", BuildAbout);
+		Host.RegisterScene("Editor", BuildEditor);
+		Host.RegisterScene("Pruebas", BuildPruebas);
 	}
 
 	// Unity's runtime takes Environment.SpecialFolder.Personal (where the game keeps its tracks) to be $HOME; .NET takes the XDG documents folder.

@@ -7,7 +7,7 @@ public class EditHelper : MonoBehaviour
 {
 	public GUIStyle myStyle;
 	
-	public static List<GameObject> selectedObjects;
+	public static List<GameObject> selectedObjects = new List<GameObject>();
 	
 	private Vector2 downPos;
 	private Vector2 dragPos;

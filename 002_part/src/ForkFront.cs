@@ -82,7 +82,7 @@ public class ForkFront : MonoBehaviour
 			myAudio.PlayOneShot(compSound, newVolume);
 			if (isInGame)
 			{
-				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newPitch, newVolume);
+				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newVolume, newPitch);
 			}
 		}
 		else if (isSuspension && myTransform.localPosition.y <= -0.55f && num2 < 0f)
@@ -95,7 +95,7 @@ public class ForkFront : MonoBehaviour
 			myAudio.PlayOneShot(decompSound, newVolume);
 			if (isInGame)
 			{
-				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 1, newPitch, newVolume);
+				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 1, newVolume, newPitch);
 			}
 		}
 		prevpos = myTransform.localPosition.y;

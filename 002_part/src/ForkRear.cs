@@ -74,7 +74,7 @@ public class ForkRear : MonoBehaviour
 				myAudio.PlayOneShot(compSound, newVolume);
 				if (isInGame)
 				{
-					recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newPitch, newVolume);
+					recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newVolume, newPitch);
 				}
 			}
 			else if (isSuspension && myAngle >= 352f && num2 < 0f)
@@ -86,7 +86,7 @@ public class ForkRear : MonoBehaviour
 				myAudio.PlayOneShot(decompSound, newVolume);
 				if (isInGame)
 				{
-					recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 1, newPitch, newVolume);
+					recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 1, newVolume, newPitch);
 				}
 			}
 			prevangle = myAngle;

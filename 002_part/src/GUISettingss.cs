@@ -47,7 +47,8 @@ public static class GUISettingss
 	public static int listIndex = 0;
 	public static List<object> trackTimeList = new List<object>();
 	public static List<object> ratedTracks = new List<object>();
-	public static bool isOnlineTrackLoaded = true;
+	// The online track's download state is kept by TrackDownloader (isTrackLoaded); true when there is no downloader.
+	public static bool isOnlineTrackLoaded => TrackDownloader.GetInstance()?.isTrackLoaded != false;
 	public static bool disabled = false;
 	public static bool startNewGame = false;
 	public static bool firstTime = true;

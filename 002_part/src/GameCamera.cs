@@ -63,6 +63,17 @@ public class GameCamera : MonoBehaviour {
         this.sideCam = 1;
     }
 
+    public virtual void Start()
+    {
+        this.myTransform = this.transform;
+        this.myAudio = this.GetComponent<AudioSource>();
+        this.listener = this.audioListen;
+        foreach (GameCamera cam in UnityEngine.Object.FindObjectsOfType<GameCamera>())
+            if (cam != this)
+                this.theOtherCam = cam.gameObject;
+        this.myTransformTarget = new GameObject().transform;
+    }
+
     public virtual void LateUpdate()
     {
         Vector3 velocity = new Vector3();

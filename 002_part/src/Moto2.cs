@@ -562,10 +562,9 @@ public class Moto2 : MonoBehaviour
 				rearWheel.AddTorque(rotAxis.normalized*motorInput*80000);//rotational force
 			}
 		}else{
-			// A velocity-change torque of 1000 times the spin is meant to stop the wheels within
-			// one step.
-			rearWheel.AddTorque(-rearWheel.angularVelocity*1000,ForceMode.VelocityChange);//brake
-			frontWheel.AddTorque(-frontWheel.angularVelocity*1000,ForceMode.VelocityChange);//brake
+			// A velocity-change torque of minus the spin stops the wheels within one step.
+			rearWheel.AddTorque(-rearWheel.angularVelocity,ForceMode.VelocityChange);//brake
+			frontWheel.AddTorque(-frontWheel.angularVelocity,ForceMode.VelocityChange);//brake
 			
 		}
 		forceVect=myTransform.right;//direction of bike motions

@@ -420,8 +420,8 @@ public class Spawner : MonoBehaviour
 		}
 		if (this.canBeginTracking && !GUISettingss.isEndReached)
 		{
-			// hasStarted is set here and never cleared in this class, so each spawner starts at
-			// most one respawn.
+			// hasStarted is set here and cleared when the new bike is instanced, so each crash
+			// starts one respawn.
 			if (GUISettingss.isPilotCrashed && myID == 1 || GUISettingss.isPilot2Crashed && myID == 2)
 			{
 				
@@ -475,7 +475,7 @@ public class Spawner : MonoBehaviour
 				if (((float)UnityEngine.Vector3.Distance(this.tempGO.transform.position, cadera.position)) < 190f)
 				{
 					UnityEngine.Object.Destroy(this.tempGO);
-					((Moto2)this.myBike.GetComponent(typeof(Moto2))).SetMove(true);
+					((Moto2)this.myBike.transform.parent.GetComponent(typeof(Moto2))).SetMove(true);
 				}
 			}
 		}
@@ -497,26 +497,25 @@ public class Spawner : MonoBehaviour
 		{
 			
 			GUISettingss.isPilotCrashed = false;
+			this.hasStarted = false;
+			// A rider still on its bike (a restart without a crash) goes with the bike.
+			if (GameObject.Find(this.riderName)) UnityEngine.Object.Destroy(GameObject.Find(this.riderName).transform.root.gameObject);
+			UnityEngine.Object.Destroy(GameObject.Find(this.staticName));
 			{
 				// Four pilots per bike: pilot 2 on bike 1 gives index 6.
 				pilotIndex = GUISettingss.pilot[0] + GUISettingss.bike[0] * 4;
 				
 				// Instantiate the real betting bike
-				this.tempGO = UnityEngine.Object.Instantiate(this.bikes[GUISettingss.bike[0]], this.transform.position, this.transform.rotation);
-				// Parent the bike under the base water spawn
-				this.tempGO.transform.parent = this.transform;
+				this.tempGO = UnityEngine.Object.Instantiate(this.bikes[GUISettingss.bike[0]], GUISettingss.checkpoint, GUISettingss.checkpointR);
 				
 				if (GUISettingss.gameMode == 1)
 				{
 					this.tempGO.GetComponent<Rigidbody>().isKinematic = true;
 					this.tempGO.transform.position = new Vector3(-16.0f, 6.0f, 0.0f);
 				}
-				// The suffix "1" makes the bike's name "TRIAL1", the name found just below; this
-				// must happen before the lookup or Find returns another player's or nothing.
-				AddNameRecursively(this.tempGO, "1");
 				{
 					
-					this.myBike = (GameObject)(GameObject.Find("TRIAL1"));
+					this.myBike = this.tempGO.transform.Find("TRIAL").gameObject;
 					
 					this.myBike.SendMessage("ChangeStyle", GUISettingss.bikeStyle[0]);
 					
@@ -527,12 +526,12 @@ public class Spawner : MonoBehaviour
 					yield return new WaitForSeconds(0.1f);
 				// Set the bike and the ryder right layer
 				{
-					this.myBike = GameObject.Find("TRIAL1");
+					this.myBike = this.tempGO.transform.Find("TRIAL").gameObject;
 					// Player 1 uses layer 14 and player 2 layer 15, applied to every child.
 					this.SetLayerRecursively(this.myBike, 14);
 					
 				}
-				((Moto2)this.myBike.GetComponent(typeof(Moto2))).playerNumber = 1;
+				((Moto2)this.myBike.transform.parent.GetComponent(typeof(Moto2))).playerNumber = 1;
 				this.isStaticReleased = true;
 				StopCoroutine(InstanceBike());
 			}
@@ -574,7 +573,7 @@ public class Spawner : MonoBehaviour
 					
 				}
 				
-				((Moto2)this.myBike.GetComponent(typeof(Moto2))).playerNumber = 2;
+				((Moto2)this.myBike.transform.parent.GetComponent(typeof(Moto2))).playerNumber = 2;
 				this.isStaticReleased = true;
 				StopCoroutine(InstanceBike());
 			}

@@ -337,8 +337,7 @@ public class RadioStation : MonoBehaviour
             else
             {
                 status = "failed";
-                this.www.Dispose();
-                yield return null;
+                yield break;
             }
         }
 
@@ -464,7 +463,7 @@ public class RadioStation : MonoBehaviour
 
     void OnApplicationQuit()
     {
-        this.www.Dispose();
+        this.www?.Dispose();
     }
 
 }

@@ -237,7 +237,7 @@ public class TrackElementControl : MonoBehaviour
 		// builder.isDown. A mill is "Base*mode". The float.Parse calls throw if a bridge name has
 		// fewer than four fields.
 		string[] strArrs = base.gameObject.name.Split('*');
-		if ( this.isConnecting && strArrs.Length > 1)
+		if ( this.isConnecting && this.isFirstRelease && strArrs.Length > 1)
 		{
 			Vector3 vector3 = new Vector3(float.Parse(strArrs[1]), float.Parse(strArrs[2]), float.Parse(strArrs[3]));
 			this.vectDist = this.myTransform.position - vector3;

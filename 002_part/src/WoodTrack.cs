@@ -359,7 +359,7 @@ public class WoodTrack : MonoBehaviour {
 		int linesPerSegment = lineSmoothFactor + 1;
 		int counter = 0;
 		// A pillar every four points; the first and last ones use the full block piece.
-		for (int i = 2; i < small - 2; i += 4) {
+		for (int i = 2; i < small - 2 && (i + 2) * linesPerSegment < arrayLength; i += 4) {
 			float theY = Mathf.Min(new float[]{
 				float.Parse(mountainData[(i - 2) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i - 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[i * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 2) * linesPerSegment][1].ToString())
 			});

@@ -62,7 +62,7 @@ public class RecordedFirework : MonoBehaviour
 		{
             // fType indexes both prefab arrays and must be within their lengths. The Complete set
             // is used when sound is on.
-            firework = Recorder.Instance.WillPlaySound ? FireworkComplete[frameData[latestFrame].fType] : FireworkSimple[frameData[latestFrame].fType];
+            firework = Recorder.Instance.WillPlaySound ? FireworkComplete[frameData[latestFrame + 1].fType] : FireworkSimple[frameData[latestFrame + 1].fType];
 
 			latestFrame++;
 			Instantiate(firework, new Vector3(frameData[latestFrame].pos[0], frameData[latestFrame].pos[1], frameData[latestFrame].pos[2]), Quaternion.identity);

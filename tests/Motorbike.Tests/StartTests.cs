@@ -65,9 +65,9 @@ public class StartTests
 		Host.RunFrames(2);
 		Assert.Equal("Game", SceneManager.GetActiveScene().name);
 
-		GUISettingss.listIndex = 12;
 		Host.LoadScene("Game");
 		Host.RunFrames(1);
+		GUISettingss.listIndex = 12;
 		LockControl.check = true;
 		Host.RunFrames(2);
 		Assert.Equal("About", SceneManager.GetActiveScene().name);

@@ -213,6 +213,7 @@ namespace UnityEngine
 					finally { Time.s_inFixed = false; }
 					RunStarts();
 				}
+				MouseEvents.Send();
 				s_phase = PhaseUpdate;
 				Each(Messages.Update);
 				Resume(PhaseUpdate);
@@ -234,7 +235,11 @@ namespace UnityEngine
 		static void Each(int message)
 		{
 			foreach (MonoBehaviour mb in Sorted())
-				if (!mb.m_destroyed && mb.m_started && mb.m_enableCalled && mb.m_messages[message] != null) Send(mb, message);
+				if (!mb.m_destroyed && mb.m_started && mb.m_enableCalled && mb.m_messages[message] != null)
+				{
+					if (message == Messages.OnGUI) GUIHost.BeginGUI();
+					Send(mb, message);
+				}
 		}
 		static void RunStarts()
 		{

@@ -86,10 +86,16 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			s_Clicks.Clear();
+			BeginGUI();
+			BeginFrame();
+		}
+
+		/// <summary>Called by the player loop before each script's OnGUI: as in Unity, the skin, enabled and matrix start afresh.</summary>
+		internal static void BeginGUI()
+		{
 			GUI.skin = null;
 			GUI.enabled = true;
 			GUI.matrix = Matrix4x4.identity;
-			BeginFrame();
 		}
 
 		internal static void Draw(string text)

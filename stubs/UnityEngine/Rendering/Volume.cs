@@ -55,4 +55,7 @@ namespace UnityEngine.Rendering.Universal
 		public void SetActive(bool active) { isActive = active; }
 		public abstract void Create();
 	}
+
+	// The renderer feature that draws chosen layers (the VR GUI plane) after the scene.
+	public class RenderObjects : ScriptableRendererFeature { public override void Create() { } }
 }

@@ -1,0 +1,111 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Job 5: the level build of the Game scene from the selected track (LevelControl, TerrainControl, the four terrains, the Spawner).
+public class LevelBuildTests
+{
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	public void GameBuildsTerrainObstaclesStartEndAndBikeFromTheBuiltInTrack(int terrain)
+	{
+		GameRun.NewHome();
+		PlayerPrefs.SetInt("Terrain", terrain);
+		PlayerPrefs.Save();
+		Host.Reset();
+		GUISettingss.firstTime = true;
+		GameRun.StartToGame();
+		Host.RunSeconds(1f);
+
+		Vector3[] line = GUISettingss.currentTrackPoints;
+		Assert.Equal(101, line.Length);
+		TerrainControl control = GameObject.Find("Terrains").GetComponent<TerrainControl>();
+		Assert.True(TerrainControl.terrainCreated);
+		Assert.Equal(terrain, control.GetTerrainIndex());
+		for (int i = 0; i < 4; i++)
+		{
+			Mesh mesh = control.terrains[i].GetComponent<MeshFilter>().mesh;
+			Assert.Equal(i == terrain, mesh.vertexCount > 0);
+		}
+		Bounds ground = control.terrains[terrain].GetComponent<MeshFilter>().sharedMesh.bounds;
+		Assert.True(ground.min.x <= line[0].x && ground.max.x >= line[100].x);
+
+		// One collider box under the ground for each traced segment, along the whole line.
+		Transform boxes = GameObject.Find("Terrains/ColliderContainer").transform;
+		Assert.Equal(TerrainControl.trace.Count, boxes.childCount);
+		Assert.True(TerrainControl.trace.Count > 100);
+		Assert.True(TerrainControl.trace.First().x <= line[0].x && TerrainControl.trace.Last().x >= line[100].x);
+		Assert.All(TerrainControl.trace.Where(p => p.x > line[0].x && p.x < line[100].x), p => Assert.InRange(p.y, -60f, 60f));
+		Assert.All(boxes.Cast<Transform>(), b => Assert.True(b.gameObject.layer == 10 && b.GetComponent<BoxCollider>() != null));
+
+		// The track's pieces under their names, the static ones merged into the level's parts.
+		Assert.Equal("StaticObjects", GameObject.Find("Plank-0-1").transform.parent.name);
+		Assert.Equal("DynamicObjects", GameObject.Find("Box-2-2").transform.parent.name);
+		Assert.Equal(1000f, GameObject.Find("Rock-3-3").transform.position.x);
+		Assert.False(GUISettingss.isTrackOfNewVersion);
+		Assert.Contains(GameObject.Find("StaticObjects").GetComponentsInChildren<MeshFilter>(), f => f.name == "Part_0" && f.sharedMesh.vertexCount > 0);
+
+		// Start and end at the line's ends, their gates beside them.
+		Assert.Equal(line[0], GameObject.Find("StartPoint").transform.position);
+		Assert.Equal(line[100], GameObject.Find("EndPoint").transform.position);
+		Assert.Equal(line[0].x - 100f, GameObject.Find("StartGoal").transform.position.x);
+		Assert.Equal(line[100].x + 100f, GameObject.Find("EndGoal").transform.position.x);
+
+		// The bike of player 1 behind the start, under the names the riding scripts find.
+		GameObject moto = GameObject.Find("Moto(Clone)");
+		Assert.Equal(1, moto.GetComponent<Moto2>().playerNumber);
+		Assert.Equal(line[0].x - 100f, moto.transform.position.x);
+		Assert.Equal(14, GameObject.Find("Moto(Clone)/TRIAL/RearWheel").layer);
+		Assert.NotNull(GameObject.Find("Moto(Clone)/Rider/Hips/Spine/Chest/Neck/Head").GetComponent<PilotHead>());
+		Assert.NotNull(GameObject.Find("Moto(Clone)/Colliders"));
+		Assert.True(GUISettingss.isPlayStarted && GUISettingss.isTerrainLoaded);
+		Assert.Empty(Host.errors);
+	}
+
+	// Starts the game, then loads Game again with a custom track as the track list would.
+	static void PlayCustomTrack(string name)
+	{
+		GameRun.StartToGame();
+		GUISettingss.firstTime = false;
+		GUISettingss.trackName = name;
+		GUISettingss.trackType = Track.CUSTOM_TYPE;
+		Host.LoadScene("Game");
+		Host.RunSeconds(1f);
+	}
+
+	[Fact]
+	public void ObstacleIndexPastTheTerrainListMarksTrackOfNewVersion()
+	{
+		GameRun.NewHome();
+		Track track = new Track("Newer", Track.CUSTOM_TYPE) { terrainIndex = 2, author = "Rider", imageData = new byte[0] };
+		track.trackLine = GUISettingss.currentTrackPoints = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
+		track.obstacles.Add(new TrackObstacle("Plank-0-1", 2) { position = new float[] { -400f, 20f, 0f }, isDynamic = false });
+		track.obstacles.Add(new TrackObstacle("Mill-99-2", 2) { position = new float[] { 0f, 20f, 0f } });
+		track.obstacles.Add(new TrackObstacle("Box-2-3", 2) { position = new float[] { 400f, 20f, 0f } });
+		track.SaveCustomTrack();
+
+		PlayCustomTrack("Newer");
+
+		Assert.True(GUISettingss.isTrackOfNewVersion);
+		Assert.NotNull(GameObject.Find("Plank-0-1"));
+		Assert.Null(GameObject.Find("Box-2-3"));
+		Assert.True(GUISettingss.isTerrainLoaded);
+		Assert.Equal(2, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TrackThatCannotBeLoadedSendsTheGameToSettings()
+	{
+		GameRun.NewHome();
+
+		PlayCustomTrack("Missing");
+
+		Assert.Equal("Settings", SceneManager.GetActiveScene().name);
+		Assert.False(GUISettingss.isTerrainLoaded);
+	}
+}

@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+// Points the web stand-in at the repository's stubs/server folder for the life of the object.
+public sealed class OnlineServer : IDisposable
+{
+	public static readonly string Folder = Find();
+
+	public OnlineServer() { WebHost.serverFolder = Folder; }
+
+	public void Dispose() { WebHost.serverFolder = null; }
+
+	// Walks up from the test's folder (or, when built elsewhere, from this source file) to the folder holding Motorbike.sln.
+	static string Find([CallerFilePath] string source = "")
+	{
+		foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+				if (File.Exists(Path.Combine(dir.FullName, "Motorbike.sln"))) return Path.Combine(dir.FullName, "stubs", "server");
+		throw new DirectoryNotFoundException("No Motorbike.sln above " + AppContext.BaseDirectory);
+	}
+}
+
+// Job 17: online tracks, best times and ratings, house ads, analytics and the radio, with the server folder set and without it.
+public class OnlineTests
+{
+	static readonly string GameFolder = Path.Combine("Library", "Application Support", "quabeTix Games", "Motorbike");
+
+	[Fact]
+	public void TrackListArrivesIsKeptForOfflineUseAndAListedTrackDownloadsAndItsLevelBuilds()
+	{
+		string home = GameRun.NewHome();
+		using (new OnlineServer())
+		{
+			GameRun.StartToGame();
+			Assert.Equal(new[] { "Hill Climb" }, GUISettingss.onlineTrackList);
+			Assert.Equal("Hill_Climb.trk|Motorbike", File.ReadAllText(Path.Combine(new Track().GetOfflineDirectoryPath(), "tracks.txt")));
+
+			PlayOnlineTrack(GUISettingss.onlineTrackList[0]);
+		}
+		Assert.Equal("Game", Application.loadedLevelName);
+		Track served = new Track("Hill_Climb", File.ReadAllBytes(Path.Combine(OnlineServer.Folder, "tracks.example", "Motorbike", "Tracks", "Hill_Climb.trk")));
+		Assert.True(served.LoadOnlineTrack());
+		Assert.True(GUISettingss.isTerrainLoaded);
+		Assert.Equal(served.trackLine, GUISettingss.currentTrackPoints);
+
+		GameRun.NewHome();
+		Scenes.UseHome(home);
+		GUISettingss.onlineTrackList = new string[0];
+		GameRun.StartToGame();
+		Assert.Equal(new[] { "Hill Climb" }, GUISettingss.onlineTrackList);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void BestTimeOfAllPlayersAndTheTracksRatingAreShownFromTheServersAnswers()
+	{
+		GameRun.NewHome();
+		PlayerPrefs.SetString("TrackTimes", "Hill Climb|0.01");
+		PlayerPrefs.Save();
+		Host.Reset();
+		try
+		{
+			using (new OnlineServer())
+			{
+				GameRun.StartToGame();
+				// Online tracks are for licensed players: the store answers the licence bought (this test's own call) and the About screen unlocks the game.
+				Gley.EasyIAP.API.SetBoughtForTest(Gley.EasyIAP.ShopProductNames.License);
+				Host.LoadScene("About");
+				Host.RunFrames(1);
+				Assert.True(UIAbout.unlocked);
+				PlayOnlineTrack("Hill Climb");
+				GameGUI gui = UnityEngine.Object.FindObjectOfType<GameGUI>();
+				Assert.Equal(new[] { "FullStar", "FullStar", "FullStar", "HalfStar", "EmptyStar" }, gui.stars.Select(t => t.name));
+
+				GameObject.Find("Moto(Clone)").transform.position = UnityEngine.Object.FindObjectOfType<EndSensor>().transform.position + new Vector3(100f, 0f, 0f);
+				Host.RunSeconds(2f);
+				Assert.Contains(GUIHost.Texts, t => t.EndsWith("\nAll Players Best: 00:42:50"));
+				Assert.Contains("Rate this Track", GUIHost.Texts);
+
+				GUIHost.Click("");
+				Host.RunFrames(2);
+				Assert.Equal(new[] { "FullStar", "FullStar", "FullStar", "FullStar", "EmptyStar" }, gui.stars.Select(t => t.name));
+				Assert.DoesNotContain("Rate this Track", GUIHost.Texts);
+				Assert.Contains("Hill Climb", GUISettingss.ratedTracks);
+			}
+			Assert.Empty(Host.errors);
+		}
+		finally
+		{
+			Gley.EasyIAP.API.ResetForTest();
+			UIAbout.unlocked = false;
+		}
+	}
+
+	// Loads Game with the online track chosen, as the track menu does, and runs until its level is built and the bike is ready
+	// (before the rider moves on, when LockControl would check the licence).
+	static void PlayOnlineTrack(string name)
+	{
+		GUISettingss.trackType = Track.ONLINE_TYPE;
+		GUISettingss.trackName = name;
+		Host.LoadScene("Game");
+		Host.RunFrames(1);
+		for (int i = 0; i < 60 * 20 && !GUISettingss.isCameraReady && Application.loadedLevelName == "Game"; i++) Host.RunFrames(1);
+	}
+
+	[Fact]
+	public void AdImageIsShownAndCachedAndItsLinkOpensOnClick()
+	{
+		string home = GameRun.NewHome();
+		using (new OnlineServer())
+		{
+			GameRun.StartToGame();
+			Host.RunFrames(2);
+		}
+		GameObject billboard = GameObject.Find("Billboard");
+		Assert.NotNull(billboard.GetComponent<Renderer>().materials[1].mainTexture);
+		Assert.True(File.Exists(Path.Combine(home, GameFolder, "Ads", "ad1.jpg")));
+
+		billboard.SendMessage("OnMouseDown");
+		Assert.Equal(new[] { "https://www.motorbike-site.example/" }, Host.openedURLs);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AnalyticsEventsAreQueuedOfflineAndSentWithTheDeviceReport()
+	{
+		string home = GameRun.NewHome();
+		string queue = Path.Combine(home, GameFolder, "Logs", "EventAnalytics.txt");
+		GameRun.StartToGame();
+		Assert.Contains("|Splash|Start Game|", File.ReadAllText(queue));
+		Assert.Equal(0, PlayerPrefs.GetInt("AnalytiksDeviceReported"));
+
+		GameRun.NewHome();
+		Scenes.UseHome(home);
+		using (new OnlineServer()) GameRun.StartToGame();
+		Assert.False(File.Exists(queue));
+		Assert.Equal(1, PlayerPrefs.GetInt("AnalytiksDeviceReported"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void RadioFetchesCachesAndPlaysTheListedSongsInTurn()
+	{
+		string home = GameRun.NewHome();
+		List<string> played = new List<string>();
+		using (new OnlineServer())
+		{
+			GameRun.StartToGame();
+			AudioSource radio = GameObject.Find("Radio Station").GetComponent<AudioSource>();
+			for (int frame = 0; frame < 60 * 30 && played.Count < 2; frame++)
+			{
+				Host.RunFrames(1);
+				if (radio.isPlaying && (played.Count == 0 || played[played.Count - 1] != radio.clip.name)) played.Add(radio.clip.name);
+			}
+		}
+		Assert.Equal(new[] { "1", "2" }, played.ToArray().OrderBy(s => s));
+		foreach (string song in new[] { "1.mp3", "2.mp3", "songs.txt" })
+			Assert.True(File.Exists(Path.Combine(home, GameFolder, "Songs", song)), song);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithoutTheServerEveryOnlineServiceStaysOfflineWithoutFailing()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		Host.RunSeconds(15f);
+		Assert.Empty(GUISettingss.onlineTrackList);
+		Assert.Null(GameObject.Find("Billboard").GetComponent<Renderer>().materials[1].mainTexture);
+		AudioSource radio = GameObject.Find("Radio Station").GetComponent<AudioSource>();
+		Assert.Null(radio.clip);
+
+		PlayOnlineTrack("Hill Climb");
+		Assert.True(TrackDownloader.GetInstance().errorLoading);
+		Assert.Equal("Settings", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Empty(Host.errors);
+	}
+}

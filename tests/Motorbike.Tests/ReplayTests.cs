@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 9: the replay of a run (Recorder and the recorded parts) and its video export (VideoControl, quabeTixCapture).
+public class ReplayTests
+{
+	// A run on the throttle, the bike put at the given x one after another, over the end.
+	static List<string> RideThrough(float[] xs)
+	{
+		GameRun.StartToGame();
+		HudTests.WaitForCamera();
+		List<string> clips = new List<string>();
+		Input.SetAxis("Acceleration", 1f);
+		foreach (float x in xs)
+		{
+			for (int i = 0; i < 30; i++)
+			{
+				Host.RunFrames(1);
+				AudioSource engine = HudTests.Moto().GetComponent<AudioSource>();
+				if (engine.isPlaying && (clips.Count == 0 || clips.Last() != engine.clip.name)) clips.Add(engine.clip.name);
+			}
+			HudTests.Moto().transform.position = new Vector3(x, 0f, 0f);
+		}
+		Input.SetAxis("Acceleration", 0f);
+		Host.RunSeconds(1.5f);
+		Assert.True(GUISettingss.isEndReached);
+		return clips;
+	}
+
+	[Fact]
+	public void ReplayPlaysBackThePositionsAndSoundsOfTheRunInOrderAndPausesWithIt()
+	{
+		float[] xs = { -1500f, -700f, 100f, 900f, 1700f, 2200f };
+		GameRun.NewHome();
+		List<string> clips = RideThrough(xs);
+
+		GUIHost.Click(LanguageManager.GetText("Replay"));
+		List<float> seen = new List<float>();
+		List<string> replayed = new List<string>();
+		bool paused = false;
+		for (int i = 0; i < 3000 && !Recorder.Instance.IsPlaybackEnded; i++)
+		{
+			Host.RunFrames(1);
+			GameObject moto = HudTests.Moto();
+			seen.Add(moto.transform.position.x);
+			AudioSource engine = moto.GetComponent<AudioSource>();
+			if (engine.isPlaying && (replayed.Count == 0 || replayed.Last() != engine.clip.name)) replayed.Add(engine.clip.name);
+			if (seen.Last() < 0f || Recorder.Instance.IsPause || paused) continue;
+
+			// Paused halfway: the bike stops until Play.
+			GUIHost.Click(LanguageManager.GetText("Pause"));
+			Host.RunFrames(1);
+			float x = moto.transform.position.x;
+			Host.RunSeconds(1f);
+			paused = Recorder.Instance.IsPause;
+			Assert.True(paused);
+			Assert.Equal(x, moto.transform.position.x);
+			GUIHost.Click(LanguageManager.GetText("Play"));
+		}
+		Assert.True(paused && GUISettingss.isOnReplay && Recorder.Instance.IsPlaybackEnded);
+		int at = 0;
+		foreach (float x in xs)
+		{
+			at = seen.FindIndex(at, p => Mathf.Abs(p - x) < 1f);
+			Assert.True(at >= 0, "the replay did not pass " + x + " in order");
+		}
+		Assert.NotEmpty(clips);
+		Assert.Equal(clips, replayed.Take(clips.Count));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ExportWritesTheReplayToItsFileWithTheFramesItWasGiven()
+	{
+		string file = Path.Combine(GameRun.NewHome(), "Desktop", "Motorbike.avi");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		RideThrough(new[] { 2200f });
+
+		VideoControl.saveVideo = true;
+		GUIHost.Click(LanguageManager.GetText("Replay"));
+		int frames = 0;
+		for (int i = 0; i < 3000 && VideoControl.saveVideo; i++)
+		{
+			Host.RunFrames(1);
+			frames = quabeTixCapture.frameCount;
+		}
+		Assert.True(Recorder.Instance.IsPlaybackEnded);
+		Assert.InRange(frames, 10, 1000);
+		Assert.Contains("frames: " + frames + "\n", File.ReadAllText(file));
+		Assert.Contains(LanguageManager.GetText("Next Track"), GUIHost.Texts);
+		Assert.Empty(Host.errors);
+	}
+}

@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 6, 7 and 10: riding, crash and respawn, and the cameras, on the bike that the Game scene spawns.
+public class RidingTests
+{
+	const string Head = "Moto(Clone)/Rider/Hips/Spine/Chest/Neck/Head";
+
+	// Runs until the bike is spawned and the camera has flown in to it.
+	static void RunUntilCameraReady()
+	{
+		for (int i = 0; i < 80 && !(GUISettingss.isCameraReady && GameObject.Find("Moto(Clone)")); i++) Host.RunSeconds(0.25f);
+		Assert.True(GUISettingss.isCameraReady);
+	}
+
+	// The host's part of a contact: the message with the collision it builds.
+	static void Touch(string part, string message, Collider other, Vector3 relativeVelocity)
+	{
+		GameObject.Find(part).SendMessage(message, new Collision(other, relativeVelocity));
+	}
+
+	static Collider Box() { return Object.FindObjectsOfType<TrackElementControl>().First(p => p.name.StartsWith("Box")).GetComponent<Collider>(); }
+
+	// Starts the game, then plays a custom track holding a checkpoint and a box (pieces by their index in the terrain's list).
+	static void RideTrackWithCheckpoint()
+	{
+		GameRun.StartToGame();
+		GameObject[] pieces = GameObject.Find("Terrains").GetComponent<TerrainControl>().obstaclesTerrain;
+		Track track = new Track("Gates", Track.CUSTOM_TYPE) { terrainIndex = 0, author = "Rider", imageData = new byte[0] };
+		track.trackLine = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
+		track.obstacles.Add(new TrackObstacle("Checkpoint-" + System.Array.FindIndex(pieces, p => p.name == "Checkpoint") + "-1", 0) { position = new float[] { -600f, 20f, 0f }, isDynamic = false });
+		track.obstacles.Add(new TrackObstacle("Box-" + System.Array.FindIndex(pieces, p => p.name == "Box") + "-2", 0) { position = new float[] { 0f, 20f, 0f } });
+		track.SaveCustomTrack();
+		GUISettingss.firstTime = false;
+		GUISettingss.trackName = "Gates";
+		GUISettingss.trackType = Track.CUSTOM_TYPE;
+		Host.LoadScene("Game");
+		RunUntilCameraReady();
+	}
+
+	[Fact]
+	public void ThrottleSpinsTheRearWheelBrakeStopsItAndLeanReachesKneeAndHipInTheAir()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		RunUntilCameraReady();
+		GameObject moto = GameObject.Find("Moto(Clone)");
+		Rigidbody rear = GameObject.Find("Moto(Clone)/TRIAL/RearWheel").GetComponent<Rigidbody>();
+		Assert.Equal(Vector3.zero, rear.angularVelocity);
+
+		Input.SetAxis("Acceleration", 1f);
+		Host.RunSeconds(0.2f);
+		Assert.True(rear.angularVelocity.z < 0f);
+		Assert.Equal(moto.GetComponent<Moto2>().maxAngularSpeed, rear.angularVelocity.magnitude, 3);
+		Assert.True(moto.GetComponent<AudioSource>().isPlaying);
+
+		Input.SetAxis("Acceleration", 0f);
+		Input.SetAxis("Brake", 1f);
+		Host.RunSeconds(0.2f);
+		Assert.Equal(Vector3.zero, rear.angularVelocity);
+
+		// Both wheels leave the ground: leaning forward turns the knees and pushes the hips.
+		Input.SetAxis("Brake", 0f);
+		Collider ground = GameObject.Find("Terrains/ColliderContainer").GetComponentInChildren<Collider>();
+		string[] wheels = { "Moto(Clone)/TRIAL/RearWheel", "Moto(Clone)/TRIAL/Manubrio/FrontWheel" };
+		foreach (string wheel in wheels) Touch(wheel, "OnCollisionExit", ground, Vector3.zero);
+		Assert.True(Moto2.isRearOnAir && Moto2.isFrontOnAir);
+		Input.SetAxis("Body Lean", 1f);
+		Host.RunSeconds(0.2f);
+		Assert.True(GameObject.Find("Moto(Clone)/Rider/Hips/Left Leg/Left Knee").GetComponent<Rigidbody>().angularVelocity.z < 0f);
+		Assert.True(GameObject.Find("Moto(Clone)/Rider/Hips/Right Leg").GetComponent<Rigidbody>().linearVelocity.x > 0f);
+
+		foreach (string wheel in wheels) Touch(wheel, "OnCollisionEnter", ground, Vector3.zero);
+		Assert.False(Moto2.isRearOnAir || Moto2.isFrontOnAir);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void HeadHitAboveTheLimitCrashesDetachesTheRiderAndRespawnsAtTheLastCheckpoint()
+	{
+		GameRun.NewHome();
+		RideTrackWithCheckpoint();
+		GameObject moto = GameObject.Find("Moto(Clone)");
+		Transform rider = moto.transform.Find("Rider");
+		GameObject gate = Object.FindObjectOfType<Checkpoint>().gameObject;
+		gate.SendMessage("OnTriggerEnter", moto.GetComponent<Collider>());
+		Assert.Equal(gate.transform.position, GUISettingss.checkpoint);
+
+		// 4 (the head's mass) x 1000 is over 6 x 2 x 300, the helmeted head's limit.
+		Touch(Head, "OnCollisionEnter", Box(), new Vector3(0f, -1000f, 0f));
+		Host.RunFrames(5);
+		Assert.True(GUISettingss.isPilotCrashed);
+		Assert.Null(rider.parent);
+		Assert.True(moto == null);
+		Assert.NotNull(GameObject.Find("Moto_Static(Clone)"));
+
+		Host.RunSeconds(0.5f);
+		Assert.Equal(GUISettingss.checkpoint, GameObject.Find("Moto(Clone)").transform.position);
+		Assert.False(GUISettingss.isPilotCrashed);
+		Assert.True(rider == null);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void GameCameraFliesToTheRiderSetsCameraReadyAndFollows()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		for (int i = 0; i < 100 && GameObject.Find("Moto(Clone)") == null; i++) Host.RunSeconds(0.1f);
+		Transform camera = Camera.main.transform;
+		Transform rider = GameObject.Find("Moto(Clone)/Colliders").transform;
+		Assert.False(GUISettingss.isCameraReady);
+		Assert.True(Mathf.Abs(camera.position.x - rider.position.x) > 70f);
+
+		RunUntilCameraReady();
+		Assert.InRange(camera.position.x - rider.position.x, 0f, 70f);
+		Assert.InRange(camera.position.z - rider.position.z, -320f, 0f);
+		Assert.True(camera.GetComponent<AudioSource>().isPlaying);
+
+		float x = camera.position.x;
+		GameObject.Find("Moto(Clone)").transform.position += new Vector3(300f, 0f, 0f);
+		Host.RunSeconds(1f);
+		Assert.True(camera.position.x > x + 20f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void NoDriveBeforeTheCameraIsReadyOrWhileReplaying()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		Input.SetAxis("Acceleration", 1f);
+		for (int i = 0; i < 100 && GameObject.Find("Moto(Clone)") == null; i++) Host.RunSeconds(0.1f);
+		Host.RunSeconds(0.2f);
+		Rigidbody rear = GameObject.Find("Moto(Clone)/TRIAL/RearWheel").GetComponent<Rigidbody>();
+		Assert.False(GUISettingss.isCameraReady);
+		Assert.Equal(Vector3.zero, rear.angularVelocity);
+		Assert.True(GameObject.Find("Moto(Clone)").GetComponent<Rigidbody>().isKinematic);
+
+		RunUntilCameraReady();
+		Host.RunSeconds(0.2f);
+		Assert.NotEqual(Vector3.zero, rear.angularVelocity);
+
+		GUISettingss.isOnReplay = true;
+		rear.angularVelocity = Vector3.zero;
+		Host.RunSeconds(0.2f);
+		GUISettingss.isOnReplay = false;
+		Assert.Equal(Vector3.zero, rear.angularVelocity);
+		Assert.Empty(Host.errors);
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(0)]
+	public void HelmetRaisesTheCrashLimit(int helmet)
+	{
+		GameRun.NewHome();
+		PlayerPrefs.SetInt("Helmet1", helmet);
+		PlayerPrefs.Save();
+		Host.Reset();
+		GameRun.StartToGame();
+		RunUntilCameraReady();
+
+		// 4 x 500 is over the bare head's limit (2 x 300) and under the helmeted one's (6 x 2 x 300).
+		Touch(Head, "OnCollisionEnter", Box(), new Vector3(0f, -500f, 0f));
+		Host.RunSeconds(0.2f);
+		Assert.Equal(helmet == 0, GUISettingss.isPilotCrashed);
+		Assert.Empty(Host.errors);
+	}
+}
