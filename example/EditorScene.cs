@@ -74,23 +74,20 @@ public static partial class Scenes
 	}
 
 	// The pieces as the editor picks them: the selection box (shown by CubeSelect) takes in the whole piece, so a press on the
-	// piece lands on it; and the bridge.
+	// piece lands on it.
 	static void EditorPieces(TerrainControl terrains)
 	{
 		foreach (GameObject piece in terrains.obstaclesTerrain)
 		{
-			BoxCollider box = piece.GetComponent<BoxCollider>(), inner = piece.transform.Find("Obstacle").GetComponent<BoxCollider>();
-			if (inner != null) box.size = Vector3.Max(box.size, inner.size) + new Vector3(0f, 0f, 0.2f);
+			Transform obstacle = piece.transform.Find("Obstacle");
+			BoxCollider box = piece.GetComponent<BoxCollider>(), inner = obstacle == null ? null : obstacle.GetComponent<BoxCollider>();
+			if (box != null && inner != null) box.size = Vector3.Max(box.size, inner.size) + new Vector3(0f, 0f, 0.2f);
 		}
-		GameObject[] pieces = terrains.obstaclesTerrain;
-		System.Array.Resize(ref pieces, pieces.Length + 1);
-		pieces[pieces.Length - 1] = EditorBridge();
-		terrains.obstaclesTerrain = pieces;
 	}
 
 	// A bridge: two ends, the far one ("Ex-Bridge_Out") a child until the bridge is first dropped; its planks hang between a point on
 	// each end's obstacle, the body they are hinged to.
-	static GameObject EditorBridge()
+	static GameObject BridgePiece()
 	{
 		GameObject bridge = Host.NewPrefab("Bridge");
 		bridge.transform.localScale = Vector3.one * 50f;

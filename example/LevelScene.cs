@@ -1,5 +1,6 @@
 // The level of the Game scene: LevelControl on the Manager, the Terrains with their four landscapes and object prefabs,
 // the start and end points, the fireworks and the bike spawners. Art and sound are blank placeholders.
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -115,6 +116,10 @@ public static partial class Scenes
 		control.winds = new GameObject[0];
 		control.obstaclesTerrain = new GameObject[TrackPieces.Length];
 		for (int i = 0; i < TrackPieces.Length; i++) control.obstaclesTerrain[i] = TrackPiece(TrackPieces[i], control.obstaclesMaterials[0]);
+		// Then the checkpoint, the moving pieces and the bridge: one list, so a track keeps its pieces between the Editor and the Game.
+		AddCheckpointPiece(control);
+		AddObstaclePieces(control);
+		control.obstaclesTerrain = control.obstaclesTerrain.Concat(new[] { BridgePiece() }).ToArray();
 
 		GameObject cubeCol = Prefab("CubeCol");
 		cubeCol.layer = 10;

@@ -13,7 +13,6 @@ public static partial class Scenes
 	static partial void BuildObstacles(GameObject manager)
 	{
 		TerrainControl control = GameObject.Find("Terrains").GetComponent<TerrainControl>();
-		AddObstaclePieces(control);
 
 		// Scenery: the zeppelin of the wooden track and the flocks of birds (both placed by the terrains), the clouds, the main light.
 		Transform zeppelin = control.terrains[3].GetComponent<WoodTrack>().zeppelin;

@@ -26,14 +26,14 @@ public static partial class Scenes
 		touch.holeImg = touch.holeHorzImg = touch.stickImg = new Texture2D(8, 8) { name = "Stick" };
 		touch.iconReverse = touch.iconForward = touch.iconLeanback = touch.iconLeanfront = new Texture2D(8, 8) { name = "Icon" };
 
-		// The checkpoint is one more piece that a track can place; the tracks' pieces sound when hit.
+		// The tracks' pieces sound when hit.
 		TerrainControl terrain = GameObject.Find("Terrains").GetComponent<TerrainControl>();
-		AddCheckpointPiece(terrain);
 		foreach (GameObject piece in terrain.obstaclesTerrain)
 		{
-			GameObject obstacle = piece.transform.Find("Obstacle").gameObject;
-			obstacle.AddComponent<AudioSource>();
-			obstacle.AddComponent<SoundController>().obstacleSound = Sound("Hit", 0.5f);
+			Transform obstacle = piece.transform.Find("Obstacle");
+			if (obstacle == null) continue;
+			obstacle.gameObject.AddComponent<AudioSource>();
+			obstacle.gameObject.AddComponent<SoundController>().obstacleSound = Sound("Hit", 0.5f);
 		}
 
 		// The live bike: its frame collides (a checkpoint knows the bike by it), the rider's clips, the helmets' bodies.
