@@ -9,6 +9,8 @@ public static class Program
 	{
 		Scenes.UseHome(Environment.GetEnvironmentVariable("HOME"));
 		Scenes.Register();
+		// The stand-in of the game's web servers: a folder (stubs/server) given as the first argument; none, and the game runs offline.
+		if (args.Length > 0) UnityEngine.Networking.WebHost.serverFolder = args[0];
 		Host.LoadScene("Splash");
 		Console.WriteLine("Splash: Track \"" + GUISettingss.trackName + "\", music volume " + GUISettingss.volumeBG + ", sound volume " + GUISettingss.volumeFX);
 		Scenes.RunUntilLoaded("Game", 60f);
