@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void BuildAbout()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		MainCamera();
 
 		GameObject store = new GameObject("UIAbout");
 		UIAbout uiAbout = store.AddComponent<UIAbout>();

@@ -17,10 +17,9 @@ public static partial class Scenes
 		EditHelper.selectedObjects.Clear();
 		GUIEditor.numOfObjects = 0;
 
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
+		GameObject camera = MainCamera();
 		camera.transform.position = new Vector3(0f, 0f, GUISettingss.maxCamPosZ);
-		camera.AddComponent<Camera>().farClipPlane = 20000f;
+		camera.GetComponent<Camera>().farClipPlane = 20000f;
 		camera.AddComponent<CameraControl>();
 
 		// The terrains with their pieces, and the start and end points, whose height is dragged with the mouse before the line is drawn.

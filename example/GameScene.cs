@@ -5,9 +5,7 @@ public static partial class Scenes
 {
 	static void BuildGame()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		MainCamera();
 
 		new GameObject("Tracks").AddComponent<TrackRepository>();
 

@@ -66,9 +66,7 @@ public static partial class Scenes
 	// The "Pruebas" scene: the test bench where the pieces are tried outside a run (camera ready, pads read, time sped up).
 	static void BuildPruebas()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		MainCamera();
 		new GameObject("Pruebas").AddComponent<Pruebas>();
 	}
 

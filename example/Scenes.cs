@@ -39,6 +39,15 @@ public static partial class Scenes
 		return tracks;
 	}
 
+	// The scene's main camera, tagged as Camera.main finds it.
+	public static GameObject MainCamera()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		return camera;
+	}
+
 	// A blank placeholder sound of the given length.
 	public static AudioClip Sound(string name, float seconds)
 	{

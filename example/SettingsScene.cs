@@ -12,9 +12,7 @@ public static partial class Scenes
 
 	static void BuildSettings()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		GameObject camera = MainCamera();
 		GameObject light = new GameObject("Directional Light");
 		light.AddComponent<Light>().type = LightType.Directional;
 

@@ -6,9 +6,7 @@ public static partial class Scenes
 {
 	static void BuildSplash()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
+		MainCamera();
 
 		GameObject intro = new GameObject("Intro");
 		intro.AddComponent<AudioSource>().clip = Sound("Intro", 3f);
