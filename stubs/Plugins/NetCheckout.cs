@@ -1,5 +1,4 @@
-// Stand-in of NetCheckout (web checkout through Stripe or PayPal): no payment processor is reachable, so every order is reported NOT paid; only a test's own SetPaidForTest marks an order paid.
-using System.Collections.Generic;
+// Stand-in of NetCheckout (web checkout through Stripe or PayPal): no payment processor is reachable, so every order is reported NOT paid.
 using UnityEngine;
 
 namespace NetCheckout
@@ -53,18 +52,9 @@ namespace NetCheckout
 
 	public class Checkout
 	{
-		private static readonly Dictionary<string, string> paidOrders = new Dictionary<string, string>();
-
 		public readonly ICheckoutClient client;
 
 		public MessageConfig MessageConfig { get; set; } = new MessageConfig();
-
-		// What the last Buy asked for, so a test can read it back.
-		public string lastItemName;
-
-		public string lastItemPrice;
-
-		public int lastItemQuantity;
 
 		public Checkout(ICheckoutClient client)
 		{
@@ -73,9 +63,6 @@ namespace NetCheckout
 
 		public void Buy(string name, string price, int quantity, action onComplete)
 		{
-			lastItemName = name;
-			lastItemPrice = price;
-			lastItemQuantity = quantity;
 			if (onComplete != null)
 			{
 				onComplete(false, "Order not paid");
@@ -84,15 +71,7 @@ namespace NetCheckout
 
 		public void GetOrderData(string orderId, action onComplete)
 		{
-			if (onComplete == null)
-			{
-				return;
-			}
-			if (orderId != null && paidOrders.ContainsKey(orderId))
-			{
-				onComplete(true, orderId);
-			}
-			else
+			if (onComplete != null)
 			{
 				onComplete(false, "Order not paid");
 			}
@@ -100,31 +79,10 @@ namespace NetCheckout
 
 		public void GetOrderEmail(string orderId, action onComplete)
 		{
-			if (onComplete == null)
-			{
-				return;
-			}
-			string email;
-			if (orderId != null && paidOrders.TryGetValue(orderId, out email))
-			{
-				onComplete(true, email);
-			}
-			else
+			if (onComplete != null)
 			{
 				onComplete(false, "Order not paid");
 			}
-		}
-
-		// For tests only: marks an order paid by the given email (nothing in the game or this stand-in calls it).
-		public static void SetPaidForTest(string orderId, string email)
-		{
-			paidOrders[orderId] = email;
-		}
-
-		// For tests only: forgets the orders marked paid.
-		public static void ResetForTest()
-		{
-			paidOrders.Clear();
 		}
 	}
 }

@@ -21,7 +21,6 @@ public class StoreTests : System.IDisposable
 	public void Dispose()
 	{
 		Gley.EasyIAP.API.ResetForTest();
-		Checkout.ResetForTest();
 		ToggleProcessors.paypalProcessor = false;
 	}
 
