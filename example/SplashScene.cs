@@ -1,4 +1,4 @@
-// The Splash scene: the intro with its sound and messages, the track copy, the track lists and the analytics.
+// The Splash scene: the intro with its flight, sound and messages, the track copy, the track lists and the analytics.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,7 +6,22 @@ public static partial class Scenes
 {
 	static void BuildSplash()
 	{
-		MainCamera();
+		// The intro: the camera flies along a random path around the logos, the cubes and letters burst, the floor mirrors the logo.
+		RandomCamera flight = MainCamera().AddComponent<RandomCamera>();
+		flight.center = new GameObject("Center").transform;
+		flight._target = new GameObject("Target").transform;
+		flight.quabetixLogo = Solid("QuabetixLogo", null).transform;
+		flight.quabetixLogo.position = new Vector3(0f, 1.48f, 0f);
+		flight.gameLogo = Solid("GameLogo", null).transform;
+		flight.gameLogo.position = new Vector3(0f, 0.48f, 0f);
+		flight.quabetix = flight.quabetixLogo;
+		flight.cubes = new GameObject("Cubes").transform;
+		flight.games = new GameObject("Games").transform;
+		foreach (Transform group in new[] { flight.cubes, flight.games })
+			for (int i = 0; i < 4; i++)
+				Solid(group.name + i, group).AddComponent<Rigidbody>().isKinematic = true;
+		Solid("LogoReflection", null).AddComponent<Mirror>().original = flight.quabetixLogo;
+		Solid("Floor", null).AddComponent<CubemapGenerator>();
 
 		GameObject intro = new GameObject("Intro");
 		intro.AddComponent<AudioSource>().clip = Sound("Intro", 3f);
