@@ -176,8 +176,14 @@ public static partial class Scenes
 		helmetStyle.styles3 = Styles("HelmetC", 4);
 		helmetStyle.styles4 = Styles("HelmetD", 4);
 		Solid("Tubes", manubrio.transform).AddComponent<NoBounce>().parentCollider = forkFront;
-		// A ghost copy only follows the live bike (NoBounce adds its Replicator) and takes the styles.
-		if (ghost) return moto;
+		// A ghost copy only follows the live bike (a Replicator on each part but the light, which is off by day; NoBounce adds its
+		// own) and takes the styles.
+		if (ghost)
+		{
+			foreach (Transform part in moto.GetComponentsInChildren<Transform>(true))
+				if (part != moto.transform && part.GetComponent<NoBounce>() == null && part.GetComponent<Light>() == null) part.gameObject.AddComponent<Replicator>();
+			return moto;
+		}
 
 		// The bike's scripts.
 		Moto2 moto2 = moto.AddComponent<Moto2>();
@@ -290,6 +296,8 @@ public static partial class Scenes
 			sound.crashedSound = Sound("CrashedBike", 1f);
 			sound.fadeSound = Sound("FadeBike", 1.5f);
 			sound.kickSound = Sound("KickBike", 0.5f);
+			// Keeps the crash sounds of the run in the Recorder and plays them in the replay.
+			moto.AddComponent<RecordedCrash>();
 		}
 		return moto;
 	}

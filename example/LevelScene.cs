@@ -11,7 +11,8 @@ public static partial class Scenes
 
 	static partial void BuildLevel(GameObject manager)
 	{
-		BuildTerrains(false);
+		// The clouds' cone turns, stopping while a replay is paused or ends (a Game-only part: it reads the Recorder).
+		BuildTerrains(false).GetComponent<TerrainControl>().skyGroundCtrl.skyCone.AddComponent<RotateRider>().skyclouds = true;
 
 		GameObject light = new GameObject("Directional Light");
 		light.AddComponent<Light>().type = LightType.Directional;
@@ -28,6 +29,7 @@ public static partial class Scenes
 
 		// The scene's one Recorder (the replay's part), with the bikes it puts back: the bike scripts register with it at their start.
 		Recorder recorder = new GameObject("Recorder").AddComponent<Recorder>();
+		recorder.gameObject.AddComponent<RecordedInstancer>();
 
 		Bikes bikes = BuildBikePrefabs(recorded);
 		recorder.bikes = new GameObject[] { bikes.motoStatic, bikes.motoStatic, bikes.motoStatic, bikes.motoStatic };
@@ -116,15 +118,20 @@ public static partial class Scenes
 		control.winds = new GameObject[0];
 		control.obstaclesTerrain = new GameObject[TrackPieces.Length];
 		for (int i = 0; i < TrackPieces.Length; i++) control.obstaclesTerrain[i] = TrackPiece(TrackPieces[i], control.obstaclesMaterials[0]);
+		SwitchedColliders(control.obstaclesTerrain[System.Array.IndexOf(TrackPieces, "Ramp")]);
 		// Then the checkpoint, the moving pieces and the bridge: one list, so a track keeps its pieces between the Editor and the Game.
 		AddCheckpointPiece(control);
 		AddObstaclePieces(control);
 		control.obstaclesTerrain = control.obstaclesTerrain.Concat(new[] { BridgePiece() }).ToArray();
+		AddRidingPieces(control);
 
 		GameObject cubeCol = Prefab("CubeCol");
 		cubeCol.layer = 10;
 		cubeCol.transform.localScale = new Vector3(1f, 25f, 400f);
 		cubeCol.AddComponent<BoxCollider>();
+		// The ground sounds when a wheel lands on it.
+		cubeCol.AddComponent<AudioSource>();
+		cubeCol.AddComponent<TerrainSound>().terrainSound = Sound("Ground", 0.5f);
 		Transform rock = Decoration("Rock", true).transform;
 		rock.gameObject.AddComponent<RockRandomizer>().materiales = new Material[] { Mat("RockMountain"), Mat("RockDesert"), Mat("RockPath"), Mat("RockWood") };
 		Transform[] trees = { Decoration("Tree", false).transform, Decoration("Bush", false).transform };
@@ -244,6 +251,30 @@ public static partial class Scenes
 		obstacle.GetComponent<Renderer>().sharedMaterial = material;
 		piece.AddComponent<TrackElementControl>();
 		return piece;
+	}
+
+	// The ramp's two sets of colliders (Collider1..2 each): ColliderSwitcher keeps the old set for built-in tracks and for online
+	// tracks numbered below numLimitOnline, the new set for custom tracks and later online ones.
+	static void SwitchedColliders(GameObject piece)
+	{
+		Transform obstacle = piece.transform.Find("Obstacle");
+		ColliderSwitcher switcher = obstacle.gameObject.AddComponent<ColliderSwitcher>();
+		switcher.childGenName = "Collider";
+		switcher.numLimitOnline = 50;
+		GameObject[] sets = { new GameObject("CollidersOld"), new GameObject("CollidersNew") };
+		foreach (GameObject set in sets)
+		{
+			set.transform.SetParent(obstacle, false);
+			for (int i = 1; i <= 2; i++)
+			{
+				GameObject part = new GameObject("Collider" + i);
+				part.transform.SetParent(set.transform, false);
+				part.transform.localPosition = new Vector3(i - 1.5f, set == sets[0] ? 0.2f : 0.3f, 0f);
+				part.AddComponent<BoxCollider>().size = new Vector3(1f, 0.3f, 2f);
+			}
+		}
+		switcher.colliderOld = sets[0];
+		switcher.colliderNew = sets[1];
 	}
 
 	// A start or end gate (the sensor and the flags are the finish helper's and the riding helper's to read).

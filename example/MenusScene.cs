@@ -14,7 +14,9 @@ public static partial class Scenes
 	static partial void BuildMenus(GameObject manager)
 	{
 		GameObject navigation = new GameObject("Navigation");
-		navigation.AddComponent<GUINavegation>().rendTexture = new RenderTexture(1024, 1024, 24);
+		// With two players it draws the second camera's picture over that player's part of the screen.
+		GameObject second = GameObject.Find("Second Camera");
+		navigation.AddComponent<GUINavegation>().rendTexture = second ? second.GetComponent<Camera>().targetTexture : new RenderTexture(1024, 1024, 24);
 
 		GameObject input = new GameObject("InputManager");
 		input.AddComponent<InputManager>();

@@ -153,6 +153,11 @@ public static partial class Scenes
 				GameObject blades = Moving("Blades", obstacle, 10f);
 				blades.AddComponent<HingeJoint>().axis = Vector3.forward;
 				blades.AddComponent<MillController>();
+				// The blades' whir, pitched by their spin.
+				AudioSource whir = Part("Whir", blades.transform, Vector3.zero).AddComponent<AudioSource>();
+				whir.clip = Sound("MillWhir", 1f);
+				whir.loop = true;
+				whir.gameObject.AddComponent<HingeSound>();
 				break;
 			}
 			case "Treadmill":

@@ -41,7 +41,7 @@ public class GameCamera : MonoBehaviour {
     float motosDist;
     float motosDistx;
     float motosDisty;
-    bool secondCam;
+    public bool secondCam;
     GameObject theOtherCam;
     GameObject tempTarget;
     GameObject listener;

@@ -58,6 +58,7 @@ public class MotoSound : MonoBehaviour
 			myAudio.Play();
 			isStarted=true;
 			isStarting=true;
+			if(isInGame && GetComponent<RecordedCrash>())GetComponent<RecordedCrash>().InitScript(crashedSound,GUISettingss.volumeFX);//crash sounds for replays
 			
 		}else if(isInGame){//saves for replays
 			timesSoundedArray=new List<QuickMotoSoundData>();
@@ -203,6 +204,7 @@ public class MotoSound : MonoBehaviour
 	} 
 	public virtual void   PlayCrash (){//crash noise
 		GetComponent<AudioSource>().PlayOneShot(crashedSound,GUISettingss.volumeFX);
+		if(isInGame && !GUISettingss.isOnReplay && GetComponent<RecordedCrash>())GetComponent<RecordedCrash>().RecordSoundData();//saves for replays
 	} 
 	public virtual void   PlayFade (){
 		GetComponent<AudioSource>().PlayOneShot(fadeSound,GUISettingss.volumeFX);

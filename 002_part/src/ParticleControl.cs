@@ -540,36 +540,46 @@ public class Spawner : MonoBehaviour
 		{
 			
 			GUISettingss.isPilot2Crashed = false;
+			this.hasStarted = false;
+			// A rider still on its bike (a restart without a crash) goes with the bike.
+			if (GameObject.Find(this.riderName)) UnityEngine.Object.Destroy(GameObject.Find(this.riderName).transform.root.gameObject);
+			UnityEngine.Object.Destroy(GameObject.Find(this.staticName));
+			UnityEngine.Object.Destroy(GameObject.Find("Moto_TRS(Clone)2"));
 			{
 				pilotIndex = GUISettingss.pilot[1] + GUISettingss.bike[1] * 4;
 				
 				{
 					
-					this.tempGO = UnityEngine.Object.Instantiate(this.ghostBikes[GUISettingss.bike[1]], this.transform.position, this.transform.rotation);
+					this.tempGO = UnityEngine.Object.Instantiate(this.ghostBikes[GUISettingss.bike[1]], GUISettingss.checkpoint2, GUISettingss.checkpointR2);
+					// Player 2's ghost: "Moto_TRS(Clone)2" with "RiderGH2", the names its Replicators map to "Moto2/Rider2".
+					this.tempGO.name += "2";
+					this.tempGO.transform.Find("RiderGH").name = "RiderGH2";
 				}
 				// Instantiate the real betting bike
-				this.tempGO = UnityEngine.Object.Instantiate(this.bikes[GUISettingss.bike[1]], this.transform.position, this.transform.rotation);
+				this.tempGO = UnityEngine.Object.Instantiate(this.bikes[GUISettingss.bike[1]], GUISettingss.checkpoint2, GUISettingss.checkpointR2);
 				
-				// Parent the bike under the base water spawn
-				this.tempGO.transform.parent = this.transform;
 				if (GUISettingss.gameMode == 1)
 				{
 					this.tempGO.GetComponent<Rigidbody>().isKinematic = true;
 					if (GUISettingss.gameMode == 1)
 						this.tempGO.transform.position = new Vector3(-16.0f, 6.0f, 30.0f);
 				}
-				AddNameRecursively(this.tempGO, "2");
+				// Player 2's bike is "Moto2" (its parts keep their names); its rider becomes "Rider2" once its parts have
+				// started (they find it as "Rider" under the bike).
+				this.tempGO.name = "Moto2";
 				{
 					
-					this.myBike = (GameObject)(GameObject.Find("TRIAL2"));
+					this.myBike = this.tempGO.transform.Find("TRIAL").gameObject;
 					
 					this.myBike.SendMessage("ChangeStyle", GUISettingss.bikeStyle[1]);
 					
 				}
+				yield return new WaitForSeconds(0.1f);
 				// Set the bike and the ryder right layer
 				{
-					this.myBike = GameObject.Find("TRIAL2");
+					this.myBike = this.tempGO.transform.Find("TRIAL").gameObject;
 					this.SetLayerRecursively(this.myBike, 15);
+					this.tempGO.transform.Find("Rider").name = this.riderName;
 					
 				}
 				

@@ -15,6 +15,7 @@ public static class GameRun
 		Scenes.UseHome(home);
 		Host.Reset();
 		Splash.copyDone = false;
+		typeof(GUISettingss).TypeInitializer.Invoke(null, null);
 		foreach (string name in new[] { "instance", "loadedOnce" })
 			typeof(TrackDownloader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, name == "instance" ? null : (object)false);
 		Scenes.Register();

@@ -84,6 +84,7 @@ public class LevelBuildTests
 		Track track = new Track("Newer", Track.CUSTOM_TYPE) { terrainIndex = 2, author = "Rider", imageData = new byte[0] };
 		track.trackLine = GUISettingss.currentTrackPoints = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
 		track.obstacles.Add(new TrackObstacle("Plank-0-1", 2) { position = new float[] { -400f, 20f, 0f }, isDynamic = false });
+		track.obstacles.Add(new TrackObstacle("Ramp-1-4", 2) { position = new float[] { -200f, 20f, 0f } });
 		track.obstacles.Add(new TrackObstacle("Mill-99-2", 2) { position = new float[] { 0f, 20f, 0f } });
 		track.obstacles.Add(new TrackObstacle("Box-2-3", 2) { position = new float[] { 400f, 20f, 0f } });
 		track.SaveCustomTrack();
@@ -92,6 +93,10 @@ public class LevelBuildTests
 
 		Assert.True(GUISettingss.isTrackOfNewVersion);
 		Assert.NotNull(GameObject.Find("Plank-0-1"));
+		// A custom track's ramp collides with the new set of colliders.
+		Transform ramp = GameObject.Find("Ramp-1-4").transform.Find("Obstacle");
+		Assert.True(ramp.Find("CollidersNew/Collider2").gameObject.activeInHierarchy);
+		Assert.False(ramp.Find("CollidersOld").gameObject.activeSelf);
 		Assert.Null(GameObject.Find("Box-2-3"));
 		Assert.True(GUISettingss.isTerrainLoaded);
 		Assert.Equal(2, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());

@@ -105,6 +105,12 @@ public class ObstaclesTests
 		Assert.True(frame.velocity.x < before.x);
 		Assert.True(moto.GetComponentInChildren<RiderAnimControl>().isCrashed);
 		Assert.False(bar.GetComponent<Renderer>().enabled);
+
+		// The mill's whir is pitched by the spin of its blades.
+		Rigidbody blades = Piece<MillController>("Mill").GetComponent<Rigidbody>();
+		blades.angularVelocity = new Vector3(0f, 0f, 2f);
+		Host.RunFrames(1);
+		Assert.Equal(2f, blades.transform.Find("Whir").GetComponent<AudioSource>().pitch);
 		Host.RunSeconds(1f);
 		Assert.Empty(Host.errors);
 	}

@@ -73,6 +73,37 @@ public class ReplayTests
 	}
 
 	[Fact]
+	public void InTheRaceTheGhostOfPlayerTwoMirrorsItsRecordedRiderInTheReplay()
+	{
+		RidingTests.StartTwoPlayers(2);
+		Transform hips = GameObject.Find("Moto2/Rider2/Hips").transform, ghost = GameObject.Find("Moto_TRS(Clone)2/RiderGH2/Hips").transform;
+		float[] xs = { -700f, 900f, GameObject.Find("EndPoint").transform.position.x + 200f };
+		foreach (float x in xs)
+		{
+			Host.RunSeconds(0.5f);
+			GameObject.Find("Moto2").transform.position = new Vector3(x, 0f, 0f);
+		}
+		Host.RunSeconds(1.5f);
+		Assert.True(GUISettingss.isEndReached && EndSensor.winner == 2);
+
+		GUIHost.Click(LanguageManager.GetText("Replay"));
+		List<float> seen = new List<float>();
+		for (int i = 0; i < 3000 && !Recorder.Instance.IsPlaybackEnded; i++)
+		{
+			Host.RunFrames(1);
+			Assert.Equal(hips.position, ghost.position);
+			seen.Add(ghost.position.x);
+		}
+		int at = 0;
+		foreach (float x in xs)
+		{
+			at = seen.FindIndex(at, p => Mathf.Abs(p - x) < 1f);
+			Assert.True(at >= 0, "the ghost did not pass " + x + " in order");
+		}
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void ExportWritesTheReplayToItsFileWithTheFramesItWasGiven()
 	{
 		string file = Path.Combine(GameRun.NewHome(), "Desktop", "Motorbike.avi");

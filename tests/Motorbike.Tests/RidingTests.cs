@@ -31,6 +31,7 @@ public class RidingTests
 		track.trackLine = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
 		track.obstacles.Add(new TrackObstacle("Checkpoint-" + System.Array.FindIndex(pieces, p => p.name == "Checkpoint") + "-1", 0) { position = new float[] { -600f, 20f, 0f }, isDynamic = false });
 		track.obstacles.Add(new TrackObstacle("Box-" + System.Array.FindIndex(pieces, p => p.name == "Box") + "-2", 0) { position = new float[] { 0f, 20f, 0f } });
+		track.obstacles.Add(new TrackObstacle("Gas-" + System.Array.FindIndex(pieces, p => p.name == "Gas") + "-3", 0) { position = new float[] { 600f, 20f, 0f } });
 		track.SaveCustomTrack();
 		GUISettingss.firstTime = false;
 		GUISettingss.trackName = "Gates";
@@ -73,6 +74,9 @@ public class RidingTests
 
 		foreach (string wheel in wheels) Touch(wheel, "OnCollisionEnter", ground, Vector3.zero);
 		Assert.False(Moto2.isRearOnAir || Moto2.isFrontOnAir);
+		// The ground sounds as a wheel lands.
+		ground.SendMessage("OnCollisionEnter", new Collision(GameObject.Find(wheels[0]).GetComponent<Collider>(), Vector3.zero));
+		Assert.True(ground.GetComponent<AudioSource>().isPlaying);
 		Assert.Empty(Host.errors);
 	}
 
@@ -99,6 +103,12 @@ public class RidingTests
 		Assert.Equal(GUISettingss.checkpoint, GameObject.Find("Moto(Clone)").transform.position);
 		Assert.False(GUISettingss.isPilotCrashed);
 		Assert.True(rider == null);
+
+		// A head in the toxic gas coughs, and two seconds later the rider falls.
+		Object.FindObjectOfType<GasControl>().SendMessage("OnTriggerEnter", GameObject.Find(Head).GetComponent<Collider>());
+		Assert.False(GUISettingss.isPilotCrashed);
+		Host.RunSeconds(0.4f);
+		Assert.True(GUISettingss.isPilotCrashed);
 		Assert.Empty(Host.errors);
 	}
 
@@ -147,6 +157,31 @@ public class RidingTests
 		Host.RunSeconds(0.2f);
 		GUISettingss.isOnReplay = false;
 		Assert.Equal(Vector3.zero, rear.angularVelocity);
+		Assert.Empty(Host.errors);
+	}
+
+	// Starts the game in a saved two-player mode (1 side by side, 2 racing with ghosts) and runs until both cameras are ready.
+	public static void StartTwoPlayers(int mode)
+	{
+		GameRun.NewHome();
+		PlayerPrefs.SetInt("GameMode", mode);
+		GameRun.StartToGame();
+		Host.RunSeconds(0.1f);
+		for (int i = 0; i < 80 && !(GUISettingss.isCameraReady && GUISettingss.isCameraReady2); i++) Host.RunSeconds(0.25f);
+		Assert.True(GUISettingss.isCameraReady && GUISettingss.isCameraReady2);
+	}
+
+	[Fact]
+	public void TwoPlayersRaceOnASplitScreenEachCameraFollowingItsRider()
+	{
+		StartTwoPlayers(2);
+		Assert.True(GUISettingss.multiplayer && GUINavegation.showSecondCamera);
+		Transform second = GameObject.Find("Second Camera").transform;
+		GameObject.Find("Moto2").transform.position += new Vector3(800f, 0f, 0f);
+		Host.RunSeconds(3f);
+		Assert.InRange(Camera.main.transform.position.x - GameObject.Find("Moto(Clone)/Rider/Hips").transform.position.x, -70f, 70f);
+		Assert.InRange(second.position.x - GameObject.Find("Moto2/Rider2/Hips").transform.position.x, -70f, 70f);
+		Assert.True(GUINavegation.showSecondCamera);
 		Assert.Empty(Host.errors);
 	}
 
