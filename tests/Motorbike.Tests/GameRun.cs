@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,6 +10,14 @@ using Xunit;
 // Starts each test as a fresh run of the game: a new home folder, a fresh engine world and the game's statics as at launch.
 public static class GameRun
 {
+	// GUISettingss as the game launches, taken before any test runs.
+	static readonly Dictionary<FieldInfo, object> launchSettings = typeof(GUISettingss).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => Copy(f.GetValue(null)));
+
+	static object Copy(object value)
+	{
+		return value is Array array ? array.Clone() : value is List<object> list ? new List<object>(list) : value;
+	}
+
 	public static string NewHome()
 	{
 		string home = Path.Combine(Path.GetTempPath(), "motorbike-tests-" + Guid.NewGuid().ToString("N"));
@@ -15,7 +25,7 @@ public static class GameRun
 		Scenes.UseHome(home);
 		Host.Reset();
 		Splash.copyDone = false;
-		typeof(GUISettingss).TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> setting in launchSettings) setting.Key.SetValue(null, Copy(setting.Value));
 		foreach (string name in new[] { "instance", "loadedOnce" })
 			typeof(TrackDownloader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, name == "instance" ? null : (object)false);
 		Scenes.Register();

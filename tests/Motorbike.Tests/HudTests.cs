@@ -72,7 +72,7 @@ public class HudTests
 		WaitForCamera();
 		RideToEnd(1f);
 		LevelControl level = Object.FindObjectOfType<LevelControl>();
-		Assert.Equal(1, GUISettingss.trackList.Length);
+		Assert.Single(GUISettingss.trackList);
 
 		GUIHost.Click(LanguageManager.GetText("Next Track"));
 		Host.RunSeconds(1f);
