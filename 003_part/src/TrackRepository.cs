@@ -54,6 +54,8 @@ public class TrackRepository : MonoBehaviour
 			}
 
 			tracks = System.IO.Directory.GetFiles(track.GetDirectoryPath(), "*.trk");
+			// In name order, the order of the built-in tracks that LevelControl.trialTracks indexes alike.
+			System.Array.Sort(tracks);
 		}
 		
 		

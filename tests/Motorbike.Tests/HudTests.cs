@@ -69,18 +69,20 @@ public class HudTests
 	{
 		GameRun.NewHome();
 		GameRun.StartToGame();
-		WaitForCamera();
-		RideToEnd(1f);
-		LevelControl level = Object.FindObjectOfType<LevelControl>();
-		Assert.Single(GUISettingss.trackList);
-
-		GUIHost.Click(LanguageManager.GetText("Next Track"));
-		Host.RunSeconds(1f);
-		Assert.True(level == null);
-		Assert.Equal(0, GUISettingss.listIndex);
-		Assert.Equal(GUISettingss.trackList[0], GUISettingss.trackName);
-		Assert.False(GUISettingss.isEndReached);
-		Assert.Contains(GUISettingss.trackList[0], GUIHost.Texts);
+		Assert.Equal(2, GUISettingss.trackList.Length);
+		foreach (int next in new[] { 1, 0 })
+		{
+			WaitForCamera();
+			RideToEnd(1f);
+			LevelControl level = Object.FindObjectOfType<LevelControl>();
+			GUIHost.Click(LanguageManager.GetText("Next Track"));
+			Host.RunSeconds(1f);
+			Assert.True(level == null);
+			Assert.Equal(next, GUISettingss.listIndex);
+			Assert.Equal(GUISettingss.trackList[next], GUISettingss.trackName);
+			Assert.False(GUISettingss.isEndReached);
+			Assert.Contains(GUISettingss.trackList[next], GUIHost.Texts);
+		}
 		WaitForCamera();
 		Assert.True(Moto().transform.position.x < GameObject.Find("StartPoint").transform.position.x);
 		Assert.Empty(Host.errors);

@@ -26,7 +26,7 @@ public class StartTests
 		Assert.Equal(new object[] { "01 - Basics Bumps|42.5", "Other" + "|10" }, GUISettingss.trackTimeList.ToArray());
 		Assert.True(File.Exists(Path.Combine(new Track().GetDirectoryPath(), "01_-_Basics_Bumps.trk")));
 		Assert.StartsWith(home, new Track().GetDirectoryPath());
-		Assert.Equal(new[] { "01 - Basics Bumps" }, GUISettingss.trackList);
+		Assert.Equal(new[] { "01 - Basics Bumps", "02 - Basics Ramps" }, GUISettingss.trackList);
 		Assert.Empty(GUISettingss.onlineTrackList);
 		Assert.Empty(GUISettingss.customTrackList);
 		Assert.Equal("Game", SceneManager.GetActiveScene().name);
