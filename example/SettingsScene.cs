@@ -1,5 +1,5 @@
-// The Settings scene: the navigation bar, the settings panel (UISettings) and the previews of the bikes and riders that turn
-// to the choice of player 1 and wear its styles; the VR rig with its GUI screen.
+// The Settings scene: the navigation bar, the settings screen (GUISettingss), the settings panel (UISettings) and the previews
+// of the bikes and riders that turn to the choice of player 1 and wear its styles; the VR rig with its GUI screen.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -17,6 +17,7 @@ public static partial class Scenes
 		light.AddComponent<Light>().type = LightType.Directional;
 
 		new GameObject("Navigation").AddComponent<GUINavegation>();
+		new GameObject("Settings").AddComponent<GUISettingss>();
 		BuildSettingsPanel(light.GetComponent<Light>());
 		BuildBikePreviews();
 		BuildRiderPreviews();

@@ -1,13 +1,14 @@
-// The game's own class: static settings and play state shared by the scripts.
+// The game's own class: static settings and play state shared by the scripts; and the Settings scene's screen (IMGUI), where
+// the track, the mode, the options, and each player's bike, rider, helmet and styles are chosen.
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class GUISettingss
+public class GUISettingss : MonoBehaviour
 {
 	// Saved settings (read by PlayIntroSound, written by GUINavegation); starting values are the saved defaults.
 	public static float volumeFX = 1f;
 	public static float volumeBG = 0.5f;
-	public static string trackName = "01 - Basics_Bumps";
+	public static string trackName = "01 - Basics Bumps";
 	public static int trackType = 0;
 	public static int selectedTerrain = 0;
 	public static bool showInstructions = true;
@@ -101,4 +102,57 @@ public static class GUISettingss
 	public static float birdLimitY = 800f;
 	public static float birdLimitZ = 1000f;
 	public static int widthLimit = 1024;
+
+	// The screen: the type of the track list shown (0 built-in, 1 online, 2 custom), at first the current track's.
+	int listType = trackType;
+	// The names of each player's choices, in the order of choices in OnGUI.
+	static readonly string[] choiceNames = { "Bike", "Bike Style", "Rider", "Rider Style", "Helmet", "Helmet Style" };
+
+	static Rect Row(float x, float width, int row)
+	{
+		return new Rect(x, 80 + 35 * row, width, 30);
+	}
+
+	public virtual void OnGUI()
+	{
+		// Choosing a track of the list sets the track that the bar's Game button plays.
+		listType = GUI.SelectionGrid(Row(20, 360, 0), listType, new string[] { LanguageManager.GetText("Built-in Tracks"), LanguageManager.GetText("Online Tracks"), LanguageManager.GetText("Custom Tracks") }, 3);
+		string[] names = listType == 0 ? trackList : listType == 1 ? onlineTrackList : customTrackList;
+		int selected = listType == trackType ? System.Array.IndexOf(names, trackName) : -1;
+		int chosen = GUI.SelectionGrid(new Rect(20, 115, 360, 35 * names.Length), selected, names, 1);
+		if (chosen != selected)
+		{
+			trackType = listType;
+			listIndex = chosen;
+			trackName = names[chosen];
+		}
+
+		gameMode = GUI.SelectionGrid(Row(400, 360, 0), gameMode, new string[] { LanguageManager.GetText("One Player"), LanguageManager.GetText("Two Players"), LanguageManager.GetText("Ghost Race") }, 3);
+		multiplayer = gameMode != 0;
+		selectedTerrain = GUI.SelectionGrid(Row(400, 360, 1), selectedTerrain, new string[] { LanguageManager.GetText("Mountain Chain"), LanguageManager.GetText("Desert Dunes"), LanguageManager.GetText("Mountain Path"), LanguageManager.GetText("Wood Track") }, 4);
+		nightMode = GUI.Toggle(Row(400, 360, 2), nightMode, LanguageManager.GetText("Night Mode"));
+		decorate = GUI.Toggle(Row(400, 360, 3), decorate, LanguageManager.GetText("Decorate"));
+		replay = GUI.Toggle(Row(400, 360, 4), replay, LanguageManager.GetText("Replay"));
+		showControls = GUI.Toggle(Row(400, 360, 5), showControls, LanguageManager.GetText("Show Controls"));
+		invertControls = GUI.Toggle(Row(400, 360, 6), invertControls, LanguageManager.GetText("Invert Controls"));
+		horizControls = GUI.Toggle(Row(400, 360, 7), horizControls, LanguageManager.GetText("Horizontal Controls"));
+		analogControl = GUI.Toggle(Row(400, 360, 8), analogControl, LanguageManager.GetText("Analog Control"));
+		classicControl = GUI.Toggle(Row(400, 360, 9), classicControl, LanguageManager.GetText("Classic Control"));
+		showNavBar = GUI.Toggle(Row(400, 360, 10), showNavBar, LanguageManager.GetText("Navigation Bar"));
+
+		// A click steps a choice to the next, after the last back to the first: four of each, and the helmet's 0 is none.
+		int[][] choices = { bike, bikeStyle, pilot, riderStyle, helmet, helmetStyle };
+		for (int p = 0; p < 2; p++)
+		{
+			GUI.Label(Row(780 + 200 * p, 180, 0), LanguageManager.GetText("Player " + (p + 1)));
+			for (int c = 0; c < choices.Length; c++)
+			{
+				int first = c == 4 ? 0 : 1;
+				if (GUI.Button(Row(780 + 200 * p, 180, c + 1), LanguageManager.GetText(choiceNames[c]) + " " + (choices[c][p] + first)))
+				{
+					choices[c][p] = (choices[c][p] + 1) % (5 - first);
+				}
+			}
+		}
+	}
 }

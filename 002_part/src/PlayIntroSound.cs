@@ -128,7 +128,7 @@ public class PlayIntroSound : MonoBehaviour {
 
 		GUISettingss.volumeFX = PlayerPrefs.GetFloat ("VolumeFX", 1f);
 		GUISettingss.volumeBG = PlayerPrefs.GetFloat ("VolumeBG", 0.5f);
-		GUISettingss.trackName = PlayerPrefs.GetString ("Track", "01 - Basics_Bumps");
+		GUISettingss.trackName = PlayerPrefs.GetString ("Track", "01 - Basics Bumps");
 		GUISettingss.trackType = PlayerPrefs.GetInt ("TrackType", 0);
 		GUISettingss.selectedTerrain = PlayerPrefs.GetInt ("Terrain", 0);
 		GUISettingss.showInstructions = (PlayerPrefs.GetInt ("ShowInstructions", 1) == 1 ? true : false);
@@ -195,6 +195,7 @@ public class PlayIntroSound : MonoBehaviour {
 		}
 
 		GUISettingss.defaultLanguage = PlayerPrefs.GetInt ("Language", defaultLanguage);
+		StartCoroutine(LanguageManager.LoadLanguage(GUISettingss.defaultLanguage));
 
 		string defaultVersions = "Arabic,1\nChinese,1\nEnglish,1\nFrench,1\nGerman,1\nHindi,1\nItalian,1\nJapanese,1\nKorean,1\nPortuguese,1\nRussian,1\nSpanish,1";
 

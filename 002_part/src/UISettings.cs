@@ -42,22 +42,22 @@ public class UISettings : MonoBehaviour
 	public Light mainLight;
 	public static int score = 0;
 	public static int level = 1;
-	public static float volumeFX = 1.0f;
-	public static float volumeBG = 0.5f;
+	public static float volumeFX { get => GUISettingss.volumeFX; set => GUISettingss.volumeFX = value; }
+	public static float volumeBG { get => GUISettingss.volumeBG; set => GUISettingss.volumeBG = value; }
 	public static int selectionLevel = 0;
 	public static int widthLimit = 1280;
 	public static string username = "";
 	public static int tilesToScore = 1234567890;
-	public static bool showInstructions = false;
+	public static bool showInstructions { get => GUISettingss.showInstructions; set => GUISettingss.showInstructions = value; }
 	public static bool relaxMode = false;
     public static bool prevRelaxMode = false;
 	public static int selectionSet = 0;
 	public static bool showTable = false;
 	public static bool initialAnimation = false;
 	public static bool gamePad = false;
-	public static int defaultLanguage = 0;
+	public static int defaultLanguage { get => GUISettingss.defaultLanguage; set => GUISettingss.defaultLanguage = value; }
 	public static string langsVersions = "";
-	public static bool fasterRender = false;
+	public static bool fasterRender { get => GUISettingss.fasterRender; set => GUISettingss.fasterRender = value; }
 	private float sizeScroll = 0.3f;
 	public static bool startNewGame = false;
 	public static int prevlevel = 0;

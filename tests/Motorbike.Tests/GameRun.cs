@@ -7,7 +7,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Starts each test as a fresh run of the game: a new home folder, a fresh engine world and the game's statics as at launch.
+// Starts each test as a fresh run of the game: a new home folder, a fresh engine world and the game's statics as at launch
+// (English loaded).
 public static class GameRun
 {
 	// GUISettingss as the game launches, taken before any test runs.
@@ -26,6 +27,7 @@ public static class GameRun
 		Host.Reset();
 		Splash.copyDone = false;
 		foreach (KeyValuePair<FieldInfo, object> setting in launchSettings) setting.Key.SetValue(null, Copy(setting.Value));
+		LanguageManager.LoadLanguage(0).MoveNext();
 		foreach (string name in new[] { "instance", "loadedOnce" })
 			typeof(TrackDownloader).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, name == "instance" ? null : (object)false);
 		Scenes.Register();

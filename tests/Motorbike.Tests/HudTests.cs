@@ -65,15 +65,17 @@ public class HudTests
 	}
 
 	[Fact]
-	public void NextTrackLoadsTheNextTrackOfTheListAndWrapsAtItsEnd()
+	public void NextTrackLoadsTheNextTrackOfTheListAndWrapsAtItsEndWhereTheFirstBestTimeShows()
 	{
 		GameRun.NewHome();
 		GameRun.StartToGame();
 		Assert.Equal(2, GUISettingss.trackList.Length);
+		float first = 0f;
 		foreach (int next in new[] { 1, 0 })
 		{
 			WaitForCamera();
 			RideToEnd(1f);
+			if (next == 1) first = BestTime();
 			LevelControl level = Object.FindObjectOfType<LevelControl>();
 			GUIHost.Click(LanguageManager.GetText("Next Track"));
 			Host.RunSeconds(1f);
@@ -85,6 +87,7 @@ public class HudTests
 		}
 		WaitForCamera();
 		Assert.True(Moto().transform.position.x < GameObject.Find("StartPoint").transform.position.x);
+		Assert.Contains(LanguageManager.GetText("Best:") + " " + Gui().FormatTime(first), GUIHost.Texts);
 		Assert.Empty(Host.errors);
 	}
 

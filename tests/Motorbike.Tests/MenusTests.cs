@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -64,41 +66,55 @@ public class MenusTests : IDisposable
 	}
 
 	[Fact]
-	public void SettingsSavedInOneRunComeBackAtTheNextStart()
+	public void VolumeAndLanguageChosenInSettingsComeBackAtTheNextStart()
 	{
-		GameRun.NewHome();
+		string home = GameRun.NewHome();
 		Host.LoadScene("Settings");
 		Host.RunFrames(1);
-		GUISettingss.volumeFX = 0.3f;
-		GUISettingss.bike[0] = 2;
-		GUISettingss.helmetStyle[1] = 3;
+		GameObject.Find("SlideSoundsVolume").GetComponent<Slider>().value = 0.3f;
+		GameObject.Find("ButtonFrench").GetComponent<Toggle>().isOn = true;
+		Host.RunFrames(2);
+		Assert.Equal(1, LanguageManager.loadedLang);
 		Application.Quit();
 
-		GUISettingss.volumeFX = 1f;
-		GUISettingss.bike[0] = GUISettingss.helmetStyle[1] = 0;
+		// A new start in the same home (fresh statics, English loaded as at launch).
+		GameRun.NewHome();
+		Scenes.UseHome(home);
 		Host.Reset();
 		GameRun.StartToGame();
 		Assert.Equal(0.3f, GUISettingss.volumeFX);
-		Assert.Equal(2, GUISettingss.bike[0]);
-		Assert.Equal(3, GUISettingss.helmetStyle[1]);
+		Assert.Equal(1, LanguageManager.loadedLang);
+		OpenSettings();
+		Host.RunFrames(1);
+		Assert.Equal(0.3f, GameObject.Find("SlideSoundsVolume").GetComponent<Slider>().value);
+		Assert.True(GameObject.Find("ButtonFrench").GetComponent<Toggle>().isOn);
+		Assert.Empty(Host.errors);
+	}
+
+	static void OpenSettings()
+	{
+		GUIHost.Click(LanguageManager.GetText("Settings"));
+		Assert.True(Scenes.RunUntilLoaded("Settings", 1f));
+	}
+
+	// Clicks the screen's button or list entry with this text, and runs a frame.
+	static void Choose(string text)
+	{
+		GUIHost.Click(text);
+		Host.RunFrames(1);
 	}
 
 	[Fact]
-	public void SpinnerStepTurnsThePreviewAndRestylesIt()
+	public void BikeAndRiderSteppedOnTheSettingsScreenTurnTheSpinnersAreSavedAndDressTheSpawnedBike()
 	{
 		GameRun.NewHome();
-		GUISettingss.bike[0] = GUISettingss.bikeStyle[0] = GUISettingss.pilot[0] = GUISettingss.riderStyle[0] = GUISettingss.helmetStyle[0] = 0;
-		GUISettingss.helmet[0] = 1;
-		Host.LoadScene("Settings");
+		GameRun.StartToGame();
+		OpenSettings();
+		// Player 1's buttons come first, each showing its choice (the helmet counts from 0, none): to bike 3 in style 2, rider 4
+		// in style 3, helmet 2 in style 4.
+		foreach ((string choice, int from, int to) in new[] { ("Bike", 1, 3), ("Bike Style", 1, 2), ("Rider", 1, 4), ("Rider Style", 1, 3), ("Helmet", 1, 2), ("Helmet Style", 1, 4) })
+			for (int n = from; n < to; n++) Choose(LanguageManager.GetText(choice) + " " + n);
 		Host.RunFrames(2);
-
-		GUISettingss.bike[0] = 2;
-		GUISettingss.bikeStyle[0] = 1;
-		GUISettingss.pilot[0] = 3;
-		GUISettingss.riderStyle[0] = 2;
-		GUISettingss.helmet[0] = 2;
-		GUISettingss.helmetStyle[0] = 3;
-		Host.RunFrames(5);
 
 		Transform motos = GameObject.Find("MotosStatic").transform, pilots = GameObject.Find("PilotsStatic").transform;
 		Assert.Equal(180f, motos.localEulerAngles.y, 3);
@@ -108,6 +124,38 @@ public class MenusTests : IDisposable
 		Assert.False(pilots.Find("Pilot4/Helmet1").gameObject.activeSelf);
 		Assert.True(pilots.Find("Pilot4/Helmet2").gameObject.activeSelf);
 		Assert.Equal("Helmet2Style3", pilots.Find("Pilot4/Helmet2").GetComponent<Renderer>().sharedMaterial.name);
+
+		GUIHost.Click(LanguageManager.GetText("Game"));
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
+		Assert.Equal(new[] { 2, 1, 3, 2, 2, 3 }, new[] { "Bike1", "BikeStyle1", "Pilot1", "RiderStyle1", "Helmet1", "HelmetStyle1" }.Select(k => PlayerPrefs.GetInt(k)));
+		RunUntilRiding();
+		Assert.Equal("Bike2", GameObject.Find("Moto(Clone)/TRIAL").GetComponent<Renderer>().sharedMaterial.name);
+		Assert.Equal("Pilot3", GameObject.Find("Moto(Clone)/Rider/Body").GetComponent<Renderer>().sharedMaterial.name);
+		GameObject helmet = GameObject.Find("Moto(Clone)/Rider/Hips/Spine/Chest/Neck/Head/Helmet2");
+		Assert.True(helmet.activeSelf);
+		Assert.Equal("HelmetB4", helmet.GetComponent<Renderer>().sharedMaterial.name);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ACustomTrackChosenOnTheScreenPlaysUntilThePaywallSendsTheLockedGameToAbout()
+	{
+		GameRun.NewHome();
+		Track track = new Track("Bumpy_Hill", Track.CUSTOM_TYPE) { terrainIndex = 2, author = "Rider", imageData = new byte[0] };
+		track.trackLine = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
+		track.SaveCustomTrack();
+		GameRun.StartToGame();
+		OpenSettings();
+		Choose(LanguageManager.GetText("Custom Tracks"));
+		Choose("Bumpy Hill");
+		Assert.Equal((Track.CUSTOM_TYPE, 0, "Bumpy Hill"), (GUISettingss.trackType, GUISettingss.listIndex, GUISettingss.trackName));
+
+		GUIHost.Click(LanguageManager.GetText("Game"));
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
+		RunUntilRiding().transform.position = new Vector3(100f, 0f, 0f);
+		Assert.Equal(track.trackLine[59], GameObject.Find("EndPoint").transform.position);
+		Assert.Equal(2, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+		Assert.True(Scenes.RunUntilLoaded("About", 2f));
 		Assert.Empty(Host.errors);
 	}
 

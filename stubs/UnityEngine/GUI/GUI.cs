@@ -39,6 +39,12 @@ namespace UnityEngine
 			return enabled && GUIHost.TakeClick(text);
 		}
 
+		public static bool Toggle(Rect position, bool value, string text)
+		{
+			GUIHost.Draw(text);
+			return enabled && GUIHost.TakeClick(text) ? !value : value;
+		}
+
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
 		{
 			foreach (string t in texts) GUIHost.Draw(t);
@@ -79,7 +85,7 @@ namespace UnityEngine
 			Event.current = new Event { type = EventType.Repaint };
 		}
 
-		/// <summary>Queues a click: the next enabled button or grid cell drawn with this text answers it.</summary>
+		/// <summary>Queues a click: the next enabled button, toggle or grid cell drawn with this text answers it.</summary>
 		public static void Click(string text) { s_Clicks.Add(text ?? ""); }
 
 		/// <summary>Forgets drawn texts, queued clicks, the skin and GUI state.</summary>
