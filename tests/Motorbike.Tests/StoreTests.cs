@@ -1,4 +1,3 @@
-using NetCheckout;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,41 +24,48 @@ public class StoreTests : System.IDisposable
 	}
 
 	[Fact]
-	public void PurchaseDialogShowsThePriceAndThePurchaseAnswersUnpaidAndUnlocksNothing()
+	public void AboutScreenBuysUnpaidShowsTheAnswerAndTheBarLeadsBackToGame()
 	{
-		IAPCheckout iap = Object.FindObjectOfType<IAPCheckout>();
-		Assert.False(iap.iapDialogWindow.activeSelf);
-		Assert.Equal("Buy Now", iap.iapDialogBuyButtonText.text);
-		Gley.EasyIAP.API.SetPriceForTest(Gley.EasyIAP.ShopProductNames.License, "4,99 €");
-
-		iap.OpenDialogPurchase(Gley.EasyIAP.ShopProductNames.Sessions, "10 Sessions", "Buying", "0.99");
+		UIAbout ui = Object.FindObjectOfType<UIAbout>();
+		IAPCheckout iap = ui.iapCheckout;
+		Assert.Equal("Locked", ui.textLicence.text);
+		ui.buttonLicence.onClick.Invoke();
 		Assert.True(iap.iapDialogWindow.activeSelf);
-		Assert.Equal("Buy 10 Sessions for US $0.99?", iap.iapDialogBody.text);
-		iap.OpenDialogPurchase(Gley.EasyIAP.ShopProductNames.License, "Full Licence", "Buying", "4.99");
-		Assert.Equal("Buy Full Licence for 4,99 €?", iap.iapDialogBody.text);
+		Assert.Equal("Buy Full Licence for US $4.99?", iap.iapDialogBody.text);
 
 		iap.iapDialogBuyButton.onClick.Invoke();
-		Assert.Equal("Purchase failed: not paid", UIAbout.messageString);
+		Host.RunFrames(1);
 		Assert.False(iap.iapDialogWindow.activeSelf);
+		Assert.True(ui.dialogAbout.gameObject.activeSelf);
+		Assert.Equal("Purchase failed: not paid", ui.dialogAbout.message.text);
 		Assert.False(UIAbout.unlocked);
-		Assert.Equal(0, UIAbout.koins);
+		Assert.Equal("Locked", ui.textLicence.text);
+		Assert.False(PlayerPrefs.HasKey("KeyCode"));
+		ui.dialogAbout.transform.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
+		Assert.False(ui.dialogAbout.gameObject.activeSelf);
+
+		// PayPal chosen turns Stripe off; its order is not paid either, and says so.
+		GameObject.Find("PayPal").GetComponent<Toggle>().isOn = true;
+		Assert.False(GameObject.Find("Stripe").GetComponent<Toggle>().isOn);
+		Assert.True(ToggleProcessors.paypalProcessor);
+		ui.buttonWebPayment.onClick.Invoke();
+		Host.RunFrames(1);
+		Assert.Equal("Order not paid", ui.dialogAbout.message.text);
+		Assert.False(UIAbout.unlocked);
+
+		GUIHost.Click(LanguageManager.GetText("Game"));
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
 		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
-	public void WebOrderThroughStripeOrPayPalIsNotPaid()
+	public void StoreThatCouldNotBeReachedShowsTheInternetMessage()
 	{
-		quabeTixCheckout checkout = Object.FindObjectOfType<quabeTixCheckout>();
-		int answers = 0;
-		checkout.BuyItem("Motorbike", "Buy Now", "Full Licence", "4.99", 1, (success, data) => { Assert.False(success); answers++; });
-		GameObject.Find("PayPal").GetComponent<Toggle>().isOn = true;
+		IAPCheckout.iapReady = false;
+		IAPCheckout.InitializationComplete(Gley.EasyIAP.IAPOperationStatus.Fail, "Store unavailable", null);
 		Host.RunFrames(1);
-		Assert.True(ToggleProcessors.paypalProcessor);
-		Assert.Equal(2, answers);
-
-		checkout.GetOrderData("ORDER-1", (success, data) => { Assert.False(success); answers++; });
-		Assert.Equal(3, answers);
-		Assert.False(UIAbout.unlocked);
-		Assert.Empty(Host.errors);
+		DialogsStore dialogs = Object.FindObjectOfType<UIAbout>().dialogsStore;
+		Assert.True(dialogs.internetMsg.activeInHierarchy);
+		Assert.False(dialogs.infoMsg.activeSelf);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: uGUI components (values kept, listeners called).
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -60,10 +61,11 @@ namespace UnityEngine.UI
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
 		bool m_IsOn;
+		ToggleGroup m_Group;
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
-		/// <summary>Setting a different value calls onValueChanged.</summary>
+		/// <summary>Setting a different value calls onValueChanged; turning it on turns the group's other toggles off.</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -71,8 +73,32 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
+				if (value && m_Group != null) m_Group.NotifyToggleOn(this);
 				onValueChanged.Invoke(value);
 			}
+		}
+
+		public ToggleGroup group
+		{
+			get { return m_Group; }
+			set
+			{
+				if (m_Group != null) m_Group.m_Toggles.Remove(this);
+				m_Group = value;
+				if (m_Group != null) m_Group.m_Toggles.Add(this);
+			}
+		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+		/// <summary>Turns off the group's toggles other than the one given.</summary>
+		public void NotifyToggleOn(Toggle toggle)
+		{
+			foreach (Toggle other in m_Toggles)
+				if (other != toggle) other.isOn = false;
 		}
 	}
 
