@@ -87,7 +87,7 @@ public static partial class Scenes
 	{
 		GameObject moto = Prefab(name);
 		Rigidbody frame = Body(moto, 80f);
-		moto.AddComponent<AudioSource>();
+		moto.AddComponent<AudioSource>().loop = true;
 
 		GameObject trial = Solid("TRIAL", moto.transform);
 		trial.AddComponent<AudioSource>().clip = Sound("Running", 2f);
@@ -103,9 +103,13 @@ public static partial class Scenes
 		rearWheel.AddComponent<CapsuleCollider>().radius = 0.35f;
 		rearWheel.AddComponent<AudioSource>();
 		Solid("Llanta", rearWheel.transform);
+		// The rear shock's pivot, a little below the rear wheel's axle: it rests at about 356°, inside the band ForkRear handles.
 		GameObject swingarm = new GameObject("Swingarm");
 		swingarm.transform.SetParent(trial.transform, false);
+		swingarm.transform.localPosition = new Vector3(0f, -0.35f, 0f);
+		// The flat tyres are hidden until FlatTireControl shows them.
 		GameObject rearFlat = Solid("Pinchazo Trasero", trial.transform);
+		rearFlat.GetComponent<Renderer>().enabled = false;
 		GameObject frontLight = Solid("FrontLight", trial.transform);
 		frontLight.AddComponent<Light>().type = LightType.Spot;
 
@@ -120,6 +124,7 @@ public static partial class Scenes
 		Solid("Llanta", frontWheel.transform);
 		GameObject forkFront = Solid("ForkFront", manubrio.transform);
 		GameObject frontFlat = Solid("Pinchazo Delantero", manubrio.transform);
+		frontFlat.GetComponent<Renderer>().enabled = false;
 
 		GameObject colliders = new GameObject("Colliders");
 		colliders.transform.SetParent(moto.transform, false);

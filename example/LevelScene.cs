@@ -12,7 +12,14 @@ public static partial class Scenes
 	static partial void BuildLevel(GameObject manager)
 	{
 		// The clouds' cone turns, stopping while a replay is paused or ends (a Game-only part: it reads the Recorder).
-		BuildTerrains(false).GetComponent<TerrainControl>().skyGroundCtrl.skyCone.AddComponent<RotateRider>().skyclouds = true;
+		SkyGroundControl skyGround = BuildTerrains(false).GetComponent<TerrainControl>().skyGroundCtrl;
+		skyGround.skyCone.AddComponent<RotateRider>().skyclouds = true;
+		// Each landscape's ground is hidden until the level shows it; its CubemapGenerator then captures the scene 12 s later.
+		foreach (GameObject ground in skyGround.grounds)
+		{
+			ground.AddComponent<CubemapGenerator>();
+			ground.SetActive(false);
+		}
 
 		GameObject light = new GameObject("Directional Light");
 		light.AddComponent<Light>().type = LightType.Directional;

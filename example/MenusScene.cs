@@ -17,6 +17,8 @@ public static partial class Scenes
 		// With two players it draws the second camera's picture over that player's part of the screen.
 		GameObject second = GameObject.Find("Second Camera");
 		navigation.AddComponent<GUINavegation>().rendTexture = second ? second.GetComponent<Camera>().targetTexture : new RenderTexture(1024, 1024, 24);
+		// In VR the HUD draws the navigation bar and its pause menu.
+		Object.FindObjectOfType<GameGUI>().guiNav = navigation.GetComponent<GUINavegation>();
 
 		GameObject input = new GameObject("InputManager");
 		input.AddComponent<InputManager>();
@@ -33,12 +35,13 @@ public static partial class Scenes
 		BuildVRRig(GameObject.Find("Main Camera"), globalVolume ? globalVolume.GetComponent<Volume>() : null);
 	}
 
-	// The VR rig (CameraSwitch turns it off outside VR): its camera with the listener, sliding after the bike; the GUI screen
-	// and plane that follow the VR camera; the renderer feature that draws the GUI plane and the post effects it sets.
+	// The VR rig (CameraSwitch turns it off outside VR, and the normal camera in VR): its camera ("Main Camera", the name the scripts
+	// find it by) with the listener, sliding after the bike; the GUI screen and plane that follow the VR camera; the renderer feature
+	// that draws the GUI plane and the post effects it sets.
 	static GameObject BuildVRRig(GameObject cameraOriginal, Volume volume)
 	{
 		GameObject rig = new GameObject("XR Origin");
-		GameObject vrCamera = new GameObject("VR Camera");
+		GameObject vrCamera = new GameObject("Main Camera");
 		vrCamera.transform.SetParent(rig.transform, false);
 		GameObject listener = new GameObject("Listener");
 		listener.transform.SetParent(vrCamera.transform, false);

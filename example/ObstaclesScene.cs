@@ -31,7 +31,9 @@ public static partial class Scenes
 		{
 			GameObject bird = flock.transform.Find("Sound").gameObject;
 			Animation wings = bird.AddComponent<Animation>();
-			wings.AddClip(new AnimationClip { name = "Planeo", length = 1f }, "Planeo");
+			// Gliding is the default clip, the one Play() starts again after a pause.
+			wings.clip = new AnimationClip { name = "Planeo", length = 1f };
+			wings.AddClip(wings.clip, "Planeo");
 			wings.AddClip(new AnimationClip { name = "Aleteo", length = 0.5f }, "Aleteo");
 			BirdControl flight = bird.AddComponent<BirdControl>();
 			flight.linearSpeed = 40f;

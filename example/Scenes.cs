@@ -15,11 +15,13 @@ public static partial class Scenes
 		Host.RegisterScene("Pruebas", BuildPruebas);
 	}
 
-	// Unity's runtime takes Environment.SpecialFolder.Personal (where the game keeps its tracks) to be $HOME; .NET takes the XDG documents folder.
+	// Unity's runtime takes Environment.SpecialFolder.Personal (where the game keeps its tracks) to be $HOME and DesktopDirectory (where
+	// a replay's video goes) to be $HOME/Desktop; .NET takes the XDG documents and desktop folders, and answers "" for a missing one.
 	public static void UseHome(string home)
 	{
 		System.Environment.SetEnvironmentVariable("HOME", home);
 		System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", home);
+		System.Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(home, "Desktop")).FullName);
 	}
 
 	// Runs frames until the named scene is loaded, or the seconds (of unscaled time) have passed.

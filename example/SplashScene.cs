@@ -21,7 +21,6 @@ public static partial class Scenes
 			for (int i = 0; i < 4; i++)
 				Solid(group.name + i, group).AddComponent<Rigidbody>().isKinematic = true;
 		Solid("LogoReflection", null).AddComponent<Mirror>().original = flight.quabetixLogo;
-		Solid("Floor", null).AddComponent<CubemapGenerator>();
 
 		GameObject intro = new GameObject("Intro");
 		intro.AddComponent<AudioSource>().clip = Sound("Intro", 3f);

@@ -641,8 +641,10 @@ public class GameGUI : MonoBehaviour
                                     isTimeBeaten = false;
                                 }
                                 GUI.skin = centralSkin;
-                                if (GUI.Button(new Rect(halfmaxwidth - 150f, maxheight - 60f, 151f, 60f), LanguageManager.GetText("Replay")))
+                                bool saveVideo = GUI.Button(new Rect(halfmaxwidth - 150f, maxheight - 120f, 151f, 60f), LanguageManager.GetText("Save Video"));
+                                if (GUI.Button(new Rect(halfmaxwidth - 150f, maxheight - 60f, 151f, 60f), LanguageManager.GetText("Replay")) || saveVideo)
                                 {
+                                    VideoControl.saveVideo = saveVideo;
                                     videoSaved = false;
                                     startCounting = false;
                                     this.StartCoroutine(gameManager.PrepareForReplay());
@@ -785,8 +787,10 @@ public class GameGUI : MonoBehaviour
                         if (GUISettingss.replay)
                         {
                             GUI.skin = centralSkin;
-                            if (GUI.Button(new Rect(halfmaxwidth - 75f, maxheight - 60f + heightOffset, 151f, 60f), LanguageManager.GetText("Replay")))
+                            bool saveVideo = GUI.Button(new Rect(halfmaxwidth - 75f, maxheight - 120f + heightOffset, 151f, 60f), LanguageManager.GetText("Save Video"));
+                            if (GUI.Button(new Rect(halfmaxwidth - 75f, maxheight - 60f + heightOffset, 151f, 60f), LanguageManager.GetText("Replay")) || saveVideo)
                             {
+                                VideoControl.saveVideo = saveVideo;
                                 videoSaved = false;
                                 startCounting = false;
                                 this.StartCoroutine(gameManager.PrepareForReplay());

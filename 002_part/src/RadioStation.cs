@@ -264,7 +264,7 @@ public class RadioStation : MonoBehaviour
         {
             status = "failed";
             urlsongs.Dispose();
-            yield return null;
+            yield break;
         }
         else
         {
@@ -282,7 +282,7 @@ public class RadioStation : MonoBehaviour
         {
             status = "failed";
             getsongs.Dispose();
-            yield return null;
+            yield break;
         }
         else
         {

@@ -145,7 +145,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void RadioFetchesCachesAndPlaysTheListedSongsInTurn()
+	public void RadioFetchesCachesAndPlaysTheListedSongsInTurnAndOfflineItPlaysTheCachedOnes()
 	{
 		string home = GameRun.NewHome();
 		List<string> played = new List<string>();
@@ -162,6 +162,14 @@ public class OnlineTests
 		Assert.Equal(new[] { "1", "2" }, played.ToArray().OrderBy(s => s));
 		foreach (string song in new[] { "1.mp3", "2.mp3", "songs.txt" })
 			Assert.True(File.Exists(Path.Combine(home, GameFolder, "Songs", song)), song);
+		Assert.Empty(Host.errors);
+
+		GameRun.NewHome();
+		Scenes.UseHome(home);
+		GameRun.StartToGame();
+		AudioSource offline = GameObject.Find("Radio Station").GetComponent<AudioSource>();
+		for (int frame = 0; frame < 60 * 30 && !offline.isPlaying; frame++) Host.RunFrames(1);
+		Assert.True(offline.isPlaying);
 		Assert.Empty(Host.errors);
 	}
 

@@ -104,14 +104,13 @@ public class ReplayTests
 	}
 
 	[Fact]
-	public void ExportWritesTheReplayToItsFileWithTheFramesItWasGiven()
+	public void SaveVideoInTheEndMenuWritesTheReplayToTheDesktopWithTheFramesItWasGiven()
 	{
 		string file = Path.Combine(GameRun.NewHome(), "Desktop", "Motorbike.avi");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
 		RideThrough(new[] { 2200f });
 
-		VideoControl.saveVideo = true;
-		GUIHost.Click(LanguageManager.GetText("Replay"));
+		GUIHost.Click(LanguageManager.GetText("Save Video"));
+		Host.RunFrames(1);
 		int frames = 0;
 		for (int i = 0; i < 3000 && VideoControl.saveVideo; i++)
 		{

@@ -12,6 +12,8 @@ namespace UnityEngine
 		Vector2[] uv1 = new Vector2[0];
 		Color[] cols = new Color[0];
 		int[][] subMeshes = { new int[0] };
+		// The filter that made this mesh its own copy (MeshFilter.mesh).
+		internal MeshFilter owner;
 
 		public int vertexCount => verts.Length;
 		public Bounds bounds { get; set; }
@@ -227,10 +229,15 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		public Mesh sharedMesh { get; set; }
-		// Reading mesh makes an empty one when none is set (Unity would also copy a shared one).
+		// Reading mesh gives the filter its own copy of the shared mesh on the first read (an empty one when none is set), as Unity does.
 		public Mesh mesh
 		{
-			get { if (sharedMesh == null) sharedMesh = new Mesh(); return sharedMesh; }
+			get
+			{
+				if (sharedMesh == null || sharedMesh.owner != this) sharedMesh = sharedMesh == null ? new Mesh() : Instantiate(sharedMesh);
+				sharedMesh.owner = this;
+				return sharedMesh;
+			}
 			set => sharedMesh = value;
 		}
 	}
