@@ -229,7 +229,8 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		public Mesh sharedMesh { get; set; }
-		// Reading mesh gives the filter its own copy of the shared mesh on the first read (an empty one when none is set), as Unity does.
+		// Reading mesh gives the filter its own copy of the shared mesh on the first read (an empty one when none is set), as Unity does;
+		// a mesh assigned through mesh is the filter's own.
 		public Mesh mesh
 		{
 			get
@@ -238,7 +239,7 @@ namespace UnityEngine
 				sharedMesh.owner = this;
 				return sharedMesh;
 			}
-			set => sharedMesh = value;
+			set { sharedMesh = value; if (value != null) value.owner = this; }
 		}
 	}
 }
