@@ -1,26 +1,23 @@
-// The Editor scene: the camera, the pencil and the line it draws between the start and end points, the terrains with their
-// obstacle prefabs, the blueprint behind them where a box drag selects, the group selector and the pad pointer.
+// The Editor scene: the camera, the navigation bar, the track files, the editor's screen, the pencil and the line it draws between
+// the start and end points, the terrains with their obstacle prefabs, the blueprint behind them where a box drag selects, the group
+// selector and the pad pointer.
 using UnityEngine;
 
 public static partial class Scenes
 {
 	static void BuildEditor()
 	{
-		// What the editor's own screen (GUIEditor, not in the project) sets when it opens: a new line to draw, nothing placed.
-		GUISettingss.isLineEdit = true;
-		GUISettingss.lineEnded = false;
-		GUISettingss.retrace = false;
-		GUISettingss.isTerrainLoaded = false;
-		GUISettingss.isPlayStarted = false;
-		GUISettingss.isCameraReady = false;
-		GUISettingss.currentTrackPoints = new Vector3[0];
-		EditHelper.selectedObjects.Clear();
-		GUIEditor.numOfObjects = 0;
-
+		// The camera does not see the terrain's ground colliders (layer 10), so a press lands on the pieces on the line.
 		GameObject camera = MainCamera();
 		camera.transform.position = new Vector3(0f, 0f, GUISettingss.maxCamPosZ);
 		camera.GetComponent<Camera>().farClipPlane = 20000f;
+		camera.GetComponent<Camera>().cullingMask = ~(1 << 10);
 		camera.AddComponent<CameraControl>();
+
+		// The navigation bar, the track files and the editor's screen.
+		new GameObject("Navigation").AddComponent<GUINavegation>();
+		new GameObject("Tracks").AddComponent<TrackRepository>();
+		new GameObject("GUIEditor").AddComponent<GUIEditor>();
 
 		// The terrains with their pieces, and the start and end points, whose height is dragged with the mouse before the line is drawn.
 		TerrainControl terrains = BuildTerrains(true).GetComponent<TerrainControl>();

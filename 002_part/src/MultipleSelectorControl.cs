@@ -171,7 +171,11 @@ public class MultipleSelectorControl : MonoBehaviour
     
     public virtual void OnMouseUp()
     {
-
+        // The group is dropped as a piece is: each piece it carried is released there (a bridge's far end renames its near end).
+        foreach(GameObject go in EditHelper.selectedObjects.ToArray())
+        {
+            ((TrackElementControl)go.GetComponent(typeof(TrackElementControl))).ReleaseObject();
+        }
     }
 
 }

@@ -1,14 +1,24 @@
+using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 13: the track editor, through the example's Editor scene and the game's own editor scripts, driven by the mouse.
-public class EditorTests
+// Job 13: the track editor, through the example's Editor scene, its screen and the game's own editor scripts, driven by the mouse
+// and the pad.
+public class EditorTests : System.IDisposable
 {
 	public EditorTests()
 	{
 		GameRun.NewHome();
 		Host.LoadScene("Editor");
 		Host.RunFrames(2);
+	}
+
+	// The pad found in a test is forgotten after it.
+	public void Dispose()
+	{
+		InputManager.iDSet = false;
+		InputManager.ctrlID1 = 0;
 	}
 
 	// The pointer (in pixels) over a world point of the track's plane.
@@ -28,17 +38,14 @@ public class EditorTests
 		Mouse(Screen(1500f, 0f), false, 2);
 	}
 
-	// What the editor's toolbar (GUIEditor's screen, not in the project) does when a piece is pressed there: a numbered clone of the
-	// terrain's prefab, selected, which follows the pointer until the button is released.
+	// Presses a piece's button on the editor's toolbar with the mouse: a numbered clone of the terrain's piece, selected, which follows
+	// the pointer until the button is released.
 	static GameObject Spawn(string prefabName, float x)
 	{
-		Mouse(new Vector3(x, 50f, 0f), true);
-		GameObject[] prefabs = GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainObjects();
-		int index = System.Array.FindIndex(prefabs, p => p.name == prefabName);
-		GameObject piece = Object.Instantiate(prefabs[index], Camera.main.ScreenToWorldPoint(new Vector3(x, 50f, 3000f)), Quaternion.identity);
-		piece.name = prefabName + "-" + index + "-" + ++GUIEditor.numOfObjects;
-		EditHelper.selectedObjects.Add(piece);
-		return piece;
+		Input.SetMouse(new Vector3(x, 50f, 0f), 0, true);
+		GUIHost.Click(LanguageManager.GetText(prefabName));
+		Host.RunFrames(1);
+		return Assert.Single(EditHelper.selectedObjects);
 	}
 
 	// Drags with the button held to the pointer position, then releases it there.
@@ -49,6 +56,19 @@ public class EditorTests
 	}
 
 	static Vector3 Point(int i) { return GUISettingss.currentTrackPoints[i]; }
+
+	// Ctrl held while each key is pressed in turn, a frame each.
+	static void Ctrl(params KeyCode[] keys)
+	{
+		Input.SetKey(KeyCode.LeftControl, true);
+		foreach (KeyCode key in keys)
+		{
+			Input.SetKey(key, true);
+			Host.RunFrames(1);
+			Input.SetKey(key, false);
+		}
+		Input.SetKey(KeyCode.LeftControl, false);
+	}
 
 	[Fact]
 	public void LineIsDrawnAndObstaclesArePlacedCopiedAndDeletedWithTheMouse()
@@ -63,9 +83,9 @@ public class EditorTests
 		for (int i = 1; i < points.Length; i++) Assert.True(points[i].x > points[i - 1].x);
 
 		// The terrain chosen on the editor's screen is built along the line.
-		GameObject.Find("Terrains").GetComponent<TerrainControl>().ActivateTerrain(0);
-		GUISettingss.isTerrainLoaded = true;
+		GUIHost.Click(LanguageManager.GetText("Terrain"));
 		Host.RunFrames(2);
+		Assert.True(GUISettingss.isTerrainLoaded);
 
 		// Dropped just under the line, the piece snaps onto its nearest point and stays there.
 		Vector3 spot = Screen(Point(30).x + 5f, Point(30).y - 30f);
@@ -77,14 +97,7 @@ public class EditorTests
 		Assert.Equal(name, piece.name);
 
 		// Ctrl+C, Ctrl+V: a second piece, selected, with the next number.
-		Input.SetKey(KeyCode.LeftControl, true);
-		Input.SetKey(KeyCode.C, true);
-		Host.RunFrames(1);
-		Input.SetKey(KeyCode.C, false);
-		Input.SetKey(KeyCode.V, true);
-		Host.RunFrames(1);
-		Input.SetKey(KeyCode.V, false);
-		Input.SetKey(KeyCode.LeftControl, false);
+		Ctrl(KeyCode.C, KeyCode.V);
 		Host.RunFrames(2);
 		GameObject[] pieces = GameObject.FindGameObjectsWithTag("TrackObject");
 		Assert.Equal(2, pieces.Length);
@@ -127,26 +140,32 @@ public class EditorTests
 		Assert.Empty(Host.errors);
 	}
 
-	[Fact]
-	public void BridgeIsBuiltBetweenItsTwoEnds()
+	// A bridge from the toolbar dropped on the line at point 30, then its far end pressed and dragged along the line to point 37.
+	static GameObject PlaceBridge()
 	{
 		DrawLine();
 		Vector3 spot = Screen(Point(30).x, Point(30).y - 30f);
 		GameObject bridge = Spawn("Bridge", spot.x);
-		string name = bridge.name;
 		Mouse(spot, true, 3);
 		Mouse(spot, false, 2);
-		Assert.Equal(Point(30), bridge.transform.position);
-
-		// The far end is pressed and dragged along the line; its distance is kept at 26.6 + a whole number of 52-unit steps.
 		GameObject far = GameObject.Find("Ex-Bridge_Out");
 		Mouse(Camera.main.WorldToScreenPoint(far.transform.position), true);
 		Drop(Screen(Point(37).x, Point(37).y));
 		Host.RunSeconds(2.5f, 0.25f);
-		float distance = Vector3.Distance(bridge.transform.position, far.transform.position);
+		return bridge;
+	}
+
+	[Fact]
+	public void BridgeIsBuiltBetweenItsTwoEnds()
+	{
+		GameObject bridge = PlaceBridge();
+		Assert.Equal(Point(30), bridge.transform.position);
+
+		// The far end's distance is kept at 26.6 + a whole number of 52-unit steps, and written in the near end's name.
+		Vector3 end = GameObject.Find("Ex-Bridge_Out").transform.position;
+		float distance = Vector3.Distance(bridge.transform.position, end);
 		Assert.Equal(26.6f + 52f * 5, distance, 2);
-		Vector3 end = far.transform.position;
-		Assert.Equal(name + "*" + end.x + "*" + end.y + "*" + end.z + "*1", bridge.name);
+		Assert.Equal(bridge.name.Split('*')[0] + "*" + end.x + "*" + end.y + "*" + end.z + "*1", bridge.name);
 
 		// Planks hinged one to the next, from the near end's body to the far end's.
 		BridgeBuilder builder = bridge.GetComponent<BridgeBuilder>();
@@ -154,6 +173,138 @@ public class EditorTests
 		Assert.Equal(Mathf.FloorToInt(distance / 51.5f) + 1, builder.pointA.childCount);
 		Assert.Equal(builder.pointA.parent.GetComponent<Rigidbody>(), first[0].connectedBody);
 		Assert.Equal(builder.pointB.parent.GetComponent<Rigidbody>(), last[1].connectedBody);
+		Assert.Empty(Host.errors);
+	}
+
+	// Saves the track from the screen's save dialog under the name typed.
+	static void Save(string name)
+	{
+		GUIHost.Click(LanguageManager.GetText("Save"));
+		Host.RunFrames(1);
+		GUIHost.Type(name);
+		GUIHost.Click(LanguageManager.GetText("Save"));
+		Host.RunFrames(3);
+	}
+
+	[Fact]
+	public void TrackMadeOnTheScreenIsSavedListedAndPlayed()
+	{
+		DrawLine();
+		GUIHost.Click(LanguageManager.GetText("Terrain"));
+		GUIHost.Click(LanguageManager.GetText("Terrain"));
+		Host.RunFrames(2);
+		Assert.Equal(1, GUISettingss.selectedTerrain);
+
+		// Two pieces from the toolbar dropped on the line; the box is then moved along it.
+		GameObject box = Spawn("Box", 600f);
+		Drop(Screen(Point(20).x, Point(20).y));
+		GameObject ramp = Spawn("Ramp", 600f);
+		Drop(Screen(Point(45).x, Point(45).y));
+		Mouse(Screen(Point(20).x, Point(20).y - 10f), true);
+		Drop(Screen(Point(30).x, Point(30).y - 10f));
+		Assert.Equal(new[] { "Box-2-1", "Ramp-1-2" }, new[] { box.name, ramp.name });
+		Assert.Equal(Point(30), box.transform.position);
+
+		Save("Hill Climb");
+		Assert.False(GUISettingss.isSaving);
+		Assert.True(File.Exists(new Track().GetCustomDirectoryPath() + "/Hill_Climb.trk"));
+		Assert.Equal(new[] { "Hill Climb" }, GUISettingss.customTrackList);
+
+		GUIHost.Click(LanguageManager.GetText("Play"));
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
+		Host.RunSeconds(1f);
+		Assert.Equal("Hill Climb", GUISettingss.trackName);
+		Assert.Equal(1, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+		Assert.Equal(Point(30).x, GameObject.Find("Box-2-1").transform.position.x);
+		Assert.Equal(Point(45).x, GameObject.Find("Ramp-1-2").transform.position.x);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void NameThatTrackRefusesShowsTheErrorAndSavesNothing()
+	{
+		DrawLine();
+		Save("../x");
+
+		Assert.True(GUISettingss.isSaving);
+		Assert.Contains(LanguageManager.GetText("Invalid track name"), GUIHost.Texts);
+		string custom = new Track().GetCustomDirectoryPath();
+		Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(custom), "*", SearchOption.AllDirectories));
+		Assert.Empty(GUISettingss.customTrackList);
+	}
+
+	[Fact]
+	public void SavedTrackOpensBackWithItsLineAndPiecesAndAGroupMovedBridgeKeepsItsFarEnd()
+	{
+		GameObject bridge = PlaceBridge(), far = GameObject.Find("Ex-Bridge_Out");
+
+		// Ctrl+A, then the group held a second and dragged 100 to the right.
+		Ctrl(KeyCode.A);
+		Host.RunFrames(1);
+		Vector3 centre = (bridge.transform.position + far.transform.position) * 0.5f;
+		Mouse(Screen(centre.x, centre.y), true, 12);
+		Drop(Screen(centre.x + 100f, centre.y));
+		Vector3 near = bridge.transform.position, end = far.transform.position;
+		Assert.Equal(Point(30).x + 100f, near.x, 2);
+		Vector3[] line = GUISettingss.currentTrackPoints;
+		Save("Bridge Track");
+
+		Host.LoadScene("Editor");
+		Host.RunFrames(2);
+		GUIHost.Click(LanguageManager.GetText("Open"));
+		Host.RunFrames(1);
+		GUIHost.Click("Bridge Track");
+		Host.RunSeconds(2.5f, 0.25f);
+		Assert.Equal(line, GUISettingss.currentTrackPoints);
+		Assert.True(GUISettingss.lineEnded && GUISettingss.isTerrainLoaded);
+		Assert.Equal(1, GUIEditor.numOfObjects);
+		Assert.True(Vector3.Distance(near, GameObject.Find(bridge.name).transform.position) < 0.01f);
+		Assert.True(Vector3.Distance(end, GameObject.Find("Ex-Bridge_Out").transform.position) < 0.01f, "far end at " + GameObject.Find("Ex-Bridge_Out").transform.position);
+		Assert.Empty(Host.errors);
+	}
+
+	// A pad button or axis (player 1's) held for a frame, then let go for a frame.
+	static void Pad(string name, float value = 1f)
+	{
+		Input.SetButton(name, true);
+		Input.SetAxis(name, value);
+		Host.RunFrames(1);
+		Input.SetButton(name, false);
+		Input.SetAxis(name, 0f);
+		Host.RunFrames(1);
+	}
+
+	[Fact]
+	public void PadUserOpensTheEditorFromThePauseBarAndPlacesAPieceThroughTheFocus()
+	{
+		GameRun.NewHome();
+		Input.SetJoystickNames("DUALSHOCK 4 Wireless Controller");
+		GameRun.StartToGame();
+		// Y pauses the Game; on the pause bar the d-pad steps right twice to Editor and A opens it.
+		Pad("joystick button 3 - 1");
+		Pad("8th axis - 1");
+		Pad("8th axis - 1");
+		Pad("joystick button 1 - 1");
+		Assert.True(Scenes.RunUntilLoaded("Editor", 1f));
+		Host.RunFrames(2);
+		Assert.False(GUINavegation.paused);
+		Assert.Equal(6f, Time.timeScale);
+
+		// The pencil drawn right with A held; once the line ends the focus is on Terrain, then four steps left on the last piece.
+		Input.SetButton("joystick button 1 - 1", true);
+		Input.SetAxis("X axis - 1", 1f);
+		Host.RunFrames(3);
+		Input.SetButton("joystick button 1 - 1", false);
+		Input.SetAxis("X axis - 1", 0f);
+		Host.RunFrames(2);
+		Assert.True(GUISettingss.lineEnded);
+		Pad("joystick button 1 - 1");
+		Assert.True(GUISettingss.isTerrainLoaded);
+		for (int i = 0; i < 4; i++) Pad("8th axis - 1", -1f);
+		Pad("joystick button 1 - 1");
+		GameObject[] pieces = GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainObjects();
+		Assert.Equal(pieces[pieces.Length - 1].name + "-" + (pieces.Length - 1) + "-1", Assert.Single(EditHelper.selectedObjects).name);
+		Assert.True(GUIMouse.show);
 		Assert.Empty(Host.errors);
 	}
 }

@@ -45,6 +45,13 @@ namespace UnityEngine
 			return enabled && GUIHost.TakeClick(text) ? !value : value;
 		}
 
+		// Shows the text; returns what the host typed into it (GUIHost.Type), else the text unchanged.
+		public static string TextField(Rect position, string text)
+		{
+			GUIHost.Draw(text);
+			return enabled ? GUIHost.TakeTyped(text) : text;
+		}
+
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
 		{
 			foreach (string t in texts) GUIHost.Draw(t);
@@ -74,6 +81,7 @@ namespace UnityEngine
 	public static class GUIHost
 	{
 		static readonly List<string> s_Clicks = new List<string>();
+		static string s_Typed;
 
 		/// <summary>Texts drawn since the frame began (empty texts are left out).</summary>
 		public static List<string> Texts { get; } = new List<string>();
@@ -88,10 +96,14 @@ namespace UnityEngine
 		/// <summary>Queues a click: the next enabled button, toggle or grid cell drawn with this text answers it.</summary>
 		public static void Click(string text) { s_Clicks.Add(text ?? ""); }
 
-		/// <summary>Forgets drawn texts, queued clicks, the skin and GUI state.</summary>
+		/// <summary>Queues typing: the next enabled text field drawn takes this text as its content.</summary>
+		public static void Type(string text) { s_Typed = text ?? ""; }
+
+		/// <summary>Forgets drawn texts, queued clicks and typing, the skin and GUI state.</summary>
 		public static void Reset()
 		{
 			s_Clicks.Clear();
+			s_Typed = null;
 			BeginGUI();
 			BeginFrame();
 		}
@@ -107,6 +119,14 @@ namespace UnityEngine
 		internal static void Draw(string text)
 		{
 			if (!string.IsNullOrEmpty(text)) Texts.Add(text);
+		}
+
+		internal static string TakeTyped(string text)
+		{
+			if (s_Typed == null) return text;
+			text = s_Typed;
+			s_Typed = null;
+			return text;
 		}
 
 		internal static bool TakeClick(string text)
