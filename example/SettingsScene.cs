@@ -1,5 +1,5 @@
-// The Settings scene: the navigation bar, the settings screen (GUISettingss), the settings panel (UISettings) and the previews
-// of the bikes and riders that turn to the choice of player 1 and wear its styles; the VR rig with its GUI screen.
+// The Settings scene: the navigation bar, the settings screen (GUISettingss), the settings panel (UISettings) and, for each
+// player, the previews of the bikes and riders that turn to the player's choice and wear its styles; the VR rig with its GUI screen.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -19,12 +19,16 @@ public static partial class Scenes
 		new GameObject("Navigation").AddComponent<GUINavegation>();
 		new GameObject("Settings").AddComponent<GUISettingss>();
 		BuildSettingsPanel(light.GetComponent<Light>());
-		BuildBikePreviews();
-		BuildRiderPreviews();
+		for (int player = 0; player < 2; player++)
+		{
+			BuildBikePreviews(player);
+			BuildRiderPreviews(player);
+		}
 		BuildVRRig(camera, null);
 	}
 
-	// The panel's controls, each wired to its UISettings handler as in the inspector: toggles, sliders and buttons with a label.
+	// The panel's controls, each wired to its UISettings handler as in the inspector: toggles, sliders and buttons with a label;
+	// the difficulty toggles are one toggle group, the language toggles another.
 	static void BuildSettingsPanel(Light light)
 	{
 		GameObject panel = new GameObject("UISettings");
@@ -33,9 +37,12 @@ public static partial class Scenes
 		ui.textDifficulty = Label(panel, "TextDifficulty");
 		ui.textSoundsVolume = Label(panel, "TextSoundsVolume");
 		ui.textMusicVolume = Label(panel, "TextMusicVolume");
-		foreach (string name in new[] { "Beginner", "Intermediate", "Advanced", "English", "French", "German", "Italian", "Portuguese",
-			"Spanish", "Russian", "Japanese", "Chinese", "Korean", "Arabic", "Hindi" })
-			UIControl<Toggle>(panel, ui, "button" + name, "OnClickButton" + name);
+		ToggleGroup difficulties = new GameObject("Difficulties").AddComponent<ToggleGroup>();
+		ToggleGroup languages = new GameObject("Languages").AddComponent<ToggleGroup>();
+		string[] toggles = { "Beginner", "Intermediate", "Advanced", "English", "French", "German", "Italian", "Portuguese",
+			"Spanish", "Russian", "Japanese", "Chinese", "Korean", "Arabic", "Hindi" };
+		for (int i = 0; i < toggles.Length; i++)
+			UIControl<Toggle>(panel, ui, "button" + toggles[i], "OnClickButton" + toggles[i]).group = i < 3 ? difficulties : languages;
 		foreach (string name in new[] { "FasterRender", "InitialAnimation", "ShowTable", "RelaxMode", "ShowInstructions" })
 			UIControl<Toggle>(panel, ui, "option" + name, "OnClickOption" + name);
 		UIControl<Slider>(panel, ui, "slideSoundsVolume", "OnChangeValueSlideSoundsVolume");
@@ -52,7 +59,7 @@ public static partial class Scenes
 	}
 
 	// A control named for its UISettings field, with a Text child; its event calls the handler.
-	static void UIControl<T>(GameObject panel, UISettings ui, string field, string handler) where T : Selectable
+	static T UIControl<T>(GameObject panel, UISettings ui, string field, string handler) where T : Selectable
 	{
 		GameObject go = new GameObject(char.ToUpper(field[0]) + field.Substring(1));
 		go.transform.SetParent(panel.transform, false);
@@ -63,6 +70,7 @@ public static partial class Scenes
 		if (control is Toggle toggle) toggle.onValueChanged.AddListener((UnityAction<bool>)m.CreateDelegate(typeof(UnityAction<bool>), ui));
 		if (control is Slider slider) slider.onValueChanged.AddListener((UnityAction<float>)m.CreateDelegate(typeof(UnityAction<float>), ui));
 		if (control is Button button) button.onClick.AddListener((UnityAction)m.CreateDelegate(typeof(UnityAction), ui));
+		return control;
 	}
 
 	static Material[] BlankMaterials(string name)
@@ -87,11 +95,14 @@ public static partial class Scenes
 		return preview;
 	}
 
-	// Player 1's bikes on their spinner; under a "Static" parent a bike waits for the spinner's ChangeStyle.
-	static void BuildBikePreviews()
+	// The player's bikes on their spinner, player 2's beside player 1's; under a "Static" parent a bike waits for the spinner's
+	// ChangeStyle.
+	static void BuildBikePreviews(int player)
 	{
-		GameObject spinner = new GameObject("MotosStatic");
+		GameObject spinner = new GameObject("MotosStatic" + (player == 0 ? "" : "2"));
+		spinner.transform.position = new Vector3(8f * player, 0f, 0f);
 		SpinnerMotos motos = spinner.AddComponent<SpinnerMotos>();
+		motos.selector = player;
 		Material[] styles = BlankMaterials("BikeStyle");
 		motos.Motos = new GameObject[4];
 		for (int i = 0; i < motos.Motos.Length; i++)
@@ -102,11 +113,14 @@ public static partial class Scenes
 		}
 	}
 
-	// Player 1's riders on their spinner: each Body wears the rider style, and the helmet (or the ponytail) with its style.
-	static void BuildRiderPreviews()
+	// The player's riders on their spinner, player 2's beside player 1's: each Body wears the rider style, and the helmet (or the
+	// ponytail) with its style.
+	static void BuildRiderPreviews(int player)
 	{
-		GameObject spinner = new GameObject("PilotsStatic");
+		GameObject spinner = new GameObject("PilotsStatic" + (player == 0 ? "" : "2"));
+		spinner.transform.position = new Vector3(8f * player, 0f, 0f);
 		SpinnerPilots pilots = spinner.AddComponent<SpinnerPilots>();
+		pilots.selector = player;
 		Material[] styles1 = BlankMaterials("RiderStyle"), styles2 = BlankMaterials("RiderStyleB");
 		Material[][] helmetStyles = { BlankMaterials("Helmet1Style"), BlankMaterials("Helmet2Style"), BlankMaterials("Helmet3Style"), BlankMaterials("Helmet4Style") };
 		pilots.Pilots = new GameObject[4];

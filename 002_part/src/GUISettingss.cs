@@ -129,7 +129,13 @@ public class GUISettingss : MonoBehaviour
 
 		gameMode = GUI.SelectionGrid(Row(400, 360, 0), gameMode, new string[] { LanguageManager.GetText("One Player"), LanguageManager.GetText("Two Players"), LanguageManager.GetText("Ghost Race") }, 3);
 		multiplayer = gameMode != 0;
-		selectedTerrain = GUI.SelectionGrid(Row(400, 360, 1), selectedTerrain, new string[] { LanguageManager.GetText("Mountain Chain"), LanguageManager.GetText("Desert Dunes"), LanguageManager.GetText("Mountain Path"), LanguageManager.GetText("Wood Track") }, 4);
+		// A terrain chosen is the one the next Game builds (TerrainControl takes selectedTerrain while firstTime is set).
+		int terrain = GUI.SelectionGrid(Row(400, 360, 1), selectedTerrain, new string[] { LanguageManager.GetText("Mountain Chain"), LanguageManager.GetText("Desert Dunes"), LanguageManager.GetText("Mountain Path"), LanguageManager.GetText("Wood Track") }, 4);
+		if (terrain != selectedTerrain)
+		{
+			selectedTerrain = terrain;
+			firstTime = true;
+		}
 		nightMode = GUI.Toggle(Row(400, 360, 2), nightMode, LanguageManager.GetText("Night Mode"));
 		decorate = GUI.Toggle(Row(400, 360, 3), decorate, LanguageManager.GetText("Decorate"));
 		replay = GUI.Toggle(Row(400, 360, 4), replay, LanguageManager.GetText("Replay"));

@@ -65,16 +65,26 @@ public class MenusTests : IDisposable
 		Assert.Empty(Host.errors);
 	}
 
+	// The panel's difficulty and language toggles that are on.
+	static string[] TogglesOn()
+	{
+		return Object.FindObjectsOfType<Toggle>().Where(t => t.isOn && t.name.StartsWith("Button")).Select(t => t.name).OrderBy(n => n).ToArray();
+	}
+
 	[Fact]
-	public void VolumeAndLanguageChosenInSettingsComeBackAtTheNextStart()
+	public void VolumeAndLanguageChosenInSettingsShowAtOnceAndComeBackAtTheNextStart()
 	{
 		string home = GameRun.NewHome();
 		Host.LoadScene("Settings");
 		Host.RunFrames(1);
 		GameObject.Find("SlideSoundsVolume").GetComponent<Slider>().value = 0.3f;
 		GameObject.Find("ButtonFrench").GetComponent<Toggle>().isOn = true;
+		GameObject.Find("ButtonAdvanced").GetComponent<Toggle>().isOn = true;
 		Host.RunFrames(2);
 		Assert.Equal(1, LanguageManager.loadedLang);
+		Assert.Equal("Difficulté", GameObject.Find("TextDifficulty").GetComponent<Text>().text);
+		Assert.Contains("Paramètres", GUIHost.Texts);
+		Assert.Equal(new[] { "ButtonAdvanced", "ButtonFrench" }, TogglesOn());
 		Application.Quit();
 
 		// A new start in the same home (fresh statics, English loaded as at launch).
@@ -84,10 +94,29 @@ public class MenusTests : IDisposable
 		GameRun.StartToGame();
 		Assert.Equal(0.3f, GUISettingss.volumeFX);
 		Assert.Equal(1, LanguageManager.loadedLang);
-		OpenSettings();
+		Host.RunFrames(1);
+		Assert.Contains("Nouvelle partie", GUIHost.Texts);
+		GUIHost.Click("Paramètres");
+		Assert.True(Scenes.RunUntilLoaded("Settings", 1f));
 		Host.RunFrames(1);
 		Assert.Equal(0.3f, GameObject.Find("SlideSoundsVolume").GetComponent<Slider>().value);
-		Assert.True(GameObject.Find("ButtonFrench").GetComponent<Toggle>().isOn);
+		Assert.Equal("Difficulté", GameObject.Find("TextDifficulty").GetComponent<Text>().text);
+		Assert.Equal(2, TogglesOn().Length);
+		Assert.Contains("ButtonFrench", TogglesOn());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TerrainChosenOnTheSettingsScreenIsTheOneTheNextGameBuilds()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		OpenSettings();
+		Choose(LanguageManager.GetText("Wood Track"));
+		GUIHost.Click(LanguageManager.GetText("Game"));
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
+		RunUntilRiding();
+		Assert.Equal(3, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
 		Assert.Empty(Host.errors);
 	}
 
@@ -124,6 +153,8 @@ public class MenusTests : IDisposable
 		Assert.False(pilots.Find("Pilot4/Helmet1").gameObject.activeSelf);
 		Assert.True(pilots.Find("Pilot4/Helmet2").gameObject.activeSelf);
 		Assert.Equal("Helmet2Style3", pilots.Find("Pilot4/Helmet2").GetComponent<Renderer>().sharedMaterial.name);
+		// Player 2's previews stand beside them, turned to player 2's bike and rider (2 each).
+		Assert.Equal((90f, 90f), (GameObject.Find("MotosStatic2").transform.localEulerAngles.y, GameObject.Find("PilotsStatic2").transform.localEulerAngles.y));
 
 		GUIHost.Click(LanguageManager.GetText("Game"));
 		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
