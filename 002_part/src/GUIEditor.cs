@@ -95,8 +95,9 @@ public class GUIEditor : MonoBehaviour
 			if (Item(LanguageManager.GetText("Help")))
 				showInstructions = GUISettingss.isHelping = !GUISettingss.isHelping;
 			GUI.enabled = GUISettingss.lineEnded;
+			// A piece button answers while held: one piece is taken, and carried until it is released (isObjectInstanced).
 			for (int i = 0; i < objLen; i++)
-				if (Item(LanguageManager.GetText(terrains.GetTerrainObjects()[i].name)))
+				if (Item(LanguageManager.GetText(terrains.GetTerrainObjects()[i].name), true) && !GUISettingss.isObjectInstanced)
 					Place(i);
 			if (Item(LanguageManager.GetText("Save")))
 			{
@@ -131,14 +132,17 @@ public class GUIEditor : MonoBehaviour
 		focus = System.Math.Clamp(focus, first, item - 1);
 	}
 
-	// The next item: a button in the toolbar along the bottom (where a piece dropped is deleted) or in the dialog's column,
-	// pressed by a click or by A while focused.
-	bool Item(string text)
+	// The next item: a button (or a repeat button) in the toolbar along the bottom (where a piece dropped is deleted) or in the
+	// dialog's column, pressed by a click or by A while focused; A's press is taken once, by the first OnGUI pass of the frame.
+	bool Item(string text, bool repeat = false)
 	{
 		int index = item++;
 		float width = Screen.width / (objLen + 5f);
 		Rect rect = toolbar ? new Rect((index + 1) * width, Screen.height - 84f, width, 84f) : new Rect(Screen.width * 0.5f - 150f, 200f + 50f * index, 300f, 45f);
-		bool pressedNow = GUI.Button(rect, text) || (pressed == index && GUI.enabled);
+		bool padPressed = pressed == index && GUI.enabled;
+		if (padPressed)
+			pressed = int.MinValue;
+		bool pressedNow = (repeat ? GUI.RepeatButton(rect, text) : GUI.Button(rect, text)) || padPressed;
 		if (GUISettingss.ps3 && focus == index)
 			GUI.SelectionGrid(rect, 0, new string[] { text }, 1);
 		return pressedNow;
@@ -158,6 +162,7 @@ public class GUIEditor : MonoBehaviour
 		piece.name = prefab.name + "-" + index + "-" + ++numOfObjects;
 		EditHelper.selectedObjects.Clear();
 		EditHelper.selectedObjects.Add(piece);
+		GUISettingss.isObjectInstanced = true;
 	}
 
 	// Saves the custom track under the name typed, spaces made '_' as the game names its files: the line, the terrain, the pieces

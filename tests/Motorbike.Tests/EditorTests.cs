@@ -38,13 +38,23 @@ public class EditorTests : System.IDisposable
 		Mouse(Screen(1500f, 0f), false, 2);
 	}
 
-	// Presses a piece's button on the editor's toolbar with the mouse: a numbered clone of the terrain's piece, selected, which follows
-	// the pointer until the button is released.
+	// Unity's IMGUI runs OnGUI more than once a frame: a second pass of the editor's screen after the frame's own.
+	static void SecondPass()
+	{
+		Object.FindObjectOfType<GUIEditor>()?.OnGUI();
+	}
+
+	// Presses a piece's button on the editor's toolbar with the mouse, held for two frames of two OnGUI passes (the repeat button
+	// answers each): one numbered clone of the terrain's piece, selected, which follows the pointer until the button is released.
 	static GameObject Spawn(string prefabName, float x)
 	{
 		Input.SetMouse(new Vector3(x, 50f, 0f), 0, true);
-		GUIHost.Click(LanguageManager.GetText(prefabName));
-		Host.RunFrames(1);
+		for (int pass = 0; pass < 4; pass++) GUIHost.Click(LanguageManager.GetText(prefabName));
+		for (int frame = 0; frame < 2; frame++)
+		{
+			Host.RunFrames(1);
+			SecondPass();
+		}
 		return Assert.Single(EditHelper.selectedObjects);
 	}
 
@@ -263,12 +273,13 @@ public class EditorTests : System.IDisposable
 		Assert.Empty(Host.errors);
 	}
 
-	// A pad button or axis (player 1's) held for a frame, then let go for a frame.
+	// A pad button or axis (player 1's) held for a frame (in the Editor, with a second pass of its screen), then let go for a frame.
 	static void Pad(string name, float value = 1f)
 	{
 		Input.SetButton(name, true);
 		Input.SetAxis(name, value);
 		Host.RunFrames(1);
+		SecondPass();
 		Input.SetButton(name, false);
 		Input.SetAxis(name, 0f);
 		Host.RunFrames(1);
@@ -300,6 +311,7 @@ public class EditorTests : System.IDisposable
 		Assert.True(GUISettingss.lineEnded);
 		Pad("joystick button 1 - 1");
 		Assert.True(GUISettingss.isTerrainLoaded);
+		Assert.Equal(0, GUISettingss.selectedTerrain);
 		for (int i = 0; i < 4; i++) Pad("8th axis - 1", -1f);
 		Pad("joystick button 1 - 1");
 		GameObject[] pieces = GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainObjects();

@@ -39,6 +39,9 @@ namespace UnityEngine
 			return enabled && GUIHost.TakeClick(text);
 		}
 
+		// Answers while the button is held; here each queued click of the host answers one call, as Button.
+		public static bool RepeatButton(Rect position, string text) { return Button(position, text); }
+
 		public static bool Toggle(Rect position, bool value, string text)
 		{
 			GUIHost.Draw(text);
