@@ -1,4 +1,4 @@
-// The About scene: the navigation bar, the purchase and licence screen (UIAbout) with its buttons, the in-app purchase dialog, the web
+// The About scene: the navigation bar and the pad readers, the purchase and licence screen (UIAbout) with its buttons, the in-app purchase dialog, the web
 // checkout and its processor toggles, and the store's dialogs.
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,6 +10,7 @@ public static partial class Scenes
 	{
 		MainCamera();
 		new GameObject("Navigation").AddComponent<GUINavegation>();
+		BuildInputReaders();
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 
 		GameObject store = new GameObject("UIAbout");

@@ -1,4 +1,4 @@
-// The Editor scene: the camera, the navigation bar, the track files, the editor's screen, the pencil and the line it draws between
+// The Editor scene: the camera, the navigation bar and the pad readers, the track files, the editor's screen, the pencil and the line it draws between
 // the start and end points, the terrains with their obstacle prefabs, the blueprint behind them where a box drag selects, the group
 // selector and the pad pointer.
 using UnityEngine;
@@ -16,6 +16,7 @@ public static partial class Scenes
 
 		// The navigation bar, the track files and the editor's screen.
 		new GameObject("Navigation").AddComponent<GUINavegation>();
+		BuildInputReaders();
 		new GameObject("Tracks").AddComponent<TrackRepository>();
 		new GameObject("GUIEditor").AddComponent<GUIEditor>();
 

@@ -1,4 +1,5 @@
-// The menus and input parts of the Game scene: the navigation bar, the pad readers (InputManager, VOS, XRI) and the VR rig.
+// The menus and input parts of the Game scene: the navigation bar, the pad readers (InputManager, VOS, XRI; built too in each scene
+// with the bar) and the VR rig.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -20,6 +21,14 @@ public static partial class Scenes
 		// In VR the HUD draws the navigation bar and its pause menu.
 		Object.FindObjectOfType<GameGUI>().guiNav = navigation.GetComponent<GUINavegation>();
 
+		BuildInputReaders();
+		GameObject globalVolume = GameObject.Find("Global Volume");
+		BuildVRRig(GameObject.Find("Main Camera"), globalVolume ? globalVolume.GetComponent<Volume>() : null);
+	}
+
+	// The pad readers, in every scene with the navigation bar: InputManager, VOS and XRI, its actions wired.
+	static void BuildInputReaders()
+	{
 		GameObject input = new GameObject("InputManager");
 		input.AddComponent<InputManager>();
 		input.AddComponent<VOSInputManager>();
@@ -30,19 +39,19 @@ public static partial class Scenes
 			if (!xrActions.ContainsKey(f.Name)) xrActions[f.Name] = new InputAction(f.Name.Substring(3));
 			f.SetValue(xri, InputActionReference.Create(xrActions[f.Name]));
 		}
-
-		GameObject globalVolume = GameObject.Find("Global Volume");
-		BuildVRRig(GameObject.Find("Main Camera"), globalVolume ? globalVolume.GetComponent<Volume>() : null);
 	}
 
-	// The VR rig (CameraSwitch turns it off outside VR, and the normal camera in VR): its camera ("Main Camera", the name the scripts
-	// find it by) with the listener, sliding after the bike; the GUI screen and plane that follow the VR camera; the renderer feature
+	// The VR rig (CameraSwitch turns it off outside VR, and the normal camera in VR): its camera ("Main Camera", the name and tag the
+	// scripts find it by) with the listener and, as the normal camera, the music, sliding after the bike; the GUI screen and plane that follow the VR camera; the renderer feature
 	// that draws the GUI plane and the post effects it sets.
 	static GameObject BuildVRRig(GameObject cameraOriginal, Volume volume)
 	{
 		GameObject rig = new GameObject("XR Origin");
 		GameObject vrCamera = new GameObject("Main Camera");
+		vrCamera.tag = "MainCamera";
 		vrCamera.transform.SetParent(rig.transform, false);
+		AudioSource music = cameraOriginal.GetComponent<AudioSource>();
+		if (music != null) vrCamera.AddComponent<AudioSource>().clip = music.clip;
 		GameObject listener = new GameObject("Listener");
 		listener.transform.SetParent(vrCamera.transform, false);
 		listener.AddComponent<AudioListener>();

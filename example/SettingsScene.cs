@@ -1,4 +1,4 @@
-// The Settings scene: the navigation bar, the settings screen (GUISettingss), the settings panel (UISettings) and, for each
+// The Settings scene: the navigation bar and the pad readers, the settings screen (GUISettingss), the settings panel (UISettings) and, for each
 // player, the previews of the bikes and riders that turn to the player's choice and wear its styles; the VR rig with its GUI screen.
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +17,7 @@ public static partial class Scenes
 		light.AddComponent<Light>().type = LightType.Directional;
 
 		new GameObject("Navigation").AddComponent<GUINavegation>();
+		BuildInputReaders();
 		new GameObject("Settings").AddComponent<GUISettingss>();
 		BuildSettingsPanel(light.GetComponent<Light>());
 		for (int player = 0; player < 2; player++)

@@ -4,6 +4,11 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
+	// The build, as the Splash's PlayIntroSound is set in the inspector for it: the desktop's by default; a Quest build is VR with the
+	// Oculus store, a visionOS build VR with the iOS App Store.
+	public static AppStore store = AppStore.Mobile;
+	public static bool vr = false;
+
 	static void BuildSplash()
 	{
 		// The intro: the camera flies along a random path around the logos, the cubes and letters burst, the floor mirrors the logo.
@@ -31,7 +36,8 @@ public static partial class Scenes
 		playIntro.buttonDownload.transform.Find("Text").gameObject.AddComponent<Text>();
 		playIntro.iapCheckout = intro.AddComponent<IAPCheckout>();
 		playIntro.iapCheckout.enabled = false;
-		playIntro.appStore = AppStore.Mobile;
+		playIntro.appStore = store;
+		playIntro.VR = vr;
 
 		GameObject tracks = new GameObject("Tracks");
 		tracks.AddComponent<Splash>().tracks = BuiltInTracks();

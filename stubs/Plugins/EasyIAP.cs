@@ -1,4 +1,4 @@
-// Stand-in of Gley.EasyIAP (in-app billing): it initialises and answers prices, but no purchase is ever paid; only a test's own SetBoughtForTest marks a product bought.
+// Stand-in of Gley.EasyIAP (in-app billing): it initialises (unless the device has no network) and answers prices, but no purchase is ever paid; only a test's own SetBoughtForTest marks a product bought.
 using System;
 using System.Collections.Generic;
 
@@ -31,17 +31,21 @@ namespace Gley.EasyIAP
 
 		private static bool initialized;
 
+		// With no network the store cannot be reached: initialisation fails, with no products.
 		public static void Initialize(Action<IAPOperationStatus, string, List<StoreProduct>> completeMethod)
 		{
-			initialized = true;
+			initialized = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
 			List<StoreProduct> products = new List<StoreProduct>();
 			foreach (ShopProductNames product in Enum.GetValues(typeof(ShopProductNames)))
 			{
-				products.Add(MakeProduct(product));
+				if (initialized)
+				{
+					products.Add(MakeProduct(product));
+				}
 			}
 			if (completeMethod != null)
 			{
-				completeMethod(IAPOperationStatus.Success, "Store initialized", products);
+				completeMethod(initialized ? IAPOperationStatus.Success : IAPOperationStatus.Fail, initialized ? "Store initialized" : "Store not reachable", products);
 			}
 		}
 
@@ -67,7 +71,11 @@ namespace Gley.EasyIAP
 			{
 				return;
 			}
-			if (initialized && bought.Contains(product))
+			if (!initialized)
+			{
+				completeMethod(IAPOperationStatus.Fail, "Store not initialized", MakeProduct(product));
+			}
+			else if (bought.Contains(product))
 			{
 				completeMethod(IAPOperationStatus.Success, product.ToString(), MakeProduct(product));
 			}

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 // Jobs 14, 15 and 16: the navigation bar, pause and kept settings; the rider and bike choice; gamepads and VR.
 public class MenusTests : IDisposable
 {
-	// The pads' and XR's state is static in the game: each test starts, and leaves it, as a run with neither.
+	// The pads' and XR's state is static in the game: each test starts, and leaves it, as a run with neither, on the desktop build.
 	public MenusTests() { Dispose(); }
 
 	public void Dispose()
@@ -19,6 +19,8 @@ public class MenusTests : IDisposable
 		InputManager.ctrlID1 = InputManager.ctrlID2 = 0;
 		GUISettingss.gamePad = GUISettingss.ps3 = PlayIntroSound.gamepadConnected = false;
 		foreach (InputAction action in Scenes.xrActions.Values) action.SetValue(0f);
+		Scenes.vr = false;
+		Scenes.store = AppStore.Mobile;
 	}
 
 	static string Active => SceneManager.GetActiveScene().name;
@@ -214,6 +216,60 @@ public class MenusTests : IDisposable
 		Host.RunFrames(1);
 		Assert.True(InputManager.GetButtonDown("A", 1));
 		Assert.True(InputManager.GetButton("DPL", 1));
+		Assert.Empty(Host.errors);
+	}
+
+	// A Quest build (the Splash's PlayIntroSound with VR on and the Oculus store) started to Game.
+	static void StartQuestBuild()
+	{
+		GameRun.NewHome();
+		Scenes.vr = true;
+		Scenes.store = AppStore.Oculus;
+		GameRun.StartToGame();
+		Assert.True(InputManager.xri);
+	}
+
+	// A controller button, or the stick pushed to x, held for a frame, then let go for a frame.
+	static void Controller(string action, float x = 0f)
+	{
+		for (int held = 1; held >= 0; held--)
+		{
+			if (x != 0f) Scenes.xrActions[action].SetValue(new Vector2(x * held, 0f));
+			else Scenes.xrActions[action].Press(held == 1);
+			Host.RunFrames(1);
+		}
+	}
+
+	[Fact]
+	public void VRPlayerReplaysTheRunFromTheEndMenu()
+	{
+		StartQuestBuild();
+		HudTests.WaitForCamera();
+		HudTests.RideToEnd(2f);
+		// The pointer on Replay, then the trigger presses it.
+		Choose(LanguageManager.GetText("Replay"));
+		Controller("IARtriggerButton");
+		Host.RunFrames(10);
+		Assert.True(Recorder.Instance.isPlayback);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void VRPlayerInSettingsPausesWithTheControllerAndGoesBackToGameThroughTheBar()
+	{
+		StartQuestBuild();
+		// B pauses the Game; the stick steps the bar right to Settings and the trigger opens it.
+		Controller("IARbuttonB");
+		Controller("IARthumbstick", 0.9f);
+		Controller("IARtriggerButton");
+		Assert.True(Scenes.RunUntilLoaded("Settings", 1f));
+		Host.RunFrames(2);
+
+		Controller("IARbuttonB");
+		Assert.True(GUINavegation.paused);
+		Controller("IARthumbstick", -0.9f);
+		Controller("IARtriggerButton");
+		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
 		Assert.Empty(Host.errors);
 	}
 

@@ -16,9 +16,10 @@ public class StoreTests : System.IDisposable
 		Host.RunFrames(2);
 	}
 
-	// The billing stand-ins and the processor choice are static: each test starts and leaves them fresh.
+	// The billing stand-ins, the processor choice and the network are static: each test starts and leaves them fresh.
 	public void Dispose()
 	{
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Gley.EasyIAP.API.ResetForTest();
 		ToggleProcessors.paypalProcessor = false;
 	}
@@ -59,13 +60,22 @@ public class StoreTests : System.IDisposable
 	}
 
 	[Fact]
-	public void StoreThatCouldNotBeReachedShowsTheInternetMessage()
+	public void WithNoNetworkTheAboutScreenShowsTheInternetMessageAndNoPurchaseStarts()
 	{
+		// The device offline, and the store not ready, as at a launch.
+		Application.internetReachability = NetworkReachability.NotReachable;
 		IAPCheckout.iapReady = false;
-		IAPCheckout.InitializationComplete(Gley.EasyIAP.IAPOperationStatus.Fail, "Store unavailable", null);
+		Host.LoadScene("About");
+		Host.RunFrames(2);
+		UIAbout ui = Object.FindObjectOfType<UIAbout>();
+		Assert.True(ui.dialogsStore.internetMsg.activeInHierarchy);
+		Assert.False(ui.dialogsStore.infoMsg.activeSelf);
+
+		ui.buttonLicence.onClick.Invoke();
+		ui.iapCheckout.iapDialogBuyButton.onClick.Invoke();
 		Host.RunFrames(1);
-		DialogsStore dialogs = Object.FindObjectOfType<UIAbout>().dialogsStore;
-		Assert.True(dialogs.internetMsg.activeInHierarchy);
-		Assert.False(dialogs.infoMsg.activeSelf);
+		Assert.Equal("Store not initialized", ui.dialogAbout.message.text);
+		Assert.False(UIAbout.unlocked);
+		Assert.Empty(Host.errors);
 	}
 }
