@@ -1,5 +1,5 @@
-// The About scene: the navigation bar and the pad readers, the purchase and licence screen (UIAbout) with its buttons, the in-app purchase dialog, the web
-// checkout and its processor toggles, and the store's dialogs.
+// The About scene: the navigation bar and the pad readers, the purchase and licence screen (UIAbout) with its buttons, the in-app
+// purchase dialog, the web checkout and its processor toggles, and the store's dialogs.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
-// The Editor scene: the camera, the navigation bar and the pad readers, the track files, the editor's screen, the pencil and the line it draws between
-// the start and end points, the terrains with their obstacle prefabs, the blueprint behind them where a box drag selects, the group
-// selector and the pad pointer.
+// The Editor scene: the camera, the navigation bar and the pad readers, the track files, the editor's screen, the pencil and the line
+// it draws between the start and end points, the terrains with their obstacle prefabs, the blueprint behind them where a box drag
+// selects, the group selector and the pad pointer.
 using UnityEngine;
 
 public static partial class Scenes

@@ -42,8 +42,8 @@ public static partial class Scenes
 	}
 
 	// The VR rig (CameraSwitch turns it off outside VR, and the normal camera in VR): its camera ("Main Camera", the name and tag the
-	// scripts find it by) with the listener and, as the normal camera, the music, sliding after the bike; the GUI screen and plane that follow the VR camera; the renderer feature
-	// that draws the GUI plane and the post effects it sets.
+	// scripts find it by) with the listener and, as the normal camera, the music, sliding after the bike; the GUI screen and plane
+	// that follow the VR camera; the renderer feature that draws the GUI plane and the post effects it sets.
 	static GameObject BuildVRRig(GameObject cameraOriginal, Volume volume)
 	{
 		GameObject rig = new GameObject("XR Origin");

@@ -1,5 +1,6 @@
-// The Settings scene: the navigation bar and the pad readers, the settings screen (GUISettingss), the settings panel (UISettings) and, for each
-// player, the previews of the bikes and riders that turn to the player's choice and wear its styles; the VR rig with its GUI screen.
+// The Settings scene: the navigation bar and the pad readers, the settings screen (GUISettingss), the settings panel (UISettings)
+// and, for each player, the previews of the bikes and riders that turn to the player's choice and wear its styles; the VR rig with
+// its GUI screen.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
