@@ -36,9 +36,9 @@ namespace Gley.EasyIAP
 		{
 			initialized = UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable;
 			List<StoreProduct> products = new List<StoreProduct>();
-			foreach (ShopProductNames product in Enum.GetValues(typeof(ShopProductNames)))
+			if (initialized)
 			{
-				if (initialized)
+				foreach (ShopProductNames product in Enum.GetValues(typeof(ShopProductNames)))
 				{
 					products.Add(MakeProduct(product));
 				}
