@@ -1,5 +1,5 @@
 // The About scene: the navigation bar and the pad readers, the purchase and licence screen (UIAbout) with its buttons, the in-app
-// purchase dialog, the web checkout and its processor toggles, and the store's dialogs.
+// purchase dialog, the web checkout and its processor toggles, the store's dialogs and the VR rig.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -8,7 +8,7 @@ public static partial class Scenes
 {
 	static void BuildAbout()
 	{
-		MainCamera();
+		GameObject camera = MainCamera();
 		new GameObject("Navigation").AddComponent<GUINavegation>();
 		BuildInputReaders();
 		new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -73,6 +73,7 @@ public static partial class Scenes
 		AboutButton("CloseButton", dialogs).onClick.AddListener(dialogsStore.ShowHideMe);
 		dialogs.SetActive(false);
 		infoButton.onClick.AddListener(dialogsStore.ShowHideMe);
+		BuildVRRig(camera, null);
 	}
 
 	// A uGUI text under the parent.

@@ -1,6 +1,6 @@
 // The Editor scene: the camera, the navigation bar and the pad readers, the track files, the editor's screen, the pencil and the line
 // it draws between the start and end points, the terrains with their obstacle prefabs, the blueprint behind them where a box drag
-// selects, the group selector and the pad pointer.
+// selects, the group selector, the pad pointer and the VR rig.
 using UnityEngine;
 
 public static partial class Scenes
@@ -58,6 +58,7 @@ public static partial class Scenes
 		GUIMouse mouse = pointer.AddComponent<GUIMouse>();
 		mouse.cursor = new Texture2D(32, 32);
 		mouse.cursor3D = new GameObject("Cursor3D");
+		BuildVRRig(camera, null);
 	}
 
 	// A start or end point (the terrains' marker): a press on it drags its height while the line is not drawn yet.

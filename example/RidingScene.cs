@@ -1,7 +1,7 @@
 // Riding, crash and respawn, and the cameras of the Game scene: the GameCamera on the Main Camera with its music and
-// the listener it moves, the touch controls, the checkpoint, roller and gas pieces of the tracks, the obstacles' hit sounds,
-// and what the live bike still needs (its frame collider, the rider's animations, a loose body and a recording for each helmet).
-// Art and sound are blank placeholders.
+// the listener it moves (its own object, live in VR too), the touch controls, the checkpoint, roller and gas pieces of the
+// tracks, the obstacles' hit sounds, and what the live bike still needs (its frame collider, the rider's animations, a loose
+// body and a recording for each helmet). Art and sound are blank placeholders.
 using System.Linq;
 using UnityEngine;
 
@@ -15,7 +15,6 @@ public static partial class Scenes
 		follow.rotSmooth = 1f;
 		follow.transitionDistance = 1000f;
 		follow.audioListen = new GameObject("Listener");
-		follow.audioListen.transform.SetParent(camera.transform, false);
 		follow.audioListen.AddComponent<AudioListener>();
 		follow.audioListen.AddComponent<AudioSource>();
 		follow.audioListen.AddComponent<ListenerController>();

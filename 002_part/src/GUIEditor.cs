@@ -130,6 +130,9 @@ public class GUIEditor : MonoBehaviour
 		if (GUISettingss.isHelping)
 			GUI.Box(new Rect(Screen.width * 0.5f - 300f, 100f, 600f, 300f), LanguageManager.GetText("EditorHelp"));
 		focus = System.Math.Clamp(focus, first, item - 1);
+		// In VR the screen draws the navigation bar, as the HUD does in Game.
+		if (GUISettingss.vr && Event.current.type == EventType.Repaint)
+			FindObjectOfType<GUINavegation>().OnGUItoTex();
 	}
 
 	// The next item: a button (or a repeat button) in the toolbar along the bottom (where a piece dropped is deleted) or in the

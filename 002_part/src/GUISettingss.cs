@@ -160,5 +160,8 @@ public class GUISettingss : MonoBehaviour
 				}
 			}
 		}
+		// In VR the screen draws the navigation bar, as the HUD does in Game.
+		if (vr && Event.current.type == EventType.Repaint)
+			FindObjectOfType<GUINavegation>().OnGUItoTex();
 	}
 }

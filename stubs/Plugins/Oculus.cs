@@ -1,4 +1,5 @@
-// Stand-in of Oculus.Platform: there is no Oculus runtime, so initialisation and entitlement answer with an error.
+// Stand-in of Oculus.Platform: the platform initialises, as on a Quest, and the entitlement (the licence) always answers with an
+// error.
 namespace Oculus.Platform
 {
 	public class Message
@@ -72,7 +73,7 @@ namespace Oculus.Platform
 	{
 		public static Request<Models.PlatformInitialize> AsyncInitialize(string appId = null)
 		{
-			return new Request<Models.PlatformInitialize>(new Models.Error(1, "Oculus platform is not available"));
+			return new Request<Models.PlatformInitialize>(null);
 		}
 	}
 
@@ -80,7 +81,7 @@ namespace Oculus.Platform
 	{
 		public static Request IsUserEntitledToApplication()
 		{
-			return new Request(new Models.Error(1, "User is not entitled: Oculus platform is not available"));
+			return new Request(new Models.Error(1, "User is not entitled"));
 		}
 	}
 }

@@ -21,6 +21,8 @@ public class MenusTests : IDisposable
 		foreach (InputAction action in Scenes.xrActions.Values) action.SetValue(0f);
 		Scenes.vr = false;
 		Scenes.store = AppStore.Mobile;
+		Application.platform = RuntimePlatform.LinuxPlayer;
+		PlayIntroSound.mobile = false;
 	}
 
 	static string Active => SceneManager.GetActiveScene().name;
@@ -219,12 +221,13 @@ public class MenusTests : IDisposable
 		Assert.Empty(Host.errors);
 	}
 
-	// A Quest build (the Splash's PlayIntroSound with VR on and the Oculus store) started to Game.
+	// A Quest build (the Splash's PlayIntroSound with VR on and the Oculus store, on Android) started to Game.
 	static void StartQuestBuild()
 	{
 		GameRun.NewHome();
 		Scenes.vr = true;
 		Scenes.store = AppStore.Oculus;
+		Application.platform = RuntimePlatform.Android;
 		GameRun.StartToGame();
 		Assert.True(InputManager.xri);
 	}
@@ -255,9 +258,13 @@ public class MenusTests : IDisposable
 	}
 
 	[Fact]
-	public void VRPlayerInSettingsPausesWithTheControllerAndGoesBackToGameThroughTheBar()
+	public void VRPlayerPausedInSettingsAndEditorSeesTheBarAndGoesBackToGameThroughIt()
 	{
 		StartQuestBuild();
+		// Locked (the entitlement refuses), and heard through one listener.
+		Host.RunFrames(1);
+		Assert.False(UIAbout.unlocked);
+		Assert.Single(Object.FindObjectsOfType<AudioListener>(), l => l.isActiveAndEnabled);
 		// B pauses the Game; the stick steps the bar right to Settings and the trigger opens it.
 		Controller("IARbuttonB");
 		Controller("IARthumbstick", 0.9f);
@@ -265,8 +272,17 @@ public class MenusTests : IDisposable
 		Assert.True(Scenes.RunUntilLoaded("Settings", 1f));
 		Host.RunFrames(2);
 
+		// Paused, the Settings screen and then the Editor's draw the bar.
 		Controller("IARbuttonB");
 		Assert.True(GUINavegation.paused);
+		Assert.Contains(LanguageManager.GetText("Editor"), GUIHost.Texts);
+		Controller("IARthumbstick", 0.9f);
+		Controller("IARtriggerButton");
+		Assert.True(Scenes.RunUntilLoaded("Editor", 1f));
+		Host.RunFrames(2);
+		Controller("IARbuttonB");
+		Assert.Contains(LanguageManager.GetText("About"), GUIHost.Texts);
+		Controller("IARthumbstick", -0.9f);
 		Controller("IARthumbstick", -0.9f);
 		Controller("IARtriggerButton");
 		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
