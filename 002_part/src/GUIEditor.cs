@@ -38,6 +38,7 @@ public class GUIEditor : MonoBehaviour
 		GUISettingss.isSaving = GUISettingss.isLoading = GUISettingss.isHelping = showInstructions = false;
 		GUISettingss.currentTrackPoints = new Vector3[0];
 		EditHelper.selectedObjects.Clear();
+		GUISettingss.isObjectInstanced = false;
 		numOfObjects = 0;
 	}
 

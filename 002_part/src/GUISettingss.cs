@@ -129,9 +129,11 @@ public class GUISettingss : MonoBehaviour
 
 		gameMode = GUI.SelectionGrid(Row(400, 360, 0), gameMode, new string[] { LanguageManager.GetText("One Player"), LanguageManager.GetText("Two Players"), LanguageManager.GetText("Ghost Race") }, 3);
 		multiplayer = gameMode != 0;
-		// A terrain chosen is the one the next Game builds (TerrainControl takes selectedTerrain while firstTime is set).
-		int terrain = GUI.SelectionGrid(Row(400, 360, 1), selectedTerrain, new string[] { LanguageManager.GetText("Mountain Chain"), LanguageManager.GetText("Desert Dunes"), LanguageManager.GetText("Mountain Path"), LanguageManager.GetText("Wood Track") }, 4);
-		if (terrain != selectedTerrain)
+		// A terrain chosen is the one the next Game builds (TerrainControl takes selectedTerrain while firstTime is set); once a
+		// Game has built it, none is shown chosen, as the next Game builds the track's own.
+		int shown = firstTime ? selectedTerrain : -1;
+		int terrain = GUI.SelectionGrid(Row(400, 360, 1), shown, new string[] { LanguageManager.GetText("Mountain Chain"), LanguageManager.GetText("Desert Dunes"), LanguageManager.GetText("Mountain Path"), LanguageManager.GetText("Wood Track") }, 4);
+		if (terrain != shown)
 		{
 			selectedTerrain = terrain;
 			firstTime = true;

@@ -331,7 +331,7 @@ public class RadioStation : MonoBehaviour
                 {
                     status = "failed";
                     www.Dispose();
-                    yield return null;
+                    yield break;
                 }
             }
             else

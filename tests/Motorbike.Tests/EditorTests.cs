@@ -123,6 +123,21 @@ public class EditorTests : System.IDisposable
 	}
 
 	[Fact]
+	public void PieceStillHeldWhenTheEditorIsLeftLetsTheNextEditorTakeOne()
+	{
+		DrawLine();
+		Spawn("Box", 300f);
+		GUIHost.Click(LanguageManager.GetText("Settings"));
+		Assert.True(Scenes.RunUntilLoaded("Settings", 1f));
+		GUIHost.Click(LanguageManager.GetText("Editor"));
+		Assert.True(Scenes.RunUntilLoaded("Editor", 1f));
+		Host.RunFrames(2);
+		DrawLine();
+		Spawn("Box", 300f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void PieceHeldAboveTheLineTurnsIn22_5DegreeStepsAndSnapsToTheGridWithCtrl()
 	{
 		DrawLine();

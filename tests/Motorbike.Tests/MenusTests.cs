@@ -115,12 +115,16 @@ public class MenusTests : IDisposable
 	{
 		GameRun.NewHome();
 		GameRun.StartToGame();
-		OpenSettings();
-		Choose(LanguageManager.GetText("Wood Track"));
-		GUIHost.Click(LanguageManager.GetText("Game"));
-		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
-		RunUntilRiding();
-		Assert.Equal(3, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+		// The second time, after the Game built it, the terrain is chosen again by a click on it.
+		for (int game = 0; game < 2; game++)
+		{
+			OpenSettings();
+			Choose(LanguageManager.GetText("Wood Track"));
+			GUIHost.Click(LanguageManager.GetText("Game"));
+			Assert.True(Scenes.RunUntilLoaded("Game", 1f));
+			RunUntilRiding();
+			Assert.Equal(3, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+		}
 		Assert.Empty(Host.errors);
 	}
 
@@ -349,6 +353,7 @@ public class MenusTests : IDisposable
 		Assert.Contains(LanguageManager.GetText("Game"), GUIHost.Texts);
 
 		TrackDownloader.GetInstance().isTrackLoaded = true;
+		GUIHost.Click(LanguageManager.GetText("Game"));
 		Assert.True(Scenes.RunUntilLoaded("Game", 1f));
 	}
 }

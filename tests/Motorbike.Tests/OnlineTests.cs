@@ -144,24 +144,22 @@ public class OnlineTests
 		Assert.Empty(Host.errors);
 	}
 
-	[Fact]
-	public void RadioFetchesCachesAndPlaysTheListedSongsInTurnAndOfflineItPlaysTheCachedOnes()
+	// A session online in a new home until the radio has played the given number of songs; the songs played, and the next start
+	// (offline, the same home) run until the radio plays or for 30 s.
+	static List<string> RadioOnlineThenOffline(int songs, out string home)
 	{
-		string home = GameRun.NewHome();
+		home = GameRun.NewHome();
 		List<string> played = new List<string>();
 		using (new OnlineServer())
 		{
 			GameRun.StartToGame();
 			AudioSource radio = GameObject.Find("Radio Station").GetComponent<AudioSource>();
-			for (int frame = 0; frame < 60 * 30 && played.Count < 2; frame++)
+			for (int frame = 0; frame < 60 * 30 && played.Count < songs; frame++)
 			{
 				Host.RunFrames(1);
 				if (radio.isPlaying && (played.Count == 0 || played[played.Count - 1] != radio.clip.name)) played.Add(radio.clip.name);
 			}
 		}
-		Assert.Equal(new[] { "1", "2" }, played.ToArray().OrderBy(s => s));
-		foreach (string song in new[] { "1.mp3", "2.mp3", "songs.txt" })
-			Assert.True(File.Exists(Path.Combine(home, GameFolder, "Songs", song)), song);
 		Assert.Empty(Host.errors);
 
 		GameRun.NewHome();
@@ -169,7 +167,27 @@ public class OnlineTests
 		GameRun.StartToGame();
 		AudioSource offline = GameObject.Find("Radio Station").GetComponent<AudioSource>();
 		for (int frame = 0; frame < 60 * 30 && !offline.isPlaying; frame++) Host.RunFrames(1);
-		Assert.True(offline.isPlaying);
+		return played;
+	}
+
+	[Fact]
+	public void RadioFetchesCachesAndPlaysTheListedSongsInTurnAndOfflineItPlaysTheCachedOnes()
+	{
+		List<string> played = RadioOnlineThenOffline(2, out string home);
+		Assert.Equal(new[] { "1", "2" }, played.ToArray().OrderBy(s => s));
+		foreach (string song in new[] { "1.mp3", "2.mp3", "songs.txt" })
+			Assert.True(File.Exists(Path.Combine(home, GameFolder, "Songs", song)), song);
+		Assert.True(GameObject.Find("Radio Station").GetComponent<AudioSource>().isPlaying);
+		Assert.Empty(Host.errors);
+	}
+
+	// One cached song is too few for the offline radio: it stays silent, without failing.
+	[Fact]
+	public void RadioOfflineWithOneCachedSongStaysSilent()
+	{
+		RadioOnlineThenOffline(1, out string home);
+		Assert.Equal(2, Directory.GetFiles(Path.Combine(home, GameFolder, "Songs")).Length);
+		Assert.False(GameObject.Find("Radio Station").GetComponent<AudioSource>().isPlaying);
 		Assert.Empty(Host.errors);
 	}
 

@@ -36,7 +36,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text)
 		{
 			GUIHost.Draw(text);
-			return enabled && GUIHost.TakeClick(text);
+			return GUIHost.TakeClick(text) && enabled;
 		}
 
 		// Answers while the button is held; here each queued click of the host answers one call, as Button.
@@ -45,7 +45,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, string text)
 		{
 			GUIHost.Draw(text);
-			return enabled && GUIHost.TakeClick(text) ? !value : value;
+			return GUIHost.TakeClick(text) && enabled ? !value : value;
 		}
 
 		// Shows the text; returns what the host typed into it (GUIHost.Type), else the text unchanged.
@@ -58,9 +58,8 @@ namespace UnityEngine
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
 		{
 			foreach (string t in texts) GUIHost.Draw(t);
-			if (!enabled) return selected;
 			for (int i = 0; i < texts.Length; i++)
-				if (GUIHost.TakeClick(texts[i])) return i;
+				if (GUIHost.TakeClick(texts[i])) return enabled ? i : selected;
 			return selected;
 		}
 
@@ -96,7 +95,8 @@ namespace UnityEngine
 			Event.current = new Event { type = EventType.Repaint };
 		}
 
-		/// <summary>Queues a click: the next enabled button, toggle or grid cell drawn with this text answers it.</summary>
+		/// <summary>Queues a click: the next button, toggle or grid cell drawn with this text takes it, and answers it if enabled
+		/// (a disabled one drops it, as in Unity).</summary>
 		public static void Click(string text) { s_Clicks.Add(text ?? ""); }
 
 		/// <summary>Queues typing: the next enabled text field drawn takes this text as its content.</summary>

@@ -65,7 +65,8 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
-		/// <summary>Setting a different value calls onValueChanged; turning it on turns the group's other toggles off.</summary>
+		/// <summary>Setting a different value calls onValueChanged; turning it on turns the group's other toggles off. In a group
+		/// (which, as Unity's by default, allows no switching off) the last toggle on stays on and calls onValueChanged(true).</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -73,8 +74,12 @@ namespace UnityEngine.UI
 			{
 				if (m_IsOn == value) return;
 				m_IsOn = value;
-				if (value && m_Group != null) m_Group.NotifyToggleOn(this);
-				onValueChanged.Invoke(value);
+				if (m_Group != null && (value || !m_Group.m_Toggles.Exists(t => t.m_IsOn)))
+				{
+					m_IsOn = true;
+					m_Group.NotifyToggleOn(this);
+				}
+				onValueChanged.Invoke(m_IsOn);
 			}
 		}
 
