@@ -15,6 +15,7 @@ public class GUIEditor : MonoBehaviour
 
 	TerrainControl terrains;
 	LineTracer tracer;
+	GUINavegation navigation;
 	// The track saved or opened last (the one Play plays), the name in the save dialog and the error it shows.
 	string trackName = "";
 	string typedName = "";
@@ -46,6 +47,7 @@ public class GUIEditor : MonoBehaviour
 	{
 		terrains = FindObjectOfType<TerrainControl>();
 		tracer = FindObjectOfType<LineTracer>();
+		navigation = FindObjectOfType<GUINavegation>();
 		objLen = terrains.GetTerrainObjects().Length;
 	}
 
@@ -133,7 +135,7 @@ public class GUIEditor : MonoBehaviour
 		focus = System.Math.Clamp(focus, first, item - 1);
 		// In VR the screen draws the navigation bar, as the HUD does in Game.
 		if (GUISettingss.vr && Event.current.type == EventType.Repaint)
-			FindObjectOfType<GUINavegation>().OnGUItoTex();
+			navigation.OnGUItoTex();
 	}
 
 	// The next item: a button (or a repeat button) in the toolbar along the bottom (where a piece dropped is deleted) or in the

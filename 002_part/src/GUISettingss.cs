@@ -107,6 +107,13 @@ public class GUISettingss : MonoBehaviour
 	int listType = trackType;
 	// The names of each player's choices, in the order of choices in OnGUI.
 	static readonly string[] choiceNames = { "Bike", "Bike Style", "Rider", "Rider Style", "Helmet", "Helmet Style" };
+	// The navigation bar, which the screen draws in VR.
+	GUINavegation navigation;
+
+	public virtual void Start()
+	{
+		navigation = FindObjectOfType<GUINavegation>();
+	}
 
 	static Rect Row(float x, float width, int row)
 	{
@@ -164,6 +171,6 @@ public class GUISettingss : MonoBehaviour
 		}
 		// In VR the screen draws the navigation bar, as the HUD does in Game.
 		if (vr && Event.current.type == EventType.Repaint)
-			FindObjectOfType<GUINavegation>().OnGUItoTex();
+			navigation.OnGUItoTex();
 	}
 }
