@@ -152,6 +152,10 @@ public class ElementDetonator : MonoBehaviour {
 		if (Recorder.Instance.WillPlaySound)
 			myAudio.PlayOneShot(sndExplosion, (GUISettingss.isOnReplay && !Recorder.Instance.WillPlaySound)?0F:GUISettingss.volumeFX);
 		gameObject.GetComponent<Renderer>().enabled = false;
+		for (j=0;j<otherRenderers.Length;j++){
+			if (otherRenderers[j] != null)
+				otherRenderers[j].enabled = false;
+		}
 		SetLayerRecursively(gameObject, 8);
 		myRigidbody.isKinematic = true;
 		hasDetonated = true;

@@ -102,7 +102,7 @@ public class Elevator : MonoBehaviour
 			{
 				dirVect = -Vector3.up;
                 if (transform.localPosition.y <= 1)
-                    myAudio.pitch = Mathf.Lerp(0.2F, 1, (1 - transform.localPosition.y));
+                    myAudio.pitch = Mathf.Lerp(1, 0.2F, (1 - transform.localPosition.y));
                 else if (transform.localPosition.y >= 5)
                     myAudio.pitch = Mathf.Lerp(1, 0.2F, transform.localPosition.y - 5);
                 // Arriving at the bottom snaps y to 0 and waits waitTime; the top snaps to 6 and
@@ -127,7 +127,7 @@ public class Elevator : MonoBehaviour
                     if (transform.localPosition.y <= 1)
                         myAudio.pitch = Mathf.Lerp(1, 0.2F, (1 - transform.localPosition.y));
                     else if (transform.localPosition.y >= 5)
-                        myAudio.pitch = Mathf.Lerp(0.2F, 1, transform.localPosition.y - 5);
+                        myAudio.pitch = Mathf.Lerp(1, 0.2F, transform.localPosition.y - 5);
 					if ((myTransform.localPosition.y >= 5.9f))
 					{
 						myTransform.localPosition = new Vector3(myTransform.localPosition.x, 6, myTransform.localPosition.z);

@@ -54,7 +54,7 @@ public class FrontWheel : MonoBehaviour
 		{
 			Moto2.isFrontOnAir = false;
 		}
-		else
+		else if (playerNumber == 2)
 		{
 			Moto2.isFrontOnAir2 = false;
 		}
@@ -76,7 +76,7 @@ public class FrontWheel : MonoBehaviour
 			{
 				Moto2.frontRot = Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal);
 			}
-			else
+			else if (playerNumber == 2)
 			{
 				Moto2.frontRot2 = Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal);
 			}
@@ -89,7 +89,7 @@ public class FrontWheel : MonoBehaviour
 		{
 			Moto2.isFrontOnAir = true;
 		}
-		else
+		else if (playerNumber == 2)
 		{
 			Moto2.isFrontOnAir2 = true;
 		}

@@ -79,12 +79,14 @@ public class GasControl : MonoBehaviour
     public virtual IEnumerator ParalizeRider(GameObject go)
     {
         PilotHead PH = (PilotHead) go.GetComponent(typeof(PilotHead));
-        // A rider already stunned is skipped, so overlapping clouds do not stack the effect; the
-        // stun starts 2 seconds after entry and lasts 21.
+        // A rider already stunned, or stunned by an earlier entry during this one's delay, is
+        // skipped, so overlapping clouds do not stack the effect; the stun starts 2 seconds after
+        // entry and lasts 21.
         if (PH.isParalized == false) {
             if (go)
                 go.SendMessage("PlayCough2");
             yield return new WaitForSeconds (2.0f);
+            if (PH.isParalized) yield break;
             PH.isParalized = true;
             yield return new WaitForSeconds (21.0f);
             if (go)

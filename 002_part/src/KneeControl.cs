@@ -21,8 +21,7 @@ public class KneeControl : MonoBehaviour {
 	{
 		myTransform = transform;
 		Transform findHips=transform;
-		// Stops at either "CADERA" or "Hips", but pilotHead is assigned only when the stop is
-		// "Hips".
+		// Stops at either "CADERA" or "Hips"; under "CADERA" the head is found by its PilotHead.
 		while(findHips.gameObject.name != "CADERA" && findHips.gameObject.name != "Hips")
 		{
 			findHips=findHips.parent;
@@ -32,6 +31,10 @@ public class KneeControl : MonoBehaviour {
 			if(findHips.gameObject.name == "Hips")
 			{
 				pilotHead = (PilotHead)((GameObject)findHips.Find("Spine/Chest/Neck/Head").gameObject ).GetComponent(typeof(PilotHead));
+			}
+			else
+			{
+				pilotHead = (PilotHead)findHips.GetComponentInChildren(typeof(PilotHead));
 			}
 			raiderAnim = (RiderAnimControl)transform.root.Find("Rider").GetComponent(typeof(RiderAnimControl));
 			

@@ -23,12 +23,14 @@ public class LevelControl : MonoBehaviour {
 	private Track track;
 
 	public static bool restart;
-	public static bool restarting;
+	// One restart lock per player, cleared 12 seconds after its restart.
+	public static bool[] restarting = new bool[2];
 	public GameObject globalVolume;
 
 	// Use this for initialization
 	public virtual void  Start (){
 		restart = false;
+		restarting = new bool[2];
 
 		if(EditHelper.selectedObjects!=null){
 			EditHelper.selectedObjects.Clear();
@@ -112,16 +114,16 @@ public class LevelControl : MonoBehaviour {
 	
 	}
 
-	public virtual IEnumerator RestartingControl(){
+	public virtual IEnumerator RestartingControl(int player){
 		yield return new WaitForSeconds(12f);
-		restarting = false;
+		restarting[player-1] = false;
 	}
 
 	public virtual void RestartLevel(int player){
-		if (restarting) return;
+		if (restarting[player-1]) return;
 		Debug.Log("RestartLevel");
-		restarting = true;
-		StartCoroutine(RestartingControl());
+		restarting[player-1] = true;
+		StartCoroutine(RestartingControl(player));
 
 		int i = 0;
 		if(player == 1){

@@ -111,7 +111,7 @@ public class Lift : MonoBehaviour {
 		if (GUISettingss.isOnReplay) return;
 		// Layers 8, 10 and 12 are ignored; only a body whose position lies above the lift starts a
 		// cycle, and a hit during a cycle does not restart it.
-		if ( !isWaiting && collision.gameObject.layer!=8 &&  collision.gameObject.layer!=10 && collision.gameObject.layer!=12 && (myTransform.InverseTransformPoint(collision.gameObject.transform.position).y > myTransform.localPosition.y)){
+		if ( !isWaiting && collision.gameObject.layer!=8 &&  collision.gameObject.layer!=10 && collision.gameObject.layer!=12 && (myTransform.InverseTransformPoint(collision.gameObject.transform.position).y > 0)){
 			isWaiting = true;
 			isSounding = false;
 			offsetTime = Time.time;

@@ -276,7 +276,11 @@ public class ParticleControl : MonoBehaviour
 		}
 		// Wood tracks report their surface on layer 10 as solid ground, not as track, so wood uses
 		// the road skid sound and never the dirt particles.
-		this.isOnSolid = (this.isWoodTrack && layer == 10) || layer == 11;
+		// Only the ground layers change it: touching anything else keeps the surface the wheel is on.
+		if (layer == 10 || layer == 11)
+		{
+			this.isOnSolid = (this.isWoodTrack && layer == 10) || layer == 11;
+		}
 		if (this.moto2.playerNumber == 1)
 		{
 			Moto2.isRearOnAir = false;
@@ -815,11 +819,14 @@ public class ElbowControl : MonoBehaviour
 		}
 		if (temp != null)
 		{
-			// Only a "Chest" rig gets a head link; FixedUpdate reads pilotHead, so a "HOMBROS" rig
-			// needs one set some other way.
+			// FixedUpdate reads pilotHead: under "HOMBROS" the head is found by its PilotHead.
 			if ((temp.gameObject).name == "Chest")
 			{
 				this.pilotHead = (PilotHead)((temp.Find("Neck/Head")).gameObject).GetComponent(typeof(PilotHead));
+			}
+			else
+			{
+				this.pilotHead = (PilotHead)temp.GetComponentInChildren(typeof(PilotHead));
 			}
 			this.raiderAnim = (RiderAnimControl)((this.transform.root.Find("Rider")).GetComponent(typeof(RiderAnimControl)));
 		}

@@ -97,7 +97,7 @@ public class PilotCollision : MonoBehaviour {
 			}
 		// Touching a collider under a parent named Start2 or End2 crashes the rider regardless of
 		// speed.
-		if(collision.gameObject.name.Contains("Collider") && (collision.transform.parent.name.Contains("Start2")  || collision.transform.parent.name.Contains("End2")))
+		if(collision.gameObject.name.Contains("Collider") && collision.transform.parent!=null && (collision.transform.parent.name.Contains("Start2")  || collision.transform.parent.name.Contains("End2")))
 		{
 				if(!animcontrol.isCrashed)
 				{

@@ -27,10 +27,12 @@ public class Shell : MonoBehaviour
 	public static string shell(string filename, string arguments)
 	{
 		Process process = Shell.shellp(filename, arguments);
-		// Reads stdout to the end before waiting, so a full output pipe cannot block the child
-		// forever.
+		// Stderr is drained in the background and stdout read to the end before waiting, so a full
+		// pipe cannot block the child forever.
+		process.BeginErrorReadLine();
 		string result = process.StandardOutput.ReadToEnd();
 		process.WaitForExit();
+		process.Dispose();
 		return result;
 	}
 }

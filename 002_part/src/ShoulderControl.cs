@@ -23,9 +23,11 @@ public class ShoulderControl : MonoBehaviour {
 			root = root.parent;
 		}
 		if(root!=null){
-			// pilotHead is set only under "Chest" but FixedUpdate reads it every step.
+			// FixedUpdate reads pilotHead every step: under "HOMBROS" the head is found by its PilotHead.
 			if(root.gameObject.name=="Chest"){
 				pilotHead = (PilotHead) root.Find("Neck/Head").gameObject.GetComponent(typeof(PilotHead));
+			}else{
+				pilotHead = (PilotHead) root.GetComponentInChildren(typeof(PilotHead));
 			}
 			raiderAnim = (RiderAnimControl) transform.root.Find("Rider").GetComponent(typeof(RiderAnimControl));
 		}

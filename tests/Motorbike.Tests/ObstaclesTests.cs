@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -94,6 +95,18 @@ public class ObstaclesTests
 		Assert.True(bottom && backUp);
 		Assert.True(top);
 
+		// The lift, landed on, rises after its delay to its top, holds there, then sinks; landed on again while still up, it
+		// rises again.
+		Lift lift = Piece<Lift>("Lift");
+		Collider load = new GameObject("Load").AddComponent<BoxCollider>();
+		for (int landing = 0; landing < 2; landing++)
+		{
+			load.transform.position = lift.transform.position + Vector3.up;
+			lift.SendMessage("OnCollisionEnter", new Collision(load, Vector3.zero));
+			Simulate(landing == 0 ? 1.6f : 1.2f, () => { }, (lift.GetComponent<Rigidbody>(), 0f, 0.2f));
+			Assert.InRange(lift.transform.localPosition.y, landing == 0 ? 0.1f : 0.2f, 0.2f);
+		}
+
 		// The bar blows up once both wheels touch it: it pushes the bodies in range away and crashes the rider.
 		BarDetonator bar = Piece<BarDetonator>("ExplosiveBar");
 		Rigidbody frame = moto.GetComponent<Rigidbody>();
@@ -105,6 +118,17 @@ public class ObstaclesTests
 		Assert.True(frame.velocity.x < before.x);
 		Assert.True(moto.GetComponentInChildren<RiderAnimControl>().isCrashed);
 		Assert.False(bar.GetComponent<Renderer>().enabled);
+
+		// A mine blown in the replay hides its parts as the live blast does.
+		ElementDetonator mine = Piece<ElementDetonator>("Mine");
+		GUISettingss.isOnReplay = true;
+		Host.RunFrames(1);
+		Renderer fuse = mine.transform.Find("Fuse").GetComponent<Renderer>();
+		Assert.True(fuse.enabled);
+		mine.SendMessage("OnTriggerEnter", front);
+		GUISettingss.isOnReplay = false;
+		Assert.True(mine.GetComponent<Detonator>().exploded);
+		Assert.False(mine.GetComponent<Renderer>().enabled || fuse.enabled);
 
 		// The mill's whir is pitched by the spin of its blades.
 		Rigidbody blades = Piece<MillController>("Mill").GetComponent<Rigidbody>();
@@ -144,5 +168,9 @@ public class ObstaclesTests
 	public void ShellReturnsTheOutputOfACommand()
 	{
 		Assert.Equal("obstacles\n", Shell.shell("echo", "obstacles"));
+		// A command that also writes much to its error stream ends as well.
+		Task<string> noisy = Task.Run(() => Shell.shell("sh", "-c \"head -c 200000 /dev/zero >&2; echo obstacles\""));
+		Assert.True(noisy.Wait(20000));
+		Assert.Equal("obstacles\n", noisy.Result);
 	}
 }

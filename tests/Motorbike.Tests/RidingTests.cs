@@ -20,6 +20,40 @@ public class RidingTests
 		GameObject.Find(part).SendMessage(message, new Collision(other, relativeVelocity));
 	}
 
+	static Transform Bone(string name, Transform parent)
+	{
+		Transform bone = new GameObject(name).transform;
+		bone.SetParent(parent, false);
+		return bone;
+	}
+
+	// A ragdoll part with its script, as the bike's rider has them.
+	static Rigidbody Limb<T>(string name, Transform parent) where T : Component
+	{
+		Transform limb = Bone(name, parent);
+		Rigidbody body = limb.gameObject.AddComponent<Rigidbody>();
+		limb.gameObject.AddComponent<CharacterJoint>();
+		limb.gameObject.AddComponent<T>();
+		return body;
+	}
+
+	// A rider rigged with the other bone names the scripts know, CADERA for the hips and HOMBROS for the chest: its knee, shoulder
+	// and elbow (the rider and the head only hold their state). Returns their bodies.
+	static Rigidbody[] RigWithSpanishNames()
+	{
+		Transform rider = Bone("Rider", new GameObject("Rig").transform);
+		RiderAnimControl anim = rider.gameObject.AddComponent<RiderAnimControl>();
+		anim.enabled = false;
+		anim.playerNumber = 1;
+		Transform hips = Bone("CADERA", rider), chest = Bone("HOMBROS", hips);
+		Bone("CABEZA", chest).gameObject.AddComponent<PilotHead>().enabled = false;
+		Rigidbody knee = Limb<KneeControl>("Left Knee", hips), shoulder = Limb<ShoulderControl>("Left Arm", chest);
+		Rigidbody elbow = Limb<ElbowControl>("Left Elbow", shoulder.transform);
+		Bone("Left Hand", elbow.transform);
+		knee.GetComponent<KneeControl>().kneeTorque = shoulder.GetComponent<ShoulderControl>().shoulderTorque = elbow.GetComponent<ElbowControl>().elbowTorque = 50f;
+		return new[] { knee, shoulder, elbow };
+	}
+
 	static Collider Box() { return Object.FindObjectsOfType<TrackElementControl>().First(p => p.name.StartsWith("Box")).GetComponent<Collider>(); }
 
 	// Starts the game, then plays a custom track holding a checkpoint and a box (pieces by their index in the terrain's list).
@@ -67,10 +101,13 @@ public class RidingTests
 		string[] wheels = { "Moto(Clone)/TRIAL/RearWheel", "Moto(Clone)/TRIAL/Manubrio/FrontWheel" };
 		foreach (string wheel in wheels) Touch(wheel, "OnCollisionExit", ground, Vector3.zero);
 		Assert.True(Moto2.isRearOnAir && Moto2.isFrontOnAir);
+		Rigidbody[] spanish = RigWithSpanishNames();
 		Input.SetAxis("Body Lean", 1f);
 		Host.RunSeconds(0.2f);
 		Assert.True(GameObject.Find("Moto(Clone)/Rider/Hips/Left Leg/Left Knee").GetComponent<Rigidbody>().angularVelocity.z < 0f);
 		Assert.True(GameObject.Find("Moto(Clone)/Rider/Hips/Right Leg").GetComponent<Rigidbody>().linearVelocity.x > 0f);
+		// A rider rigged with the other bone names leans as well.
+		Assert.All(spanish, part => Assert.True(part.angularVelocity.z < 0f, part.name));
 
 		foreach (string wheel in wheels) Touch(wheel, "OnCollisionEnter", ground, Vector3.zero);
 		Assert.False(Moto2.isRearOnAir || Moto2.isFrontOnAir);
@@ -169,6 +206,38 @@ public class RidingTests
 		Host.RunSeconds(0.1f);
 		for (int i = 0; i < 80 && !(GUISettingss.isCameraReady && GUISettingss.isCameraReady2); i++) Host.RunSeconds(0.25f);
 		Assert.True(GUISettingss.isCameraReady && GUISettingss.isCameraReady2);
+	}
+
+	// The host's part of a press of a button: down for one frame, then up.
+	static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		Host.RunFrames(1);
+		Input.SetButton(button, false);
+		Host.RunFrames(1);
+	}
+
+	[Fact]
+	public void EachPlayerRestartsOnItsOwnAndANewGameDoesNotKeepTheRestartLock()
+	{
+		StartTwoPlayers(1);
+		GameObject first = GameObject.Find("Moto(Clone)"), second = GameObject.Find("Moto2");
+		Press("Restart");
+		Press("Restart 2");
+		Host.RunSeconds(0.5f);
+		Assert.True(first == null && second == null);
+		Assert.NotNull(GameObject.Find("Moto(Clone)"));
+		Assert.NotNull(GameObject.Find("Moto2"));
+
+		// A new game at once: its first restart is not held by the last one's lock.
+		Host.LoadScene("Game");
+		for (int i = 0; i < 100 && GameObject.Find("Moto(Clone)") == null; i++) Host.RunSeconds(0.1f);
+		first = GameObject.Find("Moto(Clone)");
+		Press("Restart");
+		Host.RunSeconds(0.5f);
+		Assert.True(first == null);
+		Assert.NotNull(GameObject.Find("Moto(Clone)"));
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
