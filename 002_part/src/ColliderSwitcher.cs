@@ -20,8 +20,8 @@ public class ColliderSwitcher : MonoBehaviour {
 				ChangeChildren(colliderOld.transform, true);
 			}
 			else{
-				// Track names starting with a number below numLimitOnline use the old set; a name
-				// that does not parse leaves both sets disabled.
+				// Track names starting with a number below numLimitOnline use the old set; any other
+				// name, numbered or not, uses the new set.
 				string[] splitNo = GUISettingss.trackName.Split(' ');
 				try{
 					if (int.Parse(splitNo[0])<numLimitOnline){
@@ -32,7 +32,7 @@ public class ColliderSwitcher : MonoBehaviour {
 					}
 				}
 				catch (System.Exception ){
-					
+					ChangeChildren(colliderNew.transform, true);
 				}
 			}
 		}

@@ -49,8 +49,8 @@ public class CubemapGenerator : MonoBehaviour
 		cam.transform.position = transform.position;
 		// The mask 63 sets all six face bits, so every cubemap face is rendered.
 		cam.RenderToCubemap (rtex, 63);
-		// This destroys only the Camera component, and the hidden helper GameObject stays.
-		DestroyImmediate(cam);
+		// The hidden helper GameObject goes with its camera.
+		DestroyImmediate(cam.gameObject);
 	}
 
 	public virtual void  OnDisable ()

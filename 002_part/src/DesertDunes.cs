@@ -33,6 +33,8 @@ public class DesertDunes : MonoBehaviour
 	private Vector3[] myMeshVertices;
 	private Texture2D blendTexture;
 	private Texture2D trackTexture;
+	private Texture origBlendMap;
+	private Texture2D blendMapCopy;
 	private bool[] canPlant;
 	private bool isLoaded;
 	private bool hasChanged;
@@ -126,7 +128,9 @@ public class DesertDunes : MonoBehaviour
 			if(plantsArr != null){
 				plantsArr = new List<object>();
 			}
+			UnityEngine.Object.Destroy(collider2.GetComponent<MeshFilter>().sharedMesh);
 			UnityEngine.Object.Destroy(collider2);
+			UnityEngine.Object.Destroy(blendMapCopy);
 		}
 		else
 			Init ();
@@ -167,7 +171,7 @@ public class DesertDunes : MonoBehaviour
 				// row, so the ends are flat before smoothing.
 				if (i < sideOffset) {
 					tempMountainData [i] [j] = (System.Object) innerArray [0].y;
-				} else if (i >= arrayLength - sideOffset - 2) {
+				} else if (i >= arrayLength - sideOffset - 1) {
 					tempMountainData [i] [j] = (System.Object) innerArray [innerArray.Length - 1].y;
 				} else {
 					// Columns baseSideOffset to baseSideOffset + 2 carry the track height itself,
@@ -193,12 +197,12 @@ public class DesertDunes : MonoBehaviour
 		}
 
 		float pondHeightSum = 0;
-		// Averages 20 points around the middle of the track, so innerArray needs at least 20
-		// points. The result sets the noise base in SmoothMore and the pyramid height.
-		for(int i = (int)((innerArray.Length*0.5f)-10f); i < (innerArray.Length*0.5f)+10f; i++){
+		// Averages 20 points around the middle of the track, or all of a shorter one. The result
+		// sets the noise base in SmoothMore and the pyramid height.
+		for(int i = Math.Max(0, (int)((innerArray.Length*0.5f)-10f)); i < Mathf.Min(innerArray.Length, (innerArray.Length*0.5f)+10f); i++){
 			pondHeightSum += innerArray[i].y;
 		}
-		pondHeight = pondHeightSum / 20;
+		pondHeight = pondHeightSum / Math.Min(20, innerArray.Length);
 		
 		mountainData = tempMountainData;
 	}
@@ -255,7 +259,7 @@ public class DesertDunes : MonoBehaviour
 		for (j = 0; j < arrayWidth + 2 + 1; j++) {
 			for (i = arrayLength - sideDownOffset; i < arrayLength; i++) {
 				height = -(float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + GUISettingss.maxLineHeight + heightOffset) / Mathf.Pow (sideDownOffset, 2);
-				mountainData [i] [j] = float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + height * Mathf.Pow ((i - arrayLength) + sideDownOffset, 2);
+				mountainData [i] [j] = float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + height * Mathf.Pow ((i - arrayLength) + sideDownOffset + 1, 2);
 			}
 		}
 	}
@@ -322,7 +326,7 @@ public class DesertDunes : MonoBehaviour
 			for (i = arrayLength - sideDownOffset; i < arrayLength; i++) {
 				if (j <= baseSideOffset + 2) {
 					height = -(float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + GUISettingss.maxLineHeight + heightOffset) / Mathf.Pow (sideDownOffset, 2);
-					mountainData [i] [j] = float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + height * Mathf.Pow ((i - arrayLength) + sideDownOffset, 2);
+					mountainData [i] [j] = float.Parse (mountainData [(arrayLength - sideDownOffset) - 1] [j].ToString ()) + height * Mathf.Pow ((i - arrayLength) + sideDownOffset + 1, 2);
 				} else {
 					height = tempSmoothArray [i] / Mathf.Pow (baseSideOffset, 2);
 					mountainData [i] [j] = (float.Parse (mountainData [i] [baseSideOffset].ToString ()) + height * Mathf.Pow ((j - baseSideOffset) - 2, 2));
@@ -369,7 +373,7 @@ public class DesertDunes : MonoBehaviour
 				myMeshVertices [j * arrayLength + i] = 
 					new Vector3 (xOrigin + i * xDif,
 				             	float.Parse (mountainData [i] [j].ToString ()), 
-				              	zOrigin +(j + baseSideOffset - origBaseOffset - 1) * GUISettingss.lineWidth * mountainWidthFactor * (1/((float)lineSmoothFactor+1)));
+				              	GUISettingss.lineWidth + (j - baseSideOffset - 2) * GUISettingss.lineWidth * mountainWidthFactor * (1/((float)lineSmoothFactor+1)));
 				if( j >= baseSideOffset+6 && j<arrayWidth-1 && i >= sideDownOffset && i < arrayLength-sideDownOffset){
 					// The steepest of the four neighbour gradients decides plantability. The x
 					// steps use xDif and the z steps use yDif.
@@ -451,7 +455,7 @@ public class DesertDunes : MonoBehaviour
 		int difX = 6;
 
 		int difZNum = ((arrayLength - sideDownOffset*2) / difZ);
-		int difXNum = ((arrayWidth-7-baseSideOffset) / difX);
+		int difXNum = Math.Max(1, (arrayWidth-7-baseSideOffset) / difX);
 
 		float canPlantPerpendicularLength = (arrayLength - sideDownOffset*2);
 
@@ -516,6 +520,7 @@ public class DesertDunes : MonoBehaviour
 			tempPyramid.localPosition = new Vector3(0,pondHeight - 50f, 4700);
 			
 			tempPyramid.localRotation = Quaternion.Euler (0, UnityEngine.Random.Range (0, 360), 0);
+			plantsArr.Add ((System.Object)tempPyramid);
 		}
 
 		// canPlant is discarded here, so this method must run after GenerateMesh and only once per
@@ -636,9 +641,12 @@ public class DesertDunes : MonoBehaviour
 		
 		this.blendTexture.Apply();
 
-		// Works on a copy of the material's _BlendMap, so the shared source texture is not
-		// changed.
-		Texture2D tempTex = ((Texture2D)Texture2D.Instantiate (GetComponent<Renderer> ().material.GetTexture ("_BlendMap")));
+		// Works on a copy of the material's own _BlendMap, kept from the first build, so the source
+		// texture is not changed; DeactivateTerrain destroys the copy.
+		if (!origBlendMap) {
+			origBlendMap = GetComponent<Renderer> ().material.GetTexture ("_BlendMap");
+		}
+		Texture2D tempTex = blendMapCopy = ((Texture2D)Texture2D.Instantiate (origBlendMap));
 
 		TextureScaler.scale(this.blendTexture,tempTex.width,tempTex.height, FilterMode.Bilinear);
 

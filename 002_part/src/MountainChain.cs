@@ -92,6 +92,10 @@ public class MountainChain : MonoBehaviour
 
 	private Texture2D trackTexture;
 
+	private Texture origBlendMap;
+
+	private Texture2D blendMapCopy;
+
 	private bool[] canPlant;
 
 	private bool isLoaded;
@@ -197,7 +201,16 @@ public class MountainChain : MonoBehaviour
 		{
 			plantsArr = new List<object>();
 		}
+		if ((bool)tpond)
+		{
+			UnityEngine.Object.Destroy(tpond.gameObject);
+		}
+		if ((bool)collider2)
+		{
+			UnityEngine.Object.Destroy(((MeshFilter)collider2.GetComponent(typeof(MeshFilter))).sharedMesh);
+		}
 		UnityEngine.Object.Destroy(collider2);
+		UnityEngine.Object.Destroy(blendMapCopy);
 	}
 
 	public virtual void Create2DArray()
@@ -235,7 +248,7 @@ public class MountainChain : MonoBehaviour
 				{
 					list[num][num2] = innerArray[0].y;
 				}
-				else if (num >= arrayLength - sideOffset - 2)
+				else if (num >= arrayLength - sideOffset - 1)
 				{
 					list[num][num2] = innerArray[innerArray.Length - 1].y;
 				}
@@ -249,16 +262,16 @@ public class MountainChain : MonoBehaviour
 		}
 
 		float num3 = 0f;
-		// The pond level is the mean height of the 20 line points around the middle of the line.
-		// The loop runs from Length / 2 - 10 up to Length / 2 + 10, so the line needs at least
-		// about 20 points or the index goes out of range.
-		num = (int)((float)innerArray.Length * 0.5f - 10f);
-		while ((float)num < (float)innerArray.Length * 0.5f + 10f)
+		// The pond level is the mean height of the 20 line points around the middle of the line,
+		// or of all the points of a shorter line. The loop runs from Length / 2 - 10 up to Length /
+		// 2 + 10, kept inside the line.
+		num = Math.Max(0, (int)((float)innerArray.Length * 0.5f - 10f));
+		while ((float)num < Mathf.Min((float)innerArray.Length, (float)innerArray.Length * 0.5f + 10f))
 		{
 			num3 += innerArray[num].y;
 			num++;
 		}
-		pondHeight = num3 / 20f;
+		pondHeight = num3 / (float)Math.Min(20, innerArray.Length);
 		mountainData = list;
 	}
 
@@ -358,7 +371,7 @@ public class MountainChain : MonoBehaviour
 			while (num5 < arrayLength)
 			{
 				num4 = (0f - (float.Parse(mountainData[arrayLength - sideDownOffset - 1][num6].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
-				mountainData[num5][num6] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][num6].ToString()) + num4 * Mathf.Pow(num5 - arrayLength + sideDownOffset, 2f);
+				mountainData[num5][num6] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][num6].ToString()) + num4 * Mathf.Pow(num5 - arrayLength + sideDownOffset + 1, 2f);
 				num5++;
 			}
 			num6++;
@@ -455,7 +468,7 @@ public class MountainChain : MonoBehaviour
 				if (num3 <= baseSideOffset + 2)
 				{
 					num = (0f - (float.Parse(mountainData[arrayLength - sideDownOffset - 1][num3].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
-					mountainData[num2][num3] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][num3].ToString()) + num * Mathf.Pow(num2 - arrayLength + sideDownOffset, 2f);
+					mountainData[num2][num3] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][num3].ToString()) + num * Mathf.Pow(num2 - arrayLength + sideDownOffset + 1, 2f);
 				}
 				else
 				{
@@ -504,7 +517,7 @@ public class MountainChain : MonoBehaviour
 					// Vertex buffer is column-major: index = column * arrayLength + row. The
 					// triangle, UV, collider, flat-face and decoration lookups all assume this
 					// layout, so changing it here means changing every one of them.
-					myMeshVertices[num11 * arrayLength + num10] = new Vector3(num3 + (float)num10 * num, float.Parse(mountainData[num10][num11].ToString()), num4 + ((float)num11 + (float)baseSideOffset - origBaseOffset - 1f) * GUISettingss.lineWidth * mountainWidthFactor * (1f / ((float)lineSmoothFactor + 1f)));
+					myMeshVertices[num11 * arrayLength + num10] = new Vector3(num3 + (float)num10 * num, float.Parse(mountainData[num10][num11].ToString()), GUISettingss.lineWidth + ((float)num11 - (float)baseSideOffset - 2f) * GUISettingss.lineWidth * mountainWidthFactor * (1f / ((float)lineSmoothFactor + 1f)));
 
 					if (num11 >= baseSideOffset + 6 && num11 < arrayWidth - 1 && num10 >= sideDownOffset && num10 < arrayLength - sideDownOffset)
 					{
@@ -644,10 +657,9 @@ public class MountainChain : MonoBehaviour
 		int num15 = 10;
 		int num16 = 10;
 		// Trees are sampled on a grid of about 10 by 10 steps over the interior. num17 and num18
-		// are the step sizes. Either one can be 0 on a small terrain, and then the loop never
-		// advances.
+		// are the step sizes; a narrow terrain steps one column at a time.
 		int num17 = (arrayLength - 2 * sideDownOffset) / num15;
-		int num18 = (arrayWidth - 7 - baseSideOffset) / num16;
+		int num18 = Math.Max(1, (arrayWidth - 7 - baseSideOffset) / num16);
 		float num19 = arrayLength - 2 * sideDownOffset;
 		int num20 = 0;
 		int num21 = 0;
@@ -955,9 +967,13 @@ public class MountainChain : MonoBehaviour
 			num12++;
 		}
 		blendTexture.Apply();
-		Texture2D texture2D = (Texture2D)UnityEngine.Object.Instantiate(GetComponent<Renderer>().material.GetTexture("_BlendMap"));
-		// The blue channel is added to a copy of the material's blend map, so the material's own
-		// texture stays unchanged.
+		if (!(bool)origBlendMap)
+		{
+			origBlendMap = GetComponent<Renderer>().material.GetTexture("_BlendMap");
+		}
+		Texture2D texture2D = blendMapCopy = (Texture2D)UnityEngine.Object.Instantiate(origBlendMap);
+		// The blue channel is added to a copy of the material's own blend map, kept from the first
+		// build, so that texture stays unchanged; DeactivateTerrain destroys the copy.
 		TextureScaler.scale(blendTexture, texture2D.width, texture2D.height, FilterMode.Bilinear);
 		num12 = 0;
 		while (num12 < texture2D.width)

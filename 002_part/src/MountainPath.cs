@@ -113,6 +113,8 @@ public class MountainPath : MonoBehaviour
 		if (plantsArr != null)
 			plantsArr = new List<System.Object>();
     
+		if (this.collider2)
+			UnityEngine.Object.Destroy(((MeshFilter) this.collider2.GetComponent(typeof(MeshFilter))).sharedMesh);
 		UnityEngine.Object.Destroy(this.collider2);
 	}
 
@@ -141,7 +143,7 @@ public class MountainPath : MonoBehaviour
 				{
 					data[i][j] = this.innerArray[0].y;
 				}
-				else if(i >= arrayLength - sideOffset -2)
+				else if(i >= arrayLength - sideOffset -1)
 				{
 					data[i][j] = this.innerArray[this.innerArray.Length - 1].y;
 				}
@@ -205,7 +207,7 @@ public class MountainPath : MonoBehaviour
 			for (int j = arrayLength - this.sideDownOffset; j < arrayLength; ++j)
 			{
 				height = - (float.Parse(this.mountainData[this.arrayLength - this.sideDownOffset - 1][i].ToString()) + GUISettingss.maxLineHeight + this.downHeight) / Mathf.Pow((this.sideDownOffset), 2);
-				this.mountainData[j][i] = float.Parse(this.mountainData[this.arrayLength - this.sideDownOffset - 1][i].ToString()) + height * Mathf.Pow(j - this.arrayLength + this.sideDownOffset, 2);
+				this.mountainData[j][i] = float.Parse(this.mountainData[this.arrayLength - this.sideDownOffset - 1][i].ToString()) + height * Mathf.Pow(j - this.arrayLength + this.sideDownOffset + 1, 2);
 			}
 		}
 	}
@@ -368,7 +370,7 @@ public class MountainPath : MonoBehaviour
 		// Decorations are placed on a grid of about 10 steps along the track and 4 across the
 		// upper slope only; fewer rows than 10 would make rowStep zero and the loop never end.
 		int rowStep = (this.arrayLength - 2 * this.sideDownOffset) / rowDivisions;
-		int columnStep = (this.arrayWidth - this.baseSideOffset - 4) / columnDivisions;
+		int columnStep = Math.Max(1, (this.arrayWidth - this.baseSideOffset - 4) / columnDivisions);
 		int rowCount = 0;
 		int columnCount = 0;
 		bool shiftRow = false;
@@ -437,12 +439,14 @@ public class MountainPath : MonoBehaviour
 			{
 				instance.gameObject.GetComponent<UnityEngine.Renderer>().material.SetColor("_TintColor", new UnityEngine.Color((float) 0.2, (float) 0.2392, (float) 0.2431, (float) 0.3764));
 			}
+			this.plantsArr.Add(instance);
 			instance = (Transform) UnityEngine.Object.Instantiate(waterfall, this.myMeshVertices[(this.arrayWidth - 1) * this.arrayLength + this.arrayLength - 70] + new Vector3(0, 0, -60), Quaternion.identity);
 			((ParticleSystem) instance.GetComponent(typeof(ParticleSystem))).Simulate(10);
 			if (GUISettingss.nightMode)
 			{
 				instance.gameObject.GetComponent<UnityEngine.Renderer>().material.SetColor("_TintColor", new UnityEngine.Color((float) 0.2, (float) 0.2392, (float) 0.2431, (float) 0.3764));
 			}
+			this.plantsArr.Add(instance);
 
 			startVertex = this.myMeshVertices[this.baseSideOffset * this.arrayLength + 70];
 			startPosition = this.myMeshVertices[this.baseSideOffset * this.arrayLength + 70];
@@ -452,12 +456,14 @@ public class MountainPath : MonoBehaviour
 			startPosition.z = -500 + heightRatio * 50;
 			instance = (Transform) UnityEngine.Object.Instantiate(retainer, startPosition, Quaternion.identity);
 			instance.Rotate(new Vector3(15 - heightRatio * 15, 0, 0));
+			this.plantsArr.Add(instance);
 			endVertex = this.myMeshVertices[this.baseSideOffset * this.arrayLength + this.arrayLength - 70];
 			endPosition = this.myMeshVertices[this.baseSideOffset * this.arrayLength + this.arrayLength - 70];
 			heightRatio = endVertex.y / 1200;
 			endPosition.z = -500 + heightRatio * 50;
 			instance = (Transform) UnityEngine.Object.Instantiate(retainer, endPosition, Quaternion.identity);
 			instance.Rotate(new Vector3(15 - heightRatio * 15, 0, 0));
+			this.plantsArr.Add(instance);
 			startBackVertex = this.myMeshVertices[this.baseSideOffset * this.arrayLength + 70];
 			startBackPosition = this.myMeshVertices[this.baseSideOffset * this.arrayLength + 70];
 			heightRatio = startBackVertex.y / 1200;
@@ -466,6 +472,7 @@ public class MountainPath : MonoBehaviour
 			instance.Rotate(new Vector3(15 - heightRatio * 15, 0, 0));
 			((AudioSource) instance.GetComponent(typeof(AudioSource))).enabled = false;
 			((PauseScript) instance.GetComponent("PauseScript")).enabled = false;
+			this.plantsArr.Add(instance);
 			Vector3 endBackVertex = this.myMeshVertices[this.baseSideOffset * this.arrayLength + this.arrayLength - 70];
 			Vector3 endBackPosition = this.myMeshVertices[this.baseSideOffset * this.arrayLength + this.arrayLength - 70];
 			heightRatio = endBackVertex.y / 1200;
@@ -474,6 +481,7 @@ public class MountainPath : MonoBehaviour
 			instance.Rotate(new Vector3(15 - heightRatio * 15, 0, 0));
 			((AudioSource) instance.GetComponent(typeof(AudioSource))).enabled = false;
 			((PauseScript) instance.GetComponent("PauseScript")).enabled = false;
+			this.plantsArr.Add(instance);
 		}
 	}
 
@@ -583,7 +591,7 @@ public class MountainPath : MonoBehaviour
 		}
 		trackTexture.Apply();
 		Texture2D blendMap =  (Texture2D) (UnityEngine.Object.Instantiate((Texture) ((UnityEngine.Renderer)GetComponent<Renderer>()).material.GetTexture("_BlendMap")));
-		TextureScaler.scale(blendTexture, blendMap.width, blendMap.height, FilterMode.Bilinear);
+		TextureScaler.scale(trackTexture, blendMap.width, blendMap.height, FilterMode.Bilinear);
 		for (x = 0; x < blendMap.width; ++x)
 		{
 			for (y = 0; y < blendMap.height; ++y)

@@ -117,12 +117,12 @@ public class WoodTrack : MonoBehaviour {
 	public virtual void  Create2DArray (){
 		List<List<object>> tempArray = new List<List<object>>();
 		// Padding is scaled to the smoothed point density. With sideOffset 3 and lineSmoothFactor
-		// 4 it grows to 3 + 2*4 = 11.
-		sideOffset += (sideOffset - 1) * lineSmoothFactor;
+		// 4 it grows to 3 + 3*4 = 15.
+		sideOffset += sideOffset * lineSmoothFactor;
 		hasChanged = true;
 		innerArray = Smoother.SmoothArray(GUISettingss.currentTrackPoints, lineSmoothFactor);
-		// Length is padded to a multiple of four plus one. With 50 smoothed points and padding 11,
-		// 72 is already a multiple of four, so arrayOffset becomes 1 and arrayLength 73.
+		// Length is padded to a multiple of four plus one. With 50 smoothed points and padding 15,
+		// 80 is already a multiple of four, so arrayOffset becomes 1 and arrayLength 81.
 		arrayLength = innerArray.Length + (sideOffset * 2);
 		arrayOffset = arrayLength % 4;
 		if (arrayOffset > 0){
@@ -359,7 +359,7 @@ public class WoodTrack : MonoBehaviour {
 		int linesPerSegment = lineSmoothFactor + 1;
 		int counter = 0;
 		// A pillar every four points; the first and last ones use the full block piece.
-		for (int i = 2; i < small - 2 && (i + 2) * linesPerSegment < arrayLength; i += 4) {
+		for (int i = 2; i < small - 2; i += 4) {
 			float theY = Mathf.Min(new float[]{
 				float.Parse(mountainData[(i - 2) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i - 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[i * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 2) * linesPerSegment][1].ToString())
 			});

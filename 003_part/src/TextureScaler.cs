@@ -15,6 +15,9 @@ public class TextureScaler
 		Texture2D tex = new Texture2D (width, height, TextureFormat.RGBA32, true);
 		tex.Reinitialize (width, height);
 		tex.ReadPixels(texR, 0, 0, true);
+		// The render texture _gpu_scale drew into is let go, and rendering goes to the screen again.
+		Object.Destroy(RenderTexture.active);
+		RenderTexture.active = null;
 		return tex;
 	}
 
@@ -26,6 +29,8 @@ public class TextureScaler
 		// Update new texture
 		tex.Reinitialize(width, height);
 		tex.ReadPixels(texR, 0, 0, true);
+		Object.Destroy(RenderTexture.active);
+		RenderTexture.active = null;
 		tex.Apply(true);
 	}
 

@@ -13,13 +13,7 @@ public class LevelBuildTests
 	[InlineData(3)]
 	public void GameBuildsTerrainObstaclesStartEndAndBikeFromTheBuiltInTrack(int terrain)
 	{
-		GameRun.NewHome();
-		PlayerPrefs.SetInt("Terrain", terrain);
-		PlayerPrefs.Save();
-		Host.Reset();
-		GUISettingss.firstTime = true;
-		GameRun.StartToGame();
-		Host.RunSeconds(1f);
+		StartOnTerrain(terrain);
 
 		Vector3[] line = GUISettingss.currentTrackPoints;
 		Assert.Equal(101, line.Length);
@@ -64,6 +58,62 @@ public class LevelBuildTests
 		Assert.NotNull(GameObject.Find("Moto(Clone)/Colliders"));
 		Assert.True(GUISettingss.isPlayStarted && GUISettingss.isTerrainLoaded);
 		Assert.Empty(Host.errors);
+
+		// The mountains' and the dunes' columns lie one beyond the other across the track: the far side starts past the road.
+		Vector3[] v = control.terrains[terrain].GetComponent<MeshFilter>().sharedMesh.vertices;
+		int columns = v.Count(p => p.x == v[0].x);
+		for (int j = 1; j < columns && terrain < 2; j++) Assert.True(v[j * v.Length / columns].z > v[(j - 1) * v.Length / columns].z, "column " + j);
+		// The blend map was scaled on a render texture that is let go.
+		Assert.Null(RenderTexture.active);
+		// The wood's pillars: one every fourth point of the line and of its four points of run-up at each end (27), each ramp on the
+		// lowest of the five heights around it.
+		Transform[] ramps = control.terrains[3].transform.Find("Supports").Cast<Transform>().Where(t => t.name == "RampElement(Clone)").ToArray();
+		Assert.Equal(terrain == 3 ? 27 : 0, ramps.Length);
+		for (int p = 0; p < ramps.Length; p++)
+		{
+			float[] h = Enumerable.Range(4 * p - 4, 5).Select(k => line[System.Math.Clamp(k, 0, 100)].y).ToArray();
+			Assert.InRange(ramps[p].position.y - (h.Min() - 20f + GUISettingss.blockSize * Mathf.Abs(0.9f * (h[4] - h[0])) / 160f), -1f, 1f);
+		}
+	}
+
+	static void StartOnTerrain(int terrain)
+	{
+		GameRun.NewHome();
+		PlayerPrefs.SetInt("Terrain", terrain);
+		PlayerPrefs.Save();
+		Host.Reset();
+		GUISettingss.firstTime = true;
+		GameRun.StartToGame();
+		Host.RunSeconds(1f);
+	}
+
+	[Theory]
+	[InlineData(0, "MountainChainBlend")]
+	[InlineData(1, "DesertDunesBlend")]
+	[InlineData(2, null)]
+	public void BuildingTheTerrainAgainKeepsOneSetOfItsSceneryAndBlendMap(int terrain, string blendMap)
+	{
+		StartOnTerrain(terrain);
+		TerrainControl control = GameObject.Find("Terrains").GetComponent<TerrainControl>();
+		Material material = control.terrains[terrain].GetComponent<Renderer>().sharedMaterial;
+		Texture painted = material.GetTexture("_BlendMap");
+		string[] scenery = { "Pond", "Pyramid(Clone)", "Waterfall(Clone)", "Retainer(Clone)" };
+		int built = Object.FindObjectsOfType<Transform>().Count(t => scenery.Contains(t.name));
+
+		control.ReloadTerrain();
+		control.ReloadTerrain();
+		Host.RunFrames(1);
+
+		// The pond, the pyramid, or the two waterfalls and four retainers, once.
+		Assert.Equal(new[] { 1, 1, 6 }[terrain], built);
+		Assert.Equal(built, Object.FindObjectsOfType<Transform>().Count(t => scenery.Contains(t.name)));
+		// The blend map painted over a copy of the material's own map, the copy let go with the terrain.
+		if (blendMap != null)
+		{
+			Assert.True(painted == null);
+			Assert.Equal(blendMap + "(Clone)", material.GetTexture("_BlendMap").name);
+		}
+		Assert.Empty(Host.errors);
 	}
 
 	// Starts the game, then loads Game again with a custom track as the track list would.
@@ -101,6 +151,24 @@ public class LevelBuildTests
 		Assert.True(GUISettingss.isTerrainLoaded);
 		Assert.Equal(2, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ShortCustomTrackBuildsTheMountainsAndTheDunes()
+	{
+		foreach (int terrain in new[] { 0, 1 })
+		{
+			GameRun.NewHome();
+			Track track = new Track("Short", Track.CUSTOM_TYPE) { terrainIndex = terrain, author = "Rider", imageData = new byte[0] };
+			track.trackLine = GUISettingss.currentTrackPoints = Enumerable.Range(0, 8).Select(i => new Vector3(-1200f + 300f * i, 40f * (i % 2), 0f)).ToArray();
+			track.SaveCustomTrack();
+
+			PlayCustomTrack("Short");
+
+			Assert.True(GUISettingss.isTerrainLoaded);
+			Assert.Equal(terrain, GameObject.Find("Terrains").GetComponent<TerrainControl>().GetTerrainIndex());
+			Assert.Empty(Host.errors);
+		}
 	}
 
 	[Fact]
