@@ -100,8 +100,8 @@ public class GUIMouse : MonoBehaviour
 					click = false;
 				}
 
-				// Acts on release of A rather than press, so a click in the top 84 pixels, the bar
-				// area, hides the pointer after the button is handled.
+				// Acts on release of A rather than press, so a click in the bottom 84 pixels (pos.y is
+				// bottom-up), the editor's toolbar, hides the pointer after the button is handled.
 				if (prevclick && click==false && !GUISettingss.vr) {
 					if (pos.y < 84) {
 						show = false;

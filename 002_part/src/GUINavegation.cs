@@ -123,9 +123,10 @@ public class GUINavegation : MonoBehaviour
 			if (InputManager.iDSet==false) StartCoroutine(InputManager.IdentifyIDs());
 		}
 
-		// Saves at every scene start as well as on quit, so preferences persist even if the app is
-		// killed.
+		// Saves at every scene start as well as on quit, and writes them to disk, so preferences
+		// persist even if the app is killed.
 		SavePreferences();
+		PlayerPrefs.Save();
 
 	}
 

@@ -205,6 +205,7 @@ public class InputManager : MonoBehaviour
 					{
 						ctrlID2 = i;
 						iDSet = true;
+						break;
 					}
 				}
 
@@ -913,7 +914,7 @@ public class InputManager : MonoBehaviour
 					}
 					else
 					{
-						return Input.GetButton(leftBottom + " - " + playerNumber.ToString());
+						return Input.GetButtonDown(leftBottom + " - " + playerNumber.ToString());
 					}
 				}
 
@@ -925,7 +926,7 @@ public class InputManager : MonoBehaviour
 					}
 					else
 					{
-						return Input.GetButton(rightBottom + " - " + playerNumber.ToString());
+						return Input.GetButtonDown(rightBottom + " - " + playerNumber.ToString());
 					}
 				}
 			}
@@ -1012,8 +1013,8 @@ public class InputManager : MonoBehaviour
 
 				if (invertedXPad)
 				{
-					if (buttonName == "DPL") { return inputValue > 0.5f; }
-					if (buttonName == "DPR") { return inputValue < -0.5f; }
+					if (buttonName == "DPL") { return inputValue < 0.5f; }
+					if (buttonName == "DPR") { return inputValue > -0.5f; }
 				}
 				else
 				{
@@ -1068,9 +1069,9 @@ public class InputManager : MonoBehaviour
 			}
 			else
 			{
-				if (buttonName == "SLB") { return Input.GetButton(leftBottom + " - " + playerNumber.ToString()); }
+				if (buttonName == "SLB") { return Input.GetButtonUp(leftBottom + " - " + playerNumber.ToString()); }
 
-				if (buttonName == "SRB") { return Input.GetButton(rightBottom + " - " + playerNumber.ToString()); }
+				if (buttonName == "SRB") { return Input.GetButtonUp(rightBottom + " - " + playerNumber.ToString()); }
 			}
 
 			if (buttonName == "X1") { return Input.GetButtonUp(extraButt1 + " - " + playerNumber.ToString()); }

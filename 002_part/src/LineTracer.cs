@@ -303,17 +303,19 @@ public class LineTracer : MonoBehaviour {
 
 
 	/// <summary>
-	/// Rebuilds points from saved track points and marks the line ended. prevMovAvgLength is synced
-	/// so SmoothCurve doesn't re-smooth data that is already smoothed.
+	/// Rebuilds points and tempPoints from saved track points and marks the line ended.
+	/// prevMovAvgLength is synced so SmoothCurve doesn't re-smooth data that is already smoothed.
 	/// </summary>
 	public virtual void SetPoints () {
 		GUISettingss.lineEnded = true;
 		points = new System.Collections.Generic.List<System.Object>();
+		tempPoints = new System.Collections.Generic.List<System.Object>();
 		prevMovAvgLength = movAvgLength;
 		for (int i = 0; i < GUISettingss.currentTrackPoints.Length; ++i) {
 			tempPoint = new LineSection();
 			tempPoint.point = GUISettingss.currentTrackPoints[i];
 			tempPoint.upDir = Vector3.up;
+			tempPoints.Add (tempPoint.point);
 			points.Add (tempPoint);
 		}
 		startingPoint.transform.position = GUISettingss.currentTrackPoints [0];

@@ -39,13 +39,15 @@ public class MultipleSelectorControl : MonoBehaviour
                 go.transform.parent=myTransform;
             }
 
-            // The box is rebuilt only when the selection count changes; children are detached
-            // first so moving the parent to the new centre does not drag them along.
+            // The box is rebuilt only when the selection count changes; all children, including
+            // former members, are detached first so moving the parent to the new centre does not
+            // drag them along.
             if(EditHelper.selectedObjects.Count!=prevSize)
             {
                 distX=EditHelper.selectedObjects[0].transform.position.x;
                 distY=EditHelper.selectedObjects[0].transform.position.y;
                 origin=Vector3.zero;
+                myTransform.DetachChildren();
                 foreach(GameObject go in EditHelper.selectedObjects)
                 {
                     go.transform.parent=null;

@@ -1139,7 +1139,7 @@ public class TrackElementControl : MonoBehaviour
 				}
 				else
 				{
-					float single2 = this.myTransform.localPosition.x - single;
+					float single2 = this.myTransform.localPosition.x - ((float)scale + single);
 					Vector3 localPosition2 = this.myTransform.localPosition;
 					localPosition2.x = single2;
 					this.myTransform.localPosition = localPosition2;
@@ -1154,7 +1154,7 @@ public class TrackElementControl : MonoBehaviour
 			}
 			else
 			{
-				float single4 = this.myTransform.localPosition.x + ((float)scale - single);
+				float single4 = this.myTransform.localPosition.x - single;
 				Vector3 localPosition4 = this.myTransform.localPosition;
 				localPosition4.x = single4;
 				this.myTransform.localPosition = localPosition4;
@@ -1173,7 +1173,7 @@ public class TrackElementControl : MonoBehaviour
 				}
 				else
 				{
-					float single6 = this.myTransform.localPosition.y - single1;
+					float single6 = this.myTransform.localPosition.y - ((float)scale + single1);
 					Vector3 localPosition6 = this.myTransform.localPosition;
 					localPosition6.y = single6;
 					this.myTransform.localPosition = localPosition6;
@@ -1188,7 +1188,7 @@ public class TrackElementControl : MonoBehaviour
 			}
 			else
 			{
-				float single8 = this.myTransform.localPosition.y + ((float)scale - single1);
+				float single8 = this.myTransform.localPosition.y - single1;
 				Vector3 vector31 = this.myTransform.localPosition;
 				vector31.y = single8;
 				this.myTransform.localPosition = vector31;

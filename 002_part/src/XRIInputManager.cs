@@ -49,6 +49,8 @@ public class XRIInputManager : MonoBehaviour
     public static bool thumbstickClickLeft = false;
     public static Vector2 thumbstickLeft;
 
+    private System.Action<InputDevice, InputDeviceChange> onDeviceChange;
+
     private void OnEnable()
     {
         // On visionOS the component does nothing: no device hook and no actions enabled, so every
@@ -58,9 +60,8 @@ public class XRIInputManager : MonoBehaviour
             return;
         }
 
-        // The lambda is never unsubscribed, so each OnEnable adds another handler; repeated enable
-        // cycles log and set the flag once per handler.
-        InputSystem.onDeviceChange +=
+        // The handler is kept so OnDisable can remove it; each enabled instance has one.
+        onDeviceChange =
          (device, change) =>
          {
              switch (change)
@@ -72,6 +73,7 @@ public class XRIInputManager : MonoBehaviour
                      break;
              }
          };
+        InputSystem.onDeviceChange += onDeviceChange;
 
         // Each reference is optional; an unassigned slot is skipped, and the matching static then
         // keeps its last value instead of throwing.
@@ -101,6 +103,8 @@ public class XRIInputManager : MonoBehaviour
         {
             return;
         }
+
+        InputSystem.onDeviceChange -= onDeviceChange;
 
         if (IARbuttonA) { IARbuttonA.action.Disable(); }
         if (IARbuttonB) { IARbuttonB.action.Disable(); }

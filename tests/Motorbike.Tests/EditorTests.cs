@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -152,16 +153,56 @@ public class EditorTests : System.IDisposable
 			Assert.Equal(expected[i], piece.transform.eulerAngles.z, 3);
 		}
 
-		// With Ctrl held it lands on the 25-unit grid; without, where the pointer left it.
-		Vector3 at = Screen(Point(60).x + 7f, Point(60).y + 163f);
-		GameObject free = Spawn("Box", at.x);
-		Drop(at);
-		Input.SetKey(KeyCode.LeftControl, true);
-		GameObject snapped = Spawn("Box", at.x);
-		Drop(at);
-		Vector3 p = snapped.transform.position;
-		Assert.True(Vector3.Distance(new Vector3((float)System.Math.Round(p.x / 25f) * 25f, (float)System.Math.Round(p.y / 25f) * 25f, 0f), p) < 1e-3f, "at " + p);
-		Assert.True(Vector3.Distance(free.transform.position, p) > 1f);
+		// With Ctrl held it lands on the nearest point of the 25-unit grid, on either side of zero (below zero, once in the near half
+		// of a cell, once in the far half); without, where the pointer left it.
+		foreach (Vector3 at in new[] { Screen(Point(60).x + 7f, Point(60).y + 163f), Screen(Point(38).x + 3f, Point(38).y + 60f), Screen(Point(38).x - 10f, Point(38).y + 80f) })
+		{
+			GameObject free = Spawn("Box", at.x);
+			Drop(at);
+			Input.SetKey(KeyCode.LeftControl, true);
+			GameObject snapped = Spawn("Box", at.x);
+			Drop(at);
+			Input.SetKey(KeyCode.LeftControl, false);
+			Vector3 p = snapped.transform.position, f = free.transform.position;
+			Assert.True(Vector3.Distance(new Vector3((float)System.Math.Round(f.x / 25f) * 25f, (float)System.Math.Round(f.y / 25f) * 25f, 0f), p) < 1e-3f, "at " + p + " from " + f);
+			Assert.True(Vector3.Distance(f, p) > 1f, "at " + p + " from " + f);
+		}
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void PiecesTakenOutOfAGroupWithShiftStayWhereTheyAreWhenTheGroupMoves()
+	{
+		DrawLine();
+		GameObject[] boxes = new GameObject[3];
+		int[] at = { 20, 30, 45 };
+		for (int i = 0; i < 3; i++)
+		{
+			boxes[i] = Spawn("Box", 600f);
+			Drop(Screen(Point(at[i]).x, Point(at[i]).y));
+		}
+		Ctrl(KeyCode.A);
+		Host.RunFrames(1);
+
+		// Shift and a click take the last box out of the group, then the second (one box left); the last then joins the first.
+		Input.SetKey(KeyCode.LeftShift, true);
+		foreach (int i in new[] { 2, 1, 2 })
+		{
+			Vector3 box = Screen(boxes[i].transform.position.x, boxes[i].transform.position.y);
+			Mouse(box, true);
+			Mouse(box, false);
+			Assert.True(Vector3.Distance(Point(at[1]), boxes[1].transform.position) < 0.01f, "at " + boxes[1].transform.position);
+		}
+		Input.SetKey(KeyCode.LeftShift, false);
+		Assert.Equal(new[] { boxes[0], boxes[2] }, EditHelper.selectedObjects);
+		Assert.True(Vector3.Distance(Point(at[2]), boxes[2].transform.position) < 0.01f, "at " + boxes[2].transform.position);
+
+		// The group held a second and dragged 100 to the right.
+		Vector3 centre = (Point(at[0]) + Point(at[2])) * 0.5f;
+		Mouse(Screen(centre.x, centre.y), true, 12);
+		Drop(Screen(centre.x + 100f, centre.y));
+		Assert.Equal(Point(at[0]).x + 100f, boxes[0].transform.position.x, 2);
+		Assert.True(Vector3.Distance(Point(at[1]), boxes[1].transform.position) < 0.01f, "at " + boxes[1].transform.position);
 		Assert.Empty(Host.errors);
 	}
 
@@ -285,6 +326,11 @@ public class EditorTests : System.IDisposable
 		Assert.Equal(1, GUIEditor.numOfObjects);
 		Assert.True(Vector3.Distance(near, GameObject.Find(bridge.name).transform.position) < 0.01f);
 		Assert.True(Vector3.Distance(end, GameObject.Find("Ex-Bridge_Out").transform.position) < 0.01f, "far end at " + GameObject.Find("Ex-Bridge_Out").transform.position);
+
+		// A longer smoothing (the line tracer's inspector value) smooths the opened line again: its points stay where they are along x.
+		Object.FindObjectOfType<LineTracer>().movAvgLength = 5;
+		Host.RunFrames(1);
+		Assert.Equal(line.Select(p => p.x), GUISettingss.currentTrackPoints.Select(p => p.x));
 		Assert.Empty(Host.errors);
 	}
 

@@ -306,6 +306,36 @@ public class MenusTests : IDisposable
 		Host.RunFrames(2);
 		Assert.Equal(1, InputManager.ctrlID1);
 		Assert.Equal(1f, moto.motorInput);
+
+		// R2, a digital shoulder button on this pad: down in the frame it is pressed, neither while held, up when let go.
+		Input.SetButton("joystick button 7 - 1", true);
+		Assert.True(InputManager.GetButtonDown("SRB", 1) && !InputManager.GetButtonUp("SRB", 1));
+		Host.RunFrames(1);
+		Assert.False(InputManager.GetButtonDown("SRB", 1) || InputManager.GetButtonUp("SRB", 1));
+		Input.SetButton("joystick button 7 - 1", false);
+		Assert.True(InputManager.GetButtonUp("SRB", 1));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithThreePadsEachPlayerGetsTheSlotOnWhichTheyPressed()
+	{
+		// A two-player game, as saved by an earlier run.
+		GameRun.NewHome();
+		PlayerPrefs.SetInt("GameMode", 1);
+		Input.SetJoystickNames(Enumerable.Repeat("DUALSHOCK 4 Wireless Controller", 3).ToArray());
+		GameRun.StartToGame();
+		Assert.True(GUISettingss.multiplayer);
+		// Player 1 presses X on the third pad, then player 2 on the first.
+		foreach (string x in new[] { "joystick button 0 - 3", "joystick button 0 - 1" })
+		{
+			Input.SetButton(x, true);
+			Host.RunFrames(2);
+			Input.SetButton(x, false);
+			Host.RunFrames(1);
+		}
+		Assert.True(InputManager.iDSet);
+		Assert.Equal((3, 1), (InputManager.ctrlID1, InputManager.ctrlID2));
 		Assert.Empty(Host.errors);
 	}
 

@@ -125,6 +125,7 @@ namespace UnityEngine
 			hasChanged = true;
 			Host.RefreshTree(gameObject);
 		}
+		public void DetachChildren() { foreach (Transform child in m_children.ToArray()) child.SetParent(null, true); }
 		static float Div(float a, float b) { return b == 0f ? a : a / b; }
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
