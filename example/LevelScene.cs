@@ -25,10 +25,11 @@ public static partial class Scenes
 		light.AddComponent<Light>().type = LightType.Directional;
 		GameObject volume = new GameObject("Global Volume");
 
+		// The fireworks a flip sets off, of two kinds (myIndex is the kind the replay puts back).
 		GameObject fireworks = new GameObject("Fireworks");
 		RecordedFirework recorded = fireworks.AddComponent<RecordedFirework>();
-		recorded.FireworkSimple = new Transform[] { Firework("FireworkSimple").transform };
-		recorded.FireworkComplete = new Transform[] { Firework("FireworkComplete").transform };
+		recorded.FireworkSimple = new Transform[] { Firework("FireworkSimple", 0).transform, Firework("FireworkSimple2", 1).transform };
+		recorded.FireworkComplete = new Transform[] { Firework("FireworkComplete", 0).transform, Firework("FireworkComplete2", 1).transform };
 
 		GameObject statics = new GameObject("StaticObjects");
 		GameObject posts = new GameObject("StaticPosts");
@@ -304,12 +305,12 @@ public static partial class Scenes
 		return pillar;
 	}
 
-	static GameObject Firework(string name)
+	static GameObject Firework(string name, int index)
 	{
 		GameObject firework = Prefab(name);
 		firework.AddComponent<ParticleSystem>();
 		firework.AddComponent<AudioSource>().clip = Sound(name, 2f);
-		firework.AddComponent<FireworkControl>();
+		firework.AddComponent<FireworkControl>().myIndex = index;
 		return firework;
 	}
 

@@ -119,7 +119,7 @@ public class RecordedSoundNew: MonoBehaviour
 
     public virtual byte FloatToByte(float thePitch)
     {
-        return (byte)(thePitch > 1 ? 100 : (int)(thePitch * 100));
+        return (byte)(thePitch > 2.55f ? 255 : (int)(thePitch * 100));
     }
     
     public virtual float ByteToFloat(byte thePitch)

@@ -52,7 +52,11 @@ public class Replicator : MonoBehaviour
 		{
 			isToRelease=true;
 		}
-		myTarget=GameObject.Find(fullName).transform;
+		// A bone not there yet (its rider fell at once) is looked up again in LateUpdate.
+		if(GameObject.Find(fullName)!=null)
+		{
+			myTarget=GameObject.Find(fullName).transform;
+		}
 		myRoot=transform.root;
 		canBegin=true;
 	}

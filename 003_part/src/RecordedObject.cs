@@ -93,6 +93,7 @@ public class RecordedObject : MonoBehaviour
             }
 
             latestFrame = 0;
+            wasDone = false;
 
             // Physics is restored only when the controlling script is absent or disabled.
             if (theScript == null || !theScript.enabled)
@@ -144,9 +145,9 @@ public class RecordedObject : MonoBehaviour
         }
         else if (Recorder.Instance.IsPlayback)
         {
-            // With a script present this runs once per playback because of wasDone. Without one it
-            // runs every frame.
-            if (theScript == null || (theScript != null && theScript.enabled && !wasDone))
+            // With or without a script this runs once, at the first playback after a start or
+            // restart, because of wasDone.
+            if ((theScript == null || (theScript != null && theScript.enabled)) && !wasDone)
             {
                 wasDone = true;
                 if (obj.GetComponent<Rigidbody>())

@@ -75,9 +75,8 @@ public class RecordedParticle : MonoBehaviour {
 		if (Recorder.Instance.IsStopping) {
 			isPlayback = false;
 			latestFrame = 0;
-			// Indexing frame zero assumes at least one frame was recorded; an empty list throws
-			// here.
-			if(framesData[0].isEmitting){
+			// With no frame recorded yet the emitter is stopped.
+			if(framesData.Count > 0 && framesData[0].isEmitting){
 				bikeParticleEmitter.Play();
 			}
 			else{
@@ -90,7 +89,7 @@ public class RecordedParticle : MonoBehaviour {
 			if(!isPlayback){
 				isPlayback = true;
 				latestFrame = 0;
-				if(framesData[0].isEmitting){
+				if(framesData.Count > 0 && framesData[0].isEmitting){
 					bikeParticleEmitter.Play();
 				}
 				else{

@@ -252,16 +252,17 @@ public class Recorder : MonoBehaviour {
 		isStopping = true;
 		isPlaybackEnded = false;
 		// Find returns only one match per name, which is why each name is destroyed twice to reach
-		// both bikes' parts.
+		// both bikes' parts; the first ones go at once, since Find still returns an object that
+		// Destroy has only queued.
 		Destroy(GameObject.Find ("Moto_Static(Clone)"));
 		Destroy(GameObject.Find ("Moto_StaticGH(Clone)"));
-		Destroy(GameObject.Find ("S_FrontWheel"));
-		Destroy(GameObject.Find ("S_FrontWheel2"));
-		Destroy(GameObject.Find ("S_Manubrio"));
-		Destroy(GameObject.Find ("S_RearWheel"));
-		Destroy(GameObject.Find ("S_RearWheel2"));
-		Destroy(GameObject.Find ("S_Pinchazo Trasero"));
-		Destroy(GameObject.Find ("S_Pinchazo Delantero"));
+		DestroyImmediate(GameObject.Find ("S_FrontWheel"));
+		DestroyImmediate(GameObject.Find ("S_FrontWheel2"));
+		DestroyImmediate(GameObject.Find ("S_Manubrio"));
+		DestroyImmediate(GameObject.Find ("S_RearWheel"));
+		DestroyImmediate(GameObject.Find ("S_RearWheel2"));
+		DestroyImmediate(GameObject.Find ("S_Pinchazo Trasero"));
+		DestroyImmediate(GameObject.Find ("S_Pinchazo Delantero"));
 
 		Destroy(GameObject.Find ("Moto_Static(Clone)2"));
 		Destroy(GameObject.Find ("Moto_StaticGH(Clone)2"));
@@ -347,13 +348,13 @@ public class Recorder : MonoBehaviour {
 			if(framesData[latestFrame].isToDestroy){
 				Destroy (staticBike);
 				Destroy (staticBikeGH);
-				Destroy(GameObject.Find ("S_FrontWheel"));
-				Destroy(GameObject.Find ("S_FrontWheel2"));
-				Destroy(GameObject.Find ("S_Manubrio"));
-				Destroy(GameObject.Find ("S_RearWheel"));
-				Destroy(GameObject.Find ("S_RearWheel2"));
-				Destroy(GameObject.Find ("S_Pinchazo Trasero"));
-				Destroy(GameObject.Find ("S_Pinchazo Delantero"));
+				DestroyImmediate(GameObject.Find ("S_FrontWheel"));
+				DestroyImmediate(GameObject.Find ("S_FrontWheel2"));
+				DestroyImmediate(GameObject.Find ("S_Manubrio"));
+				DestroyImmediate(GameObject.Find ("S_RearWheel"));
+				DestroyImmediate(GameObject.Find ("S_RearWheel2"));
+				DestroyImmediate(GameObject.Find ("S_Pinchazo Trasero"));
+				DestroyImmediate(GameObject.Find ("S_Pinchazo Delantero"));
 				if(withGhosts){
 					Destroy(GameObject.Find ("S_FrontWheel"));
 					Destroy(GameObject.Find ("S_FrontWheel2"));
@@ -385,13 +386,13 @@ public class Recorder : MonoBehaviour {
 			if(framesData2[latestFrame2].isToDestroy){
 				Destroy (staticBike2);
 				Destroy (staticBikeGH2);
-				Destroy(GameObject.Find ("S_FrontWheel"));
-				Destroy(GameObject.Find ("S_FrontWheel2"));
-				Destroy(GameObject.Find ("S_Manubrio"));
-				Destroy(GameObject.Find ("S_RearWheel"));
-				Destroy(GameObject.Find ("S_RearWheel2"));
-				Destroy(GameObject.Find ("S_Pinchazo Trasero"));
-				Destroy(GameObject.Find ("S_Pinchazo Delantero"));
+				DestroyImmediate(GameObject.Find ("S_FrontWheel"));
+				DestroyImmediate(GameObject.Find ("S_FrontWheel2"));
+				DestroyImmediate(GameObject.Find ("S_Manubrio"));
+				DestroyImmediate(GameObject.Find ("S_RearWheel"));
+				DestroyImmediate(GameObject.Find ("S_RearWheel2"));
+				DestroyImmediate(GameObject.Find ("S_Pinchazo Trasero"));
+				DestroyImmediate(GameObject.Find ("S_Pinchazo Delantero"));
 				if(withGhosts){
 					Destroy(GameObject.Find ("S_FrontWheel"));
 					Destroy(GameObject.Find ("S_FrontWheel2"));

@@ -44,7 +44,7 @@ public class TrackRepository : MonoBehaviour
 	/// </summary>
 	public string[] GetTrackList()
 	{
-		string[] tracks = null;
+		string[] tracks = new string[0];
 		if (!isPS3)
 		{
 			
@@ -135,7 +135,7 @@ public class TrackRepository : MonoBehaviour
 	
 	public string[] GetCustomTrackList()
 	{
-		string[] tracks = null;
+		string[] tracks = new string[0];
 		if (!isPS3)
 		{
 			
@@ -184,6 +184,9 @@ public class TrackRepository : MonoBehaviour
   public void ProcessTrackList(string[] trackList)
   {
 
+          // A run still in progress is waited for, so only the newest thread writes trackList
+          // and longTrackList.
+          if (myThread != null) { myThread.Join(); }
           // The flag is cleared before work starts, so callers polling IsTaskComplete wait for
           // this run's results.
           taskComplete = false;
@@ -197,9 +200,6 @@ public class TrackRepository : MonoBehaviour
           }
           else
           {
-                  // A run still in progress is aborted, so only the newest thread writes trackList
-                  // and longTrackList.
-                  if (myThread != null) { myThread.Abort(); }
                   myThread = new Thread(ProcessList);
                   myThread.Start();
           }
@@ -211,6 +211,7 @@ public class TrackRepository : MonoBehaviour
         /// </summary>
         public void ProcessTrackListPs3(string[] trackListPs3)
         {
+          if (myThreadPs3 != null) { myThreadPs3.Join(); }
           taskPs3Complete = false;
           this.trackListPs3 = trackListPs3;
 
@@ -220,7 +221,6 @@ public class TrackRepository : MonoBehaviour
           }
           else
           {
-                  if (myThreadPs3 != null) { myThreadPs3.Abort(); }
                   myThreadPs3 = new Thread(ProcessListPs3);
                   myThreadPs3.Start();
           }

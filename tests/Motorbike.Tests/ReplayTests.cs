@@ -123,4 +123,59 @@ public class ReplayTests
 		Assert.Contains(LanguageManager.GetText("Next Track"), GUIHost.Texts);
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void InTheRaceAFallAsSoonAsTheBikeIsBackLeavesItsGhostWithoutAnError()
+	{
+		RidingTests.StartTwoPlayers(2);
+		// Player 2 ejects (the eject button) twice, the second time as soon as the bike is back.
+		for (int fall = 0; fall < 2; fall++)
+		{
+			RiderAnimControl.eject = true;
+			for (int i = 0; i < 100 && GameObject.Find("Moto2") != null; i++) Host.RunFrames(1);
+			for (int i = 0; i < 100 && GameObject.Find("Moto2") == null; i++) Host.RunFrames(1);
+		}
+		Assert.Empty(Host.errors);
+	}
+
+	// The fireworks whose burst starts in the next seconds, in order.
+	static List<string> Fireworks(float seconds)
+	{
+		List<string> seen = new List<string>();
+		HashSet<FireworkControl> known = new HashSet<FireworkControl>(Object.FindObjectsOfType<FireworkControl>().Where(f => f.GetComponent<ParticleSystem>().isPlaying));
+		for (float t = 0f; t < seconds; t += Time.deltaTime)
+		{
+			Host.RunFrames(1);
+			foreach (FireworkControl firework in Object.FindObjectsOfType<FireworkControl>())
+				if (firework.GetComponent<ParticleSystem>().isPlaying && known.Add(firework)) seen.Add(firework.name.Replace("Simple", "Complete"));
+		}
+		return seen;
+	}
+
+	[Fact]
+	public void TheFireworksOfAFlipGoOffInTheReplayOfTheSameKindsInTheSameOrder()
+	{
+		GameRun.NewHome();
+		GameRun.StartToGame();
+		HudTests.WaitForCamera();
+		Random.InitState(7);
+		// Both wheels off the ground, the bike turns a whole way over forward: the flip sets off its fireworks.
+		GameObject moto = HudTests.Moto();
+		Collider ground = GameObject.Find("Terrains/ColliderContainer").GetComponentInChildren<Collider>();
+		foreach (string wheel in new[] { "Moto(Clone)/TRIAL/RearWheel", "Moto(Clone)/TRIAL/Manubrio/FrontWheel" })
+			GameObject.Find(wheel).SendMessage("OnCollisionExit", new Collision(ground, Vector3.zero));
+		for (int angle = 10; angle <= 360; angle += 10)
+		{
+			moto.transform.rotation = Quaternion.Euler(0f, 0f, angle);
+			moto.GetComponent<Rigidbody>().angularVelocity = new Vector3(0f, 0f, 1f);
+			Host.RunFrames(1);
+		}
+		List<string> fired = Fireworks(8f);
+		Assert.Equal(2, fired.Distinct().Count());
+		HudTests.RideToEnd(0f);
+
+		GUIHost.Click(LanguageManager.GetText("Replay"));
+		Assert.Equal(fired, Fireworks(20f));
+		Assert.Empty(Host.errors);
+	}
 }

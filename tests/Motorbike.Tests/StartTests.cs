@@ -72,4 +72,21 @@ public class StartTests
 		Host.RunFrames(2);
 		Assert.Equal("About", SceneManager.GetActiveScene().name);
 	}
+
+	[Fact]
+	public void AConsoleBuildListsNoTrackFolderAndStillStartsToGame()
+	{
+		GameRun.NewHome();
+		Application.platform = RuntimePlatform.PS3;
+		try
+		{
+			GameRun.StartToGame();
+			Assert.Empty(GUISettingss.trackList);
+			Assert.Empty(GUISettingss.customTrackList);
+		}
+		finally
+		{
+			Application.platform = RuntimePlatform.LinuxPlayer;
+		}
+	}
 }
