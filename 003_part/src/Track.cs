@@ -232,46 +232,41 @@ public class Track
         {
             throw new IOException("Invalid track name");
         }
-        this.binWriter = new BinaryWriter(File.Open(this.trackFile, FileMode.Create));
-        try
+        // The file is closed on leaving, even when a write fails midway.
+        using BinaryWriter fileWriter = this.binWriter = new BinaryWriter(File.Open(this.trackFile, FileMode.Create));
+        this.binWriter.Write(this.trackName);
+        this.binWriter.Write(this.terrainIndex);
+        this.binWriter.Write(this.trackLine.Length);
+        for (int i = 0; i < this.trackLine.Length; i++)
         {
-            this.binWriter.Write(this.trackName);
-            this.binWriter.Write(this.terrainIndex);
-            this.binWriter.Write(this.trackLine.Length);
-            for (int i = 0; i < this.trackLine.Length; i++)
-            {
-                this.binWriter.Write(this.trackLine[i].x);
-                this.binWriter.Write(this.trackLine[i].y);
-                this.binWriter.Write(this.trackLine[i].z);
-            }
-            this.binWriter.Write(this.obstacles.Count);
-            using (List<TrackObstacle>.Enumerator enumerator = this.obstacles.GetEnumerator())
-            {
-                while (enumerator.MoveNext())
-                {
-                    TrackObstacle trackObstacle = enumerator.Current;
-                    this.binWriter.Write(trackObstacle.name);
-                    this.binWriter.Write(trackObstacle.trackID);
-                    this.binWriter.Write(trackObstacle.position[0]);
-                    this.binWriter.Write(trackObstacle.position[1]);
-                    this.binWriter.Write(trackObstacle.position[2]);
-                    this.binWriter.Write(trackObstacle.rotation[0]);
-                    this.binWriter.Write(trackObstacle.rotation[1]);
-                    this.binWriter.Write(trackObstacle.rotation[2]);
-                    this.binWriter.Write(trackObstacle.isDynamic);
-                    this.binWriter.Write(trackObstacle.scale);
-                }
-            }
-            this.binWriter.Write(this.bestTime);
-            this.imgArraysize = this.imageData.Length;
-            this.binWriter.Write(this.imgArraysize);
-            this.binWriter.Write(this.imageData);
-            this.binWriter.Write(this.author);
+            this.binWriter.Write(this.trackLine[i].x);
+            this.binWriter.Write(this.trackLine[i].y);
+            this.binWriter.Write(this.trackLine[i].z);
         }
-        finally
+        this.binWriter.Write(this.obstacles.Count);
+        using (List<TrackObstacle>.Enumerator enumerator = this.obstacles.GetEnumerator())
         {
-            this.binWriter.Close();
+            while (enumerator.MoveNext())
+            {
+                TrackObstacle trackObstacle = enumerator.Current;
+                this.binWriter.Write(trackObstacle.name);
+                this.binWriter.Write(trackObstacle.trackID);
+                this.binWriter.Write(trackObstacle.position[0]);
+                this.binWriter.Write(trackObstacle.position[1]);
+                this.binWriter.Write(trackObstacle.position[2]);
+                this.binWriter.Write(trackObstacle.rotation[0]);
+                this.binWriter.Write(trackObstacle.rotation[1]);
+                this.binWriter.Write(trackObstacle.rotation[2]);
+                this.binWriter.Write(trackObstacle.isDynamic);
+                this.binWriter.Write(trackObstacle.scale);
+            }
         }
+        this.binWriter.Write(this.bestTime);
+        this.imgArraysize = this.imageData.Length;
+        this.binWriter.Write(this.imgArraysize);
+        this.binWriter.Write(this.imageData);
+        this.binWriter.Write(this.author);
+        this.binWriter.Close();
     }
 
     public byte[] PrepareTrackStream()
