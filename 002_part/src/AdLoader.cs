@@ -97,9 +97,8 @@ public class AdLoader : MonoBehaviour
 			WWW getad = new WWW(adpath+image);
 			yield return getad;
 			
-			// This checks the list response loadad, not getad, so an HTML image response is still
-			// written to the cache.
-			if (!string.IsNullOrEmpty(getad.error) || loadad.text.Contains("<HEAD>") || loadad.text.Contains("<head>")){
+			// An HTML page in place of the image is not written to the cache.
+			if (!string.IsNullOrEmpty(getad.error) || getad.text.Contains("<HEAD>") || getad.text.Contains("<head>")){
 				StartCoroutine(LoadLocalImage());
 				yield break;
 			}
@@ -136,8 +135,9 @@ public class AdLoader : MonoBehaviour
 	}
 	
 	public virtual void  OnMouseDown (){
-		// adurl stays unset when the ad came from the local cache or the list could not be read.
-		if(!GUISettingss.multiplayer)Application.OpenURL(adurl);
+		// adurl stays unset when the ad came from the local cache or the list could not be read,
+		// and then there is nothing to open.
+		if(!GUISettingss.multiplayer && !string.IsNullOrEmpty(adurl))Application.OpenURL(adurl);
 	}
 	
 	private static bool IsPlainFileName (string name){

@@ -92,10 +92,9 @@ public class Analytiks : MonoBehaviour {
 			
 			string hash = Md5.Md5Sum(SystemInfo.deviceUniqueIdentifier + "HASH_SALT_PLACEHOLDER");
 			
-			// The UTC offset TimeSpan as text, cut to 9 characters, gives "01:00:00" for +1h; for
-			// -5h, "-05:00:00" keeps all 9, so the trailing-dot check only trims fractional
-			// output.
-			string timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().PadRight(9,'.').Substring(0,9) ;
+			// The UTC offset TimeSpan as text, padded and cut to 9 characters, gives "01:00:00" for
+			// +1h once the trailing dot is trimmed; for -5h, "-05:00:00" keeps all 9.
+			string timeZone =System.TimeZoneInfo.Local.GetUtcOffset(System.DateTime.Now).ToString().PadRight(9,'.').Substring(0,9) ;
 			if(timeZone[8].ToString() == ".")timeZone=timeZone.Substring(0,8);
 
 			WWWForm form = new WWWForm();
@@ -151,10 +150,10 @@ public class Analytiks : MonoBehaviour {
 		if(Application.platform== RuntimePlatform.Android)			theplatform= "Android";
 		
 		
-		// The date and time substrings below assume DateTime.Now.ToString puts a 10-character date
-		// at 0 and an 8-character time at 11, so other culture formats shift or throw.
-		logDate = System.DateTime.Now.ToString();
-		timeZone =(System.DateTime.Now - System.DateTime.UtcNow).ToString().PadRight(9,'.').Substring(0,9) ;
+		// In the invariant culture DateTime.Now.ToString puts a 10-character date (MM/dd/yyyy) at 0
+		// and an 8-character time (HH:mm:ss) at 11, as the substrings below take them.
+		logDate = System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		timeZone =System.TimeZoneInfo.Local.GetUtcOffset(System.DateTime.Now).ToString().PadRight(9,'.').Substring(0,9) ;
 		if(timeZone[8].ToString() == ".")timeZone=timeZone.Substring(0,8);
 		
 		// With no queue file, the event is sent on its own, and it starts the queue only if that

@@ -867,11 +867,11 @@ public class GameGUI : MonoBehaviour
                     }
                 }
             }
-            if (GUISettingss.vr)
-            {
-                guiNav.OnGUItoTex();
-                RenderTexture.active = null;
-            }
+        }
+        if (GUISettingss.vr)
+        {
+            guiNav.OnGUItoTex();
+            RenderTexture.active = null;
         }
     }
 
@@ -981,8 +981,8 @@ public class GameGUI : MonoBehaviour
             }
             if (GUISettingss.trackType != 2)
             {
-                string toHash = Md5.Md5Sum(timer.ToString() + "HASH_SALT_PLACEHOLDER");
-                WWW gettime = new WWW("https://www.tracks-server.example/Motorbike/GetTime.php?Track=" + GUISettingss.trackName.Replace(" ", "_") + "&Time=" + timer.ToString() + "&Hash=" + toHash);
+                string toHash = Md5.Md5Sum(timer.ToString(System.Globalization.CultureInfo.InvariantCulture) + "HASH_SALT_PLACEHOLDER");
+                WWW gettime = new WWW("https://www.tracks-server.example/Motorbike/GetTime.php?Track=" + Uri.EscapeDataString(GUISettingss.trackName.Replace(" ", "_")) + "&Time=" + timer.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&Hash=" + toHash);
                 yield return gettime;
                 if (gettime.error != null)
                 {
@@ -990,7 +990,7 @@ public class GameGUI : MonoBehaviour
                 }
                 else
                 {
-                    bestonline = LanguageManager.GetText("All Players Best: ") + FormatTime(float.Parse(gettime.text));
+                    bestonline = LanguageManager.GetText("All Players Best: ") + FormatTime(float.Parse(gettime.text, System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -1053,15 +1053,17 @@ public class GameGUI : MonoBehaviour
     {
         string toSend = GUISettingss.trackName.Replace(" ", "_");
         string toHash = Md5.Md5Sum(toSend + "HASH_SALT_PLACEHOLDER");
-        WWW getrating = new WWW("https://www.tracks-server.example/Motorbike/GetRating.php?Track=" + toSend + "&Hash=" + toHash);
+        WWW getrating = new WWW("https://www.tracks-server.example/Motorbike/GetRating.php?Track=" + Uri.EscapeDataString(toSend) + "&Hash=" + toHash);
         yield return getrating;
         if (getrating.error != null)
         {
             rating = -1f;
+            rated = true;
+            navRef = 2;
         }
         else
         {
-            rating = float.Parse(getrating.text);
+            rating = float.Parse(getrating.text, System.Globalization.CultureInfo.InvariantCulture);
         }
         RatingToStars();
     }
@@ -1070,16 +1072,18 @@ public class GameGUI : MonoBehaviour
     {
         string toSend = GUISettingss.trackName.Replace(" ", "_");
         string toHash = Md5.Md5Sum(toSend + "HASH_SALT_PLACEHOLDER");
-        WWW getrating = new WWW("https://www.tracks-server.example/Motorbike/SetRating.php?Track=" + toSend + "&Rating=" + myRating.ToString() + "&Hash=" + toHash);
+        WWW getrating = new WWW("https://www.tracks-server.example/Motorbike/SetRating.php?Track=" + Uri.EscapeDataString(toSend) + "&Rating=" + myRating.ToString() + "&Hash=" + toHash);
         yield return getrating;
         if (getrating.error != null)
         {
             Debug.Log("Error " + getrating.error);
             rating = -1f;
+            rated = true;
+            navRef = 2;
         }
         else
         {
-            rating = float.Parse(getrating.text);
+            rating = float.Parse(getrating.text, System.Globalization.CultureInfo.InvariantCulture);
             rated = true;
             navRef = 2;
             GUISettingss.ratedTracks.Add(GUISettingss.trackName);

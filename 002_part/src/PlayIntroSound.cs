@@ -570,6 +570,7 @@ public class PlayIntroSound : MonoBehaviour {
 				publmayorversion = www.text;
 			}
 			www = null;
+			checkDownload = true;
 		}
 		
 		allchecks = true;

@@ -17,8 +17,8 @@ public class RadioStation : MonoBehaviour
     /// </summary>
     string status = "";
     /// <summary>
-    /// Holds the whole song lines already picked. The list is cleared once every line has been
-    /// played, so the cycle starts again.
+    /// Holds the whole song lines already picked. The list is cleared once every line that can be
+    /// picked has been played, so the cycle starts again.
     /// </summary>
     List<string> playedSongs = new List<string>();
     string song = "";
@@ -140,7 +140,7 @@ public class RadioStation : MonoBehaviour
 
 
         // Windows Store App
-        if (Application.platform == RuntimePlatform.WSAPlayerX86 || Application.platform == RuntimePlatform.WSAPlayerX64 || Application.platform == RuntimePlatform.WSAPlayerX64)
+        if (Application.platform == RuntimePlatform.WSAPlayerX86 || Application.platform == RuntimePlatform.WSAPlayerX64 || Application.platform == RuntimePlatform.WSAPlayerARM)
         {
             string path = Application.persistentDataPath;
             path = path.Replace("/", "\\");
@@ -187,9 +187,9 @@ public class RadioStation : MonoBehaviour
             offline = true;
         }
 
-        // Overrides the result above: only a local-area connection counts as online, so mobile
-        // data uses the cache alone.
-        if (Application.internetReachability != NetworkReachability.ReachableViaLocalAreaNetwork)
+        // Only a local-area connection counts as online, so mobile data uses the cache alone; a
+        // failed or late list keeps the radio offline.
+        if (offline || Application.internetReachability != NetworkReachability.ReachableViaLocalAreaNetwork)
         {
             offline = true;
         }
@@ -206,7 +206,7 @@ public class RadioStation : MonoBehaviour
         }
         if (status == "failed")
         {
-            yield return null;
+            yield break;
         }
 
 
@@ -324,13 +324,13 @@ public class RadioStation : MonoBehaviour
                 UnityWebRequest www = UnityWebRequest.Get("file://" + songspath + separator + "songs.txt");
                 yield return www.SendWebRequest();
                 songs = www.downloadHandler.text;
+                www.Dispose();
 
                 // Fewer than three files in the folder counts as no usable cache; songs.txt is one
                 // of those files.
                 if (Directory.GetFiles(songspath).Length < 3)
                 {
                     status = "failed";
-                    www.Dispose();
                     yield break;
                 }
             }
@@ -349,9 +349,9 @@ public class RadioStation : MonoBehaviour
         string songnumber = valores[0].Replace(" ", "");
         songfilename = songnumber + ext;
 
-        // Redraws until it finds an unplayed line, and offline also needs the file to be cached.
-        // It yields on each try so the frame is not blocked.
-        while (played(song) || (offline && !File.Exists(songspath + separator + songfilename)))
+        // Redraws until it finds an unplayed line with its three fields, and offline also needs the
+        // file to be cached. It yields on each try so the frame is not blocked.
+        while (played(song) || valores.Length < 3 || (offline && !File.Exists(songspath + separator + songfilename)))
         {
             song = getsongs[Random.Range(0, getsongs.Length)];
             valores = song.Split(","[0]);
@@ -364,7 +364,8 @@ public class RadioStation : MonoBehaviour
         playedSongs.Add(song);
 
 
-        if (getsongs.Length == playedSongs.Count)
+        // Once every line that the loop above can pick has been played, the cycle starts again.
+        if (System.Array.FindAll(getsongs, line => line.Split(","[0]).Length > 2 && (!offline || File.Exists(songspath + separator + line.Split(","[0])[0].Replace(" ", "") + ext))).Length == playedSongs.Count)
         {
             playedSongs.Clear();
         }
@@ -398,10 +399,16 @@ public class RadioStation : MonoBehaviour
                 data[i] = (byte)~data[i];
             }
 
-            // Only successful downloads are written, so a failed response is never cached.
+            // Only successful downloads are written, so a failed response is never cached, nor played.
             if (!this.www.isNetworkError && !this.www.isHttpError)
             {
                 File.WriteAllBytes(songspath + separator + songfilename, data);
+            }
+            else
+            {
+                status = "failed";
+                this.www.Dispose();
+                yield break;
             }
         }
         else

@@ -91,6 +91,35 @@ public class HudTests
 		Assert.Empty(Host.errors);
 	}
 
+	// In VR the HUD draws into its texture: with the new-version window up (a custom track with a piece that this version lacks),
+	// the HUD's pass still ends by giving the render target back.
+	[Fact]
+	public void VRHudGivesBackTheRenderTargetWhileTheNewVersionWindowShows()
+	{
+		GameRun.NewHome();
+		Track track = new Track("Newer", Track.CUSTOM_TYPE) { terrainIndex = 2, author = "Rider", imageData = new byte[0] };
+		track.trackLine = GUISettingss.currentTrackPoints = Enumerable.Range(0, 60).Select(i => new Vector3(-1200f + 40f * i, 0f, 0f)).ToArray();
+		track.obstacles.Add(new TrackObstacle("Mill-99-1", 2) { position = new float[] { 0f, 20f, 0f } });
+		track.SaveCustomTrack();
+		Scenes.vr = true;
+		try
+		{
+			GameRun.StartToGame();
+			GUISettingss.trackName = "Newer";
+			GUISettingss.trackType = Track.CUSTOM_TYPE;
+			Host.LoadScene("Game");
+			Host.RunSeconds(1f);
+			Assert.True(GUISettingss.isTrackOfNewVersion);
+			Assert.Contains(LanguageManager.GetText("Please Update"), GUIHost.Texts);
+			Assert.Null(RenderTexture.active);
+			Assert.Empty(Host.errors);
+		}
+		finally
+		{
+			Scenes.vr = false;
+		}
+	}
+
 	[Fact]
 	public void RestartClearsTheEndStateAndASlowerTimeDoesNotReplaceTheBest()
 	{
