@@ -24,10 +24,11 @@ public static partial class Scenes
 		System.Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(home, "Desktop")).FullName);
 	}
 
-	// Runs frames until the named scene is loaded, or the seconds (of unscaled time) have passed.
+	// Runs frames until the named scene is loaded, or the seconds (of unscaled time) have passed. Each tenth of a second also
+	// takes a little real time, as frames do on a device, so the game's worker threads (the track list's) keep up.
 	public static bool RunUntilLoaded(string scene, float seconds)
 	{
-		for (float t = 0; t < seconds && SceneManager.GetActiveScene().name != scene; t += 0.1f) Host.RunSeconds(0.1f);
+		for (float t = 0; t < seconds && SceneManager.GetActiveScene().name != scene; t += 0.1f) { Host.RunSeconds(0.1f); System.Threading.Thread.Sleep(1); }
 		return SceneManager.GetActiveScene().name == scene;
 	}
 
