@@ -10,15 +10,15 @@ public class MountainChain : MonoBehaviour
 
 	private List<object> plantsArr;
 
-	private GameObject collider2;
+	private GameObject flatInside;
 
 	private Vector3[] innerArray;
 
 	private float origBaseOffset;
 
-	private float origVal1;
+	private float origBaseSideOffset;
 
-	private float origVal2;
+	private float origSideOffset;
 
 	private GameObject intCubeCol;
 
@@ -134,8 +134,8 @@ public class MountainChain : MonoBehaviour
 	{
 		plantsArr = new List<object>();
 		origBaseOffset = baseSideOffset + 1;
-		origVal1 = baseSideOffset;
-		origVal2 = sideOffset;
+		origBaseSideOffset = baseSideOffset;
+		origSideOffset = sideOffset;
 		if (!(bool)(MeshFilter)GetComponent(typeof(MeshFilter)))
 		{
 			gameObject.AddComponent(typeof(MeshFilter));
@@ -185,8 +185,8 @@ public class MountainChain : MonoBehaviour
 		isActive = false;
 		if (hasChanged)
 		{
-			sideOffset = (int)origVal2;
-			baseSideOffset = (int)origVal1;
+			sideOffset = (int)origSideOffset;
+			baseSideOffset = (int)origBaseSideOffset;
 		}
 		((MeshFilter)GetComponent(typeof(MeshFilter))).mesh.Clear();
 		if (myColliderObj != null)
@@ -205,17 +205,17 @@ public class MountainChain : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(tpond.gameObject);
 		}
-		if ((bool)collider2)
+		if ((bool)flatInside)
 		{
-			UnityEngine.Object.Destroy(((MeshFilter)collider2.GetComponent(typeof(MeshFilter))).sharedMesh);
+			UnityEngine.Object.Destroy(((MeshFilter)flatInside.GetComponent(typeof(MeshFilter))).sharedMesh);
 		}
-		UnityEngine.Object.Destroy(collider2);
+		UnityEngine.Object.Destroy(flatInside);
 		UnityEngine.Object.Destroy(blendMapCopy);
 	}
 
 	public virtual void Create2DArray()
 	{
-		List<List<object>> list = new List<List<object>>();
+		List<List<object>> heights = new List<List<object>>();
 		// The offsets are scaled by the smoothing factor so they keep their width after the line
 		// gains points. The change is applied in place, so it must run only once per activation;
 		// DeactivateTerrain restores the values saved in Start when hasChanged is set. For
@@ -232,47 +232,47 @@ public class MountainChain : MonoBehaviour
 		// edge columns.
 		arrayWidth = baseSideOffset * 2 * extensionFactor + 3;
 
-		int num = 0;
-		int num2 = 0;
-		num = 0;
-		while (num < arrayLength)
+		int row = 0;
+		int column = 0;
+		row = 0;
+		while (row < arrayLength)
 		{
-			list.Add(new List<object>());
-			num2 = 0;
-			while (num2 < arrayWidth + 2 + 1)
+			heights.Add(new List<object>());
+			column = 0;
+			while (column < arrayWidth + 2 + 1)
 			{
-				list[num].Add(0f);
+				heights[row].Add(0f);
 				// End rows copy the height of the first or last line point across their whole
 				// width, so the approach and run-out sections stay level.
-				if (num < sideOffset)
+				if (row < sideOffset)
 				{
-					list[num][num2] = innerArray[0].y;
+					heights[row][column] = innerArray[0].y;
 				}
-				else if (num >= arrayLength - sideOffset - 1)
+				else if (row >= arrayLength - sideOffset - 1)
 				{
-					list[num][num2] = innerArray[innerArray.Length - 1].y;
+					heights[row][column] = innerArray[innerArray.Length - 1].y;
 				}
-				else if (num2 >= baseSideOffset && num2 <= baseSideOffset + 2 && num >= sideOffset)
+				else if (column >= baseSideOffset && column <= baseSideOffset + 2 && row >= sideOffset)
 				{
-					list[num][num2] = innerArray[num - sideOffset].y;
+					heights[row][column] = innerArray[row - sideOffset].y;
 				}
-				num2++;
+				column++;
 			}
-			num++;
+			row++;
 		}
 
-		float num3 = 0f;
+		float heightSum = 0f;
 		// The pond level is the mean height of the 20 line points around the middle of the line,
 		// or of all the points of a shorter line. The loop runs from Length / 2 - 10 up to Length /
 		// 2 + 10, kept inside the line.
-		num = Math.Max(0, (int)((float)innerArray.Length * 0.5f - 10f));
-		while ((float)num < Mathf.Min((float)innerArray.Length, (float)innerArray.Length * 0.5f + 10f))
+		row = Math.Max(0, (int)(innerArray.Length * 0.5f - 10f));
+		while (row < Mathf.Min(innerArray.Length, innerArray.Length * 0.5f + 10f))
 		{
-			num3 += innerArray[num].y;
-			num++;
+			heightSum += innerArray[row].y;
+			row++;
 		}
-		pondHeight = num3 / (float)Math.Min(20, innerArray.Length);
-		mountainData = list;
+		pondHeight = heightSum / Math.Min(20, innerArray.Length);
+		mountainData = heights;
 	}
 
 	public virtual void SmoothCurve()
@@ -289,92 +289,92 @@ public class MountainChain : MonoBehaviour
 
 	public virtual void SmoothMore()
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		int num5 = 0;
-		int num6 = 0;
-		float num7 = 2 * baseSideOffset + 3;
-		num5 = 0;
-		while (num5 < arrayLength)
+		float noise = 0f;
+		float flatten = 0f;
+		float basin = 0f;
+		float curvature = 0f;
+		int row = 0;
+		int column = 0;
+		float firstNoiseColumn = 2 * baseSideOffset + 3;
+		row = 0;
+		while (row < arrayLength)
 		{
-			num6 = (int)num7;
-			while (num6 < arrayWidth + 3)
+			column = (int)firstNoiseColumn;
+			while (column < arrayWidth + 3)
 			{
 				// The noise is sampled with Time.time added, so each activation gives a different
 				// landscape.
-				num = 100f * fractal.HybridMultifractal((float)num5 * scaleX + Time.time, (float)num6 * scaleY + Time.time, offset);
+				noise = 100f * fractal.HybridMultifractal(row * scaleX + Time.time, column * scaleY + Time.time, offset);
 				// This is a squared-distance falloff around row 250, column 20, with columns
-				// weighted 20 times more heavily. Near that point num2 goes to 0 and flattens the
-				// noise, and num3 goes to -150, which carves the pond basin. At row 250, column 22
-				// the value is (0 * -2 + 4 * 20) * 0.0001 = 0.008, so num3 = 8 - 150 = -142.
-				float num15 = (float)((num5 - 250) * (num5 - 252) + (num6 - 20) * (num6 - 20) * 20) * 0.0001f;
-				num2 = Mathf.Clamp(num15, 0f, 1f);
-				num3 = Mathf.Clamp(num15, 0f, 0.15f) * 1000f - 150f;
-				mountainData[num5][num6] = num * num2 + pondHeight - 100f + num3;
-				num6++;
+				// weighted 20 times more heavily. Near that point flatten goes to 0 and flattens the
+				// noise, and basin goes to -150, which carves the pond basin. At row 250, column 22
+				// the value is (0 * -2 + 4 * 20) * 0.0001 = 0.008, so basin = 8 - 150 = -142.
+				float falloff = ((row - 250) * (row - 252) + (column - 20) * (column - 20) * 20) * 0.0001f;
+				flatten = Mathf.Clamp(falloff, 0f, 1f);
+				basin = Mathf.Clamp(falloff, 0f, 0.15f) * 1000f - 150f;
+				mountainData[row][column] = noise * flatten + pondHeight - 100f + basin;
+				column++;
 			}
-			num5++;
+			row++;
 		}
 		// From here on pondHeight matches the lowered base level used in the heights above.
 		// GenerateMesh and GenerateDecorations read this lowered value, so this line must run
 		// after the loop.
 		pondHeight -= 100f;
 
-		num5 = sideDownOffset;
-		while (num5 < arrayLength - sideDownOffset)
+		row = sideDownOffset;
+		while (row < arrayLength - sideDownOffset)
 		{
-			num6 = 0;
-			while ((float)num6 < num7)
+			column = 0;
+			while (column < firstNoiseColumn)
 			{
-				if (num6 < baseSideOffset)
+				if (column < baseSideOffset)
 				{
 
 					// Columns left of the line fall away along a parabola that reaches
 					// -(maxLineHeight + heightOffset) at column 0 and meets the line height at
 					// column baseSideOffset. The 0.25 shift keeps the curve from being exactly
 					// flat at the seam.
-					num4 = (0f - (float.Parse(mountainData[num5][baseSideOffset].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(baseSideOffset, 2f);
-					mountainData[num5][num6] = float.Parse(mountainData[num5][baseSideOffset].ToString()) + num4 * Mathf.Pow((float)baseSideOffset - (float)num6 - 0.25f, 2f);
+					curvature = (0f - (float.Parse(mountainData[row][baseSideOffset].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(baseSideOffset, 2f);
+					mountainData[row][column] = float.Parse(mountainData[row][baseSideOffset].ToString()) + curvature * Mathf.Pow((float)baseSideOffset - (float)column - 0.25f, 2f);
 				}
-				else if (num6 > baseSideOffset + 2)
+				else if (column > baseSideOffset + 2)
 				{
 					// Columns right of the line rise along a parabola from the line height to the
-					// first noise column, num7, so the mountain joins the track without a step.
-					num4 = (0f - float.Parse(mountainData[num5][baseSideOffset].ToString()) + float.Parse(mountainData[num5][(int)num7].ToString())) / Mathf.Pow(baseSideOffset + 1, 2f);
-					mountainData[num5][num6] = float.Parse(mountainData[num5][baseSideOffset].ToString()) + num4 * Mathf.Pow(num6 - baseSideOffset - 2, 2f);
+					// first noise column, firstNoiseColumn, so the mountain joins the track without a step.
+					curvature = (0f - float.Parse(mountainData[row][baseSideOffset].ToString()) + float.Parse(mountainData[row][(int)firstNoiseColumn].ToString())) / Mathf.Pow(baseSideOffset + 1, 2f);
+					mountainData[row][column] = float.Parse(mountainData[row][baseSideOffset].ToString()) + curvature * Mathf.Pow(column - baseSideOffset - 2, 2f);
 				}
-				num6++;
+				column++;
 			}
-			num5++;
+			row++;
 		}
-		num6 = 0;
-		while (num6 < arrayWidth + 2 + 1)
+		column = 0;
+		while (column < arrayWidth + 2 + 1)
 		{
-			num5 = 0;
-			while (num5 < sideDownOffset)
+			row = 0;
+			while (row < sideDownOffset)
 			{
 				// The rows before sideDownOffset drop along a parabola from that row's height
 				// toward -(maxLineHeight + heightOffset), closing off the start end of the track.
 				// The same block below does this for the far end.
-				num4 = (0f - (float.Parse(mountainData[sideDownOffset][num6].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
-				mountainData[num5][num6] = float.Parse(mountainData[sideDownOffset][num6].ToString()) + num4 * Mathf.Pow(sideDownOffset - num5, 2f);
-				num5++;
+				curvature = (0f - (float.Parse(mountainData[sideDownOffset][column].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
+				mountainData[row][column] = float.Parse(mountainData[sideDownOffset][column].ToString()) + curvature * Mathf.Pow(sideDownOffset - row, 2f);
+				row++;
 			}
-			num6++;
+			column++;
 		}
-		num6 = 0;
-		while (num6 < arrayWidth + 2 + 1)
+		column = 0;
+		while (column < arrayWidth + 2 + 1)
 		{
-			num5 = arrayLength - sideDownOffset;
-			while (num5 < arrayLength)
+			row = arrayLength - sideDownOffset;
+			while (row < arrayLength)
 			{
-				num4 = (0f - (float.Parse(mountainData[arrayLength - sideDownOffset - 1][num6].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
-				mountainData[num5][num6] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][num6].ToString()) + num4 * Mathf.Pow(num5 - arrayLength + sideDownOffset + 1, 2f);
-				num5++;
+				curvature = (0f - (float.Parse(mountainData[arrayLength - sideDownOffset - 1][column].ToString()) + GUISettingss.maxLineHeight + heightOffset)) / Mathf.Pow(sideDownOffset, 2f);
+				mountainData[row][column] = float.Parse(mountainData[arrayLength - sideDownOffset - 1][column].ToString()) + curvature * Mathf.Pow(row - arrayLength + sideDownOffset + 1, 2f);
+				row++;
 			}
-			num6++;
+			column++;
 		}
 	}
 
@@ -487,109 +487,109 @@ public class MountainChain : MonoBehaviour
 		myMeshVertices = new Vector3[arrayLength * (arrayWidth + 2 + 1)];
 		// Each grid cell becomes two triangles of 6 indices. The count is (rows - 1) * (columns -
 		// 1) * 6.
-		int[] array = new int[(arrayLength - 1) * (arrayWidth + 2 + 1 - 1) * 6];
-		Vector2[] array2 = new Vector2[arrayLength * (arrayWidth + 2 + 1)];
-		float num = innerArray[1].x - innerArray[0].x;
+		int[] triangles = new int[(arrayLength - 1) * (arrayWidth + 2 + 1 - 1) * 6];
+		Vector2[] uvs = new Vector2[arrayLength * (arrayWidth + 2 + 1)];
+		float rowSpacing = innerArray[1].x - innerArray[0].x;
 		// Spacing between mountain columns. Smoothing adds points across the width, so it is
 		// divided by lineSmoothFactor + 1.
-		float num2 = GUISettingss.lineWidth * mountainWidthFactor * (1f / ((float)lineSmoothFactor + 1f));
-		float num3 = innerArray[0].x - num * (float)sideOffset;
-		float num4 = 0f - mountainWidthFactor * GUISettingss.lineWidth * origBaseOffset;
-		float num5 = 0f;
-		float num6 = 0f;
-		float num7 = 0f;
-		float num8 = 0f;
+		float columnSpacing = GUISettingss.lineWidth * mountainWidthFactor * (1f / (lineSmoothFactor + 1f));
+		float startX = innerArray[0].x - rowSpacing * sideOffset;
+		float leftEdgeZ = 0f - mountainWidthFactor * GUISettingss.lineWidth * origBaseOffset;
+		float slope = 0f;
+		float slopeNext = 0f;
+		float columnSlope = 0f;
+		float columnSlopeNext = 0f;
 		// One flag per interior cell, row-major by column offset from baseSideOffset + 6, with a
-		// stride of arrayLength - 2 * sideDownOffset (num9). GenerateDecorations reads it with the
+		// stride of arrayLength - 2 * sideDownOffset (plantStride). GenerateDecorations reads it with the
 		// same stride.
 		canPlant = new bool[(arrayLength - 2 * sideDownOffset) * (arrayWidth - baseSideOffset - 7)];
-		float num9 = arrayLength - 2 * sideDownOffset;
-		int num10 = 0;
-		int num11 = 0;
-		num10 = 0;
-		while (num10 < arrayLength)
+		float plantStride = arrayLength - 2 * sideDownOffset;
+		int row = 0;
+		int column = 0;
+		row = 0;
+		while (row < arrayLength)
 		{
-			num11 = 0;
-			while (num11 < arrayWidth + 2 + 1)
+			column = 0;
+			while (column < arrayWidth + 2 + 1)
 			{
-				if (num11 > baseSideOffset + 2)
+				if (column > baseSideOffset + 2)
 				{
 					// Vertex buffer is column-major: index = column * arrayLength + row. The
 					// triangle, UV, collider, flat-face and decoration lookups all assume this
 					// layout, so changing it here means changing every one of them.
-					myMeshVertices[num11 * arrayLength + num10] = new Vector3(num3 + (float)num10 * num, float.Parse(mountainData[num10][num11].ToString()), GUISettingss.lineWidth + ((float)num11 - (float)baseSideOffset - 2f) * GUISettingss.lineWidth * mountainWidthFactor * (1f / ((float)lineSmoothFactor + 1f)));
+					myMeshVertices[column * arrayLength + row] = new Vector3(startX + row * rowSpacing, float.Parse(mountainData[row][column].ToString()), GUISettingss.lineWidth + ((float)column - (float)baseSideOffset - 2f) * GUISettingss.lineWidth * mountainWidthFactor * (1f / (lineSmoothFactor + 1f)));
 
-					if (num11 >= baseSideOffset + 6 && num11 < arrayWidth - 1 && num10 >= sideDownOffset && num10 < arrayLength - sideDownOffset)
+					if (column >= baseSideOffset + 6 && column < arrayWidth - 1 && row >= sideDownOffset && row < arrayLength - sideDownOffset)
 					{
-						num5 = Mathf.Abs((float.Parse(mountainData[num10][num11].ToString()) - float.Parse(mountainData[num10 - 1][num11].ToString())) / num);
-						num6 = Mathf.Abs((float.Parse(mountainData[num10 + 1][num11].ToString()) - float.Parse(mountainData[num10][num11].ToString())) / num);
-						num7 = Mathf.Abs((float.Parse(mountainData[num10][num11].ToString()) - float.Parse(mountainData[num10][num11 - 1].ToString())) / num2);
-						num8 = Mathf.Abs((float.Parse(mountainData[num10][num11 + 1].ToString()) - float.Parse(mountainData[num10][num11].ToString())) / num2);
-						num5 = Mathf.Max(Mathf.Max(Mathf.Max(num5, num6), num7), num8);
+						slope = Mathf.Abs((float.Parse(mountainData[row][column].ToString()) - float.Parse(mountainData[row - 1][column].ToString())) / rowSpacing);
+						slopeNext = Mathf.Abs((float.Parse(mountainData[row + 1][column].ToString()) - float.Parse(mountainData[row][column].ToString())) / rowSpacing);
+						columnSlope = Mathf.Abs((float.Parse(mountainData[row][column].ToString()) - float.Parse(mountainData[row][column - 1].ToString())) / columnSpacing);
+						columnSlopeNext = Mathf.Abs((float.Parse(mountainData[row][column + 1].ToString()) - float.Parse(mountainData[row][column].ToString())) / columnSpacing);
+						slope = Mathf.Max(Mathf.Max(Mathf.Max(slope, slopeNext), columnSlope), columnSlopeNext);
 						// A cell is plantable only when its steepest slope to any of its four
 						// neighbours stays below maxSlope. Row steps are divided by the row
-						// spacing num, column steps by the column spacing num2.
-						canPlant[(num11 - baseSideOffset - 6) * (int)num9 + (num10 - sideDownOffset)] = ((num5 < maxSlope) ? true : false);
+						// spacing rowSpacing, column steps by the column spacing columnSpacing.
+						canPlant[(column - baseSideOffset - 6) * (int)plantStride + (row - sideDownOffset)] = ((slope < maxSlope) ? true : false);
 
 						// Cells more than 300 above the pond level are never plantable, whatever
 						// their slope.
-						if (float.Parse(mountainData[num10][num11].ToString()) > pondHeight + 300f)
+						if (float.Parse(mountainData[row][column].ToString()) > pondHeight + 300f)
 						{
-							canPlant[(num11 - baseSideOffset - 6) * (int)num9 + (num10 - sideDownOffset)] = false;
+							canPlant[(column - baseSideOffset - 6) * (int)plantStride + (row - sideDownOffset)] = false;
 						}
 					}
 				}
-				else if (num11 < baseSideOffset)
+				else if (column < baseSideOffset)
 				{
 					// Columns left of the line are not multiplied by mountainWidthFactor. Only the
 					// mountain side widens.
-					myMeshVertices[num11 * arrayLength + num10] = new Vector3(num3 + (float)num10 * num, float.Parse(mountainData[num10][num11].ToString()), num4 / mountainWidthFactor + (float)num11 * GUISettingss.lineWidth * (1f / ((float)lineSmoothFactor + 1f)));
+					myMeshVertices[column * arrayLength + row] = new Vector3(startX + row * rowSpacing, float.Parse(mountainData[row][column].ToString()), leftEdgeZ / mountainWidthFactor + column * GUISettingss.lineWidth * (1f / (lineSmoothFactor + 1f)));
 				}
 				else
 				{
-					myMeshVertices[num11 * arrayLength + num10] = new Vector3(num3 + (float)num10 * num, float.Parse(mountainData[num10][num11].ToString()), num4 / mountainWidthFactor + ((float)num11 - (float)baseSideOffset + origBaseOffset - 1f) * GUISettingss.lineWidth);
+					myMeshVertices[column * arrayLength + row] = new Vector3(startX + row * rowSpacing, float.Parse(mountainData[row][column].ToString()), leftEdgeZ / mountainWidthFactor + ((float)column - (float)baseSideOffset + origBaseOffset - 1f) * GUISettingss.lineWidth);
 				}
-				num11++;
+				column++;
 			}
-			num10++;
+			row++;
 		}
-		int num12 = 0;
-		int num13 = 0;
-		int num14 = 0;
-		num13 = 0;
-		while (num13 < arrayLength - 1)
+		int index = 0;
+		int cellRow = 0;
+		int cellColumn = 0;
+		cellRow = 0;
+		while (cellRow < arrayLength - 1)
 		{
-			num14 = 0;
-			while (num14 < arrayWidth + 2 + 1 - 1)
+			cellColumn = 0;
+			while (cellColumn < arrayWidth + 2 + 1 - 1)
 			{
-				array[num12++] = num14 * arrayLength + num13;
-				array[num12++] = (num14 + 1) * arrayLength + num13;
-				array[num12++] = num14 * arrayLength + num13 + 1;
-				array[num12++] = (num14 + 1) * arrayLength + num13;
-				array[num12++] = (num14 + 1) * arrayLength + num13 + 1;
-				array[num12++] = num14 * arrayLength + num13 + 1;
-				num14++;
+				triangles[index++] = cellColumn * arrayLength + cellRow;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow;
+				triangles[index++] = cellColumn * arrayLength + cellRow + 1;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow + 1;
+				triangles[index++] = cellColumn * arrayLength + cellRow + 1;
+				cellColumn++;
 			}
-			num13++;
+			cellRow++;
 		}
-		float num15 = 1f / (float)(arrayLength - 1);
-		float num16 = 1f / (float)(arrayWidth + 2 + 1 - 1);
-		int num17 = 0;
-		int num18 = 0;
-		num17 = 0;
-		while (num17 < arrayLength)
+		float uStep = 1f / (arrayLength - 1);
+		float vStep = 1f / (arrayWidth + 2 + 1 - 1);
+		int uvRow = 0;
+		int uvColumn = 0;
+		uvRow = 0;
+		while (uvRow < arrayLength)
 		{
-			num18 = 0;
-			while (num18 < arrayWidth + 2 + 1)
+			uvColumn = 0;
+			while (uvColumn < arrayWidth + 2 + 1)
 			{
-				array2[num18 * arrayLength + num17] = new Vector2((float)num17 * num15, (float)num18 * num16);
-				num18++;
+				uvs[uvColumn * arrayLength + uvRow] = new Vector2(uvRow * uStep, uvColumn * vStep);
+				uvColumn++;
 			}
-			num17++;
+			uvRow++;
 		}
 		mesh.vertices = myMeshVertices;
-		mesh.triangles = array;
-		mesh.uv = array2;
+		mesh.triangles = triangles;
+		mesh.uv = uvs;
 		GetComponent<Renderer>().material = MeshMaterial;
 
 		mesh.RecalculateNormals();
@@ -628,17 +628,17 @@ public class MountainChain : MonoBehaviour
 			position.y = pondHeight;
 			tpond.position = position;
 			Vector3[] vertices = ((MeshFilter)tpond.GetComponent(typeof(MeshFilter))).mesh.vertices;
-			bool flag = false;
+			bool rimOverGround = false;
 			for (int i = 0; i < vertices.Length; i++)
 			{
 				vertices[i] = vertices[i] * 900f + tpond.position;
 				// If the scaled pond's outer rim has ground beneath it, the pond is dropped.
 				if (Vector3.Distance(vertices[i], tpond.position) > 850f && Physics.Raycast(vertices[i], -Vector3.up))
 				{
-					flag = true;
+					rimOverGround = true;
 				}
 			}
-			if (flag)
+			if (rimOverGround)
 			{
 				Destroy(tpond.gameObject);
 			}
@@ -646,50 +646,50 @@ public class MountainChain : MonoBehaviour
 		}
 		Transform foliageParent = treesParent;
 		Transform foliage = null;
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
-		int num7 = 8;
+		int row = 0;
+		int column = 0;
+		int sample = 0;
+		int sampleColumn = 0;
+		int decorationIndex = 0;
+		int cellIndex = 0;
+		int treeOdds = 8;
 		int rndOffset = 10;
-		int num15 = 10;
-		int num16 = 10;
-		// Trees are sampled on a grid of about 10 by 10 steps over the interior. num17 and num18
+		int rowSteps = 10;
+		int columnSteps = 10;
+		// Trees are sampled on a grid of about 10 by 10 steps over the interior. rowStep and columnStep
 		// are the step sizes; a narrow terrain steps one column at a time.
-		int num17 = (arrayLength - 2 * sideDownOffset) / num15;
-		int num18 = Math.Max(1, (arrayWidth - 7 - baseSideOffset) / num16);
-		float num19 = arrayLength - 2 * sideDownOffset;
-		int num20 = 0;
-		int num21 = 0;
-		num = sideDownOffset;
-		while (num < arrayLength - sideDownOffset)
+		int rowStep = (arrayLength - 2 * sideDownOffset) / rowSteps;
+		int columnStep = Math.Max(1, (arrayWidth - 7 - baseSideOffset) / columnSteps);
+		float plantStride = arrayLength - 2 * sideDownOffset;
+		int rowCount = 0;
+		int columnCount = 0;
+		row = sideDownOffset;
+		while (row < arrayLength - sideDownOffset)
 		{
-			num20++;
-			num21 = 0;
-			num2 = baseSideOffset + 6;
-			while (num2 < arrayWidth - 1)
+			rowCount++;
+			columnCount = 0;
+			column = baseSideOffset + 6;
+			while (column < arrayWidth - 1)
 			{
-				num21++;
-				num5 = UnityEngine.Random.Range(0, decorations.Length);
+				columnCount++;
+				decorationIndex = UnityEngine.Random.Range(0, decorations.Length);
 				// Jitters the sample row by up to rndOffset. Odd columns are shifted by a further
 				// rndOffset / 3, which staggers the rows.
-				num3 = num + UnityEngine.Random.Range((num - rndOffset > 0) ? (-rndOffset) : 0, rndOffset) + ((num2 % 2 == 0) ? 0 : (rndOffset / 3));
-				num4 = num2 + UnityEngine.Random.Range((num2 - 1 > 0) ? (-1) : 0, 1);
-				num6 = (int)((float)(num4 - baseSideOffset - 6) * num19 + (float)(num3 - sideDownOffset));
+				sample = row + UnityEngine.Random.Range((row - rndOffset > 0) ? (-rndOffset) : 0, rndOffset) + ((column % 2 == 0) ? 0 : (rndOffset / 3));
+				sampleColumn = column + UnityEngine.Random.Range((column - 1 > 0) ? (-1) : 0, 1);
+				cellIndex = (int)((sampleColumn - baseSideOffset - 6) * plantStride + (sample - sideDownOffset));
 				// This skips a block of cells near the start of the line and anything past the 8th
 				// column step. It also range-checks the flat index against canPlant before it is
 				// read.
-				if (!((num21 < 5 && num20 > 4 && num20 < 8) || num21 > 8 || num6 <= 0 || num6 >= canPlant.Length))
+				if (!((columnCount < 5 && rowCount > 4 && rowCount < 8) || columnCount > 8 || cellIndex <= 0 || cellIndex >= canPlant.Length))
 				{
 					// About 7 in 9 plantable cells get a decoration. Every other accepted cell
 					// gets a rock, and only when decoration is on.
-					if (canPlant[(num4 - baseSideOffset - 6) * (int)num19 + (num3 - sideDownOffset)] && UnityEngine.Random.Range(1, 10) < num7)
+					if (canPlant[(sampleColumn - baseSideOffset - 6) * (int)plantStride + (sample - sideDownOffset)] && UnityEngine.Random.Range(1, 10) < treeOdds)
 					{
-						foliage = UnityEngine.Object.Instantiate(decorations[num5]);
+						foliage = UnityEngine.Object.Instantiate(decorations[decorationIndex]);
 						foliage.parent = foliageParent;
-						foliage.localPosition = myMeshVertices[num4 * arrayLength + num3];
+						foliage.localPosition = myMeshVertices[sampleColumn * arrayLength + sample];
 						foliage.localScale = Vector3.one * UnityEngine.Random.Range(15f, 20f);
 						foliage.localRotation = Quaternion.Euler(0f, UnityEngine.Random.Range(0, 360), 0f);
 						plantsArr.Add(foliage);
@@ -698,18 +698,18 @@ public class MountainChain : MonoBehaviour
 					{
 						foliage = UnityEngine.Object.Instantiate(rock);
 						foliage.parent = foliageParent;
-						foliage.localPosition = myMeshVertices[num4 * arrayLength + num3];
+						foliage.localPosition = myMeshVertices[sampleColumn * arrayLength + sample];
 						foliage.localScale = Vector3.one * UnityEngine.Random.Range(100f, 200f);
 						foliage.localRotation = Quaternion.Euler(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), 0f);
 						plantsArr.Add(foliage);
 					}
 				}
-				num2 += num18;
+				column += columnStep;
 			}
-			num += num17;
+			row += rowStep;
 		}
-		int num22 = 8;
-		int num23 = 6;
+		int grassOverhang = 8;
+		int bladesPerCell = 6;
 		if (GUISettingss.decorate)
 		{
 			Transform combGrass = null;
@@ -718,22 +718,22 @@ public class MountainChain : MonoBehaviour
 			{
 				combGrass = grassParent1Night;
 			}
-			num = 0;
-			num2 = 0;
-			num3 = 0;
-			num4 = 0;
-			num5 = 0;
-			num6 = 0;
+			row = 0;
+			column = 0;
+			sample = 0;
+			sampleColumn = 0;
+			decorationIndex = 0;
+			cellIndex = 0;
 			rndOffset = 0;
-			for (num = sideDownOffset - num22; num < arrayLength - sideDownOffset + num22; num++)
+			for (row = sideDownOffset - grassOverhang; row < arrayLength - sideDownOffset + grassOverhang; row++)
 			{
-				for (num2 = 7; num2 < 10; num2++)
+				for (column = 7; column < 10; column++)
 				{
-					for (num3 = 0; num3 < num23; num3++)
+					for (sample = 0; sample < bladesPerCell; sample++)
 					{
 						// About a third of the samples are skipped, and so are stretched cells
 						// more than 30 apart. That keeps grass away from gaps in the mesh.
-						if (UnityEngine.Random.Range(0, 3) == 0 || (num2 == 9 && num3 > 2) || Vector3.Distance(myMeshVertices[num2 * arrayLength + num], myMeshVertices[num2 * arrayLength + num - 1]) > 30f)
+						if (UnityEngine.Random.Range(0, 3) == 0 || (column == 9 && sample > 2) || Vector3.Distance(myMeshVertices[column * arrayLength + row], myMeshVertices[column * arrayLength + row - 1]) > 30f)
 						{
 							continue;
 						}
@@ -744,16 +744,15 @@ public class MountainChain : MonoBehaviour
 						}
 						foliage = UnityEngine.Object.Instantiate(this.foliage[num26]);
 						foliage.parent = combGrass;
-						foliage.localPosition = Vector3.Lerp(myMeshVertices[num2 * arrayLength + num], myMeshVertices[(num2 + 1) * arrayLength + num], (float)num3 / (float)num23);
-						if (num2 == 7)
+						foliage.localPosition = Vector3.Lerp(myMeshVertices[column * arrayLength + row], myMeshVertices[(column + 1) * arrayLength + row], (float)sample / bladesPerCell);
+						if (column == 7)
 						{
-							foliage.Translate(new Vector3(0f, -10f + 2f * (float)num3, 0f));
+							foliage.Translate(new Vector3(0f, -10f + 2f * sample, 0f));
 						}
 						// Tilts the grass to follow the surface normal in the x-y plane, converted
 						// to degrees. The 90 is subtracted because an upright normal gives 90.
-						float z = 57.29578f * Mathf.Atan2(myMeshNormals[num2 * arrayLength + num].y, myMeshNormals[num2 * arrayLength + num].x) - 90f;
 						Vector3 localEulerAngles = foliage.localEulerAngles;
-						localEulerAngles.z = z;
+						localEulerAngles.z = 57.29578f * Mathf.Atan2(myMeshNormals[column * arrayLength + row].y, myMeshNormals[column * arrayLength + row].x) - 90f;
 						foliage.localEulerAngles = localEulerAngles;
 						foliage.localScale = new Vector3(3f, 1f, 3f) * UnityEngine.Random.Range(12f, 15f);
 						foliage.Rotate(0f, UnityEngine.Random.Range(0, 360), 0f);
@@ -786,20 +785,20 @@ public class MountainChain : MonoBehaviour
 			{
 				combGrass = grassParent2Night;
 			}
-			num = 0;
-			num2 = 0;
-			num3 = 0;
-			num4 = 0;
-			num5 = 0;
-			num6 = 0;
+			row = 0;
+			column = 0;
+			sample = 0;
+			sampleColumn = 0;
+			decorationIndex = 0;
+			cellIndex = 0;
 			rndOffset = 0;
-			for (num = sideDownOffset - num22; num < arrayLength - sideDownOffset + num22; num++)
+			for (row = sideDownOffset - grassOverhang; row < arrayLength - sideDownOffset + grassOverhang; row++)
 			{
-				for (num2 = 10; num2 < 16; num2++)
+				for (column = 10; column < 16; column++)
 				{
-					for (num3 = 0; num3 < 4; num3++)
+					for (sample = 0; sample < 4; sample++)
 					{
-						if (UnityEngine.Random.Range(0, 2) == 0 || (num2 == 10 && num3 < 3) || Vector3.Distance(myMeshVertices[num2 * arrayLength + num], myMeshVertices[num2 * arrayLength + num - 1]) > 30f)
+						if (UnityEngine.Random.Range(0, 2) == 0 || (column == 10 && sample < 3) || Vector3.Distance(myMeshVertices[column * arrayLength + row], myMeshVertices[column * arrayLength + row - 1]) > 30f)
 						{
 							continue;
 						}
@@ -810,14 +809,13 @@ public class MountainChain : MonoBehaviour
 						}
 						foliage = UnityEngine.Object.Instantiate(this.foliage[num27]);
 						foliage.parent = combGrass;
-						foliage.localPosition = Vector3.Lerp(myMeshVertices[num2 * arrayLength + num], myMeshVertices[(num2 + 1) * arrayLength + num], (float)num3 / 4f + 0.1f);
-						if (num2 == 12)
+						foliage.localPosition = Vector3.Lerp(myMeshVertices[column * arrayLength + row], myMeshVertices[(column + 1) * arrayLength + row], sample / 4f + 0.1f);
+						if (column == 12)
 						{
-							foliage.Translate(new Vector3(0f, -(1.5f * (float)num3), 0f));
+							foliage.Translate(new Vector3(0f, -(1.5f * sample), 0f));
 						}
-						float z2 = 57.29578f * Mathf.Atan2(myMeshNormals[num2 * arrayLength + num].y, myMeshNormals[num2 * arrayLength + num].x) - 90f;
 						Vector3 localEulerAngles2 = foliage.localEulerAngles;
-						localEulerAngles2.z = z2;
+						localEulerAngles2.z = 57.29578f * Mathf.Atan2(myMeshNormals[column * arrayLength + row].y, myMeshNormals[column * arrayLength + row].x) - 90f;
 						foliage.localEulerAngles = localEulerAngles2;
 						foliage.localScale = new Vector3(3f, 1f, 3f) * UnityEngine.Random.Range(12f, 15f);
 						foliage.Rotate(0f, UnityEngine.Random.Range(0, 360), 0f);
@@ -848,27 +846,27 @@ public class MountainChain : MonoBehaviour
 
 	public virtual void GenerateCollider()
 	{
-		Vector3 a = default(Vector3);
-		Vector3 a2 = default(Vector3);
-		float num = 0f;
+		Vector3 start = default(Vector3);
+		Vector3 segment = default(Vector3);
+		float angle = 0f;
 		TerrainControl.trace = new List<Vector3>();
 		myColliderObj = new GameObject("ColliderContainer").transform;
 		myColliderObj.parent = base.transform.parent;
 		myColliderObj.position = Vector3.zero;
-		for (int num2 = myColliderOffset - 1; num2 < arrayLength - myColliderOffset + 1; num2++)
+		for (int row = myColliderOffset - 1; row < arrayLength - myColliderOffset + 1; row++)
 		{
-			a = myMeshVertices[baseSideOffset * arrayLength + num2];
-			a2 = myMeshVertices[baseSideOffset * arrayLength + num2 + 1] - a;
-			float magnitude = a2.magnitude;
+			start = myMeshVertices[baseSideOffset * arrayLength + row];
+			segment = myMeshVertices[baseSideOffset * arrayLength + row + 1] - start;
+			float magnitude = segment.magnitude;
 			// Z is set only for the midpoint depth and is left out of the length measured above.
-			a2.z = 200f;
+			segment.z = 200f;
 			// Each box is centred on a line segment and rotated to its slope. It is then moved
 			// 12.5 down its own up axis so its top face lies on the track, and stretched to the
 			// segment length.
-			num = 57.29578f * Mathf.Atan2(a2.y, a2.x);
-			a2 = a + a2 * 0.5f;
-			TerrainControl.trace.Add(a2);
-			intCubeCol = UnityEngine.Object.Instantiate(cubeCol, a2, Quaternion.Euler(0f, 0f, num));
+			angle = 57.29578f * Mathf.Atan2(segment.y, segment.x);
+			segment = start + segment * 0.5f;
+			TerrainControl.trace.Add(segment);
+			intCubeCol = UnityEngine.Object.Instantiate(cubeCol, segment, Quaternion.Euler(0f, 0f, angle));
 			intCubeCol.transform.position -= intCubeCol.transform.up * 12.5f;
 			intCubeCol.transform.parent = myColliderObj.transform;
 			Vector3 localScale = intCubeCol.transform.localScale;
@@ -882,89 +880,89 @@ public class MountainChain : MonoBehaviour
 	{
 		// Each grid cell becomes a 3 by 6 pixel block of the blend map.
 		blendTexture = new Texture2D(arrayLength * 3, (arrayWidth + 2) * 6);
-		float num = 6.28f;
-		float num2 = 0.58f;
-		float num3 = 8.319f;
-		float num4 = 1.04f;
-		float num5 = 0.09f;
+		float noiseLacunarity = 6.28f;
+		float noiseH = 0.58f;
+		float noiseOctaves = 8.319f;
+		float noiseOffset = 1.04f;
+		float noiseScale = 0.09f;
 		perlin = new Perlin();
-		fractal = new FractalNoise(num2, num, num3, perlin);
-		float num6 = 0f;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		int num10 = 0;
+		fractal = new FractalNoise(noiseH, noiseLacunarity, noiseOctaves, perlin);
+		float heightStep = 0f;
+		int pixelX = 0;
+		int pixelY = 0;
+		int blockX = 0;
+		int blockY = 0;
 		Color color = new Color(1f, 1f, 1f, 1f);
-		float num11 = 0f;
-		int num12 = 0;
-		int num13 = 0;
-		num12 = 0;
-		while (num12 < arrayLength)
+		float blue = 0f;
+		int row = 0;
+		int column = 0;
+		row = 0;
+		while (row < arrayLength)
 		{
-			num13 = 0;
-			while (num13 < arrayWidth + 2)
+			column = 0;
+			while (column < arrayWidth + 2)
 			{
-				if (num13 >= baseSideOffset + 2)
+				if (column >= baseSideOffset + 2)
 				{
-					num6 = float.Parse(mountainData[num12][num13].ToString()) - float.Parse(mountainData[num12][num13 - 1].ToString());
+					heightStep = float.Parse(mountainData[row][column].ToString()) - float.Parse(mountainData[row][column - 1].ToString());
 					// Height steps of 200 or more are painted with a fixed blue of 0.6. Smaller
 					// steps get noise whose blue rises toward the top of the block.
-					if (Mathf.Abs(num6) >= 200f)
+					if (Mathf.Abs(heightStep) >= 200f)
 					{
-						num7 = num9;
-						while (num7 < num9 + 3)
+						pixelX = blockX;
+						while (pixelX < blockX + 3)
 						{
-							num8 = num10;
-							while (num8 < num10 + 6)
+							pixelY = blockY;
+							while (pixelY < blockY + 6)
 							{
 								color = new Color(1f, 1f, 0.6f, 1f);
-								blendTexture.SetPixel(num7, num8, color);
-								num8++;
+								blendTexture.SetPixel(pixelX, pixelY, color);
+								pixelY++;
 							}
-							num7++;
+							pixelX++;
 						}
 					}
 					else
 					{
-						num7 = num9;
-						while (num7 < num9 + 3)
+						pixelX = blockX;
+						while (pixelX < blockX + 3)
 						{
-							num8 = num10;
-							while (num8 < num10 + 6)
+							pixelY = blockY;
+							while (pixelY < blockY + 6)
 							{
 								float deltaTime = Time.deltaTime;
-								num11 = fractal.HybridMultifractal((float)num7 * num5 + deltaTime * 0.6f, (float)num8 * num5 + deltaTime * 0.6f, num4) * 0.3f + 0.005f * Mathf.Abs(num6) * 0.05f * (float)(num8 - num10);
-								color = new Color(1f, 1f, num11, 1f);
-								blendTexture.SetPixel(num7, num8, color);
-								num8++;
+								blue = fractal.HybridMultifractal(pixelX * noiseScale + deltaTime * 0.6f, pixelY * noiseScale + deltaTime * 0.6f, noiseOffset) * 0.3f + 0.005f * Mathf.Abs(heightStep) * 0.05f * (pixelY - blockY);
+								color = new Color(1f, 1f, blue, 1f);
+								blendTexture.SetPixel(pixelX, pixelY, color);
+								pixelY++;
 							}
-							num7++;
+							pixelX++;
 						}
 					}
 				}
 				else
 				{
-					num7 = num9;
-					while (num7 < num9 + 3)
+					pixelX = blockX;
+					while (pixelX < blockX + 3)
 					{
-						num8 = num10;
-						while (num8 < num10 + 6)
+						pixelY = blockY;
+						while (pixelY < blockY + 6)
 						{
 							float deltaTime2 = Time.deltaTime;
-							num11 = fractal.HybridMultifractal((float)num7 * num5 + deltaTime2 * 0.6f, (float)num8 * num5 + deltaTime2 * 0.6f, num4) * 0.3f;
-							color = new Color(1f, 1f, num11, 1f);
-							blendTexture.SetPixel(num7, num8, color);
-							num8++;
+							blue = fractal.HybridMultifractal(pixelX * noiseScale + deltaTime2 * 0.6f, pixelY * noiseScale + deltaTime2 * 0.6f, noiseOffset) * 0.3f;
+							color = new Color(1f, 1f, blue, 1f);
+							blendTexture.SetPixel(pixelX, pixelY, color);
+							pixelY++;
 						}
-						num7++;
+						pixelX++;
 					}
 				}
-				num10 += 6;
-				num13++;
+				blockY += 6;
+				column++;
 			}
-			num9 += 3;
-			num10 = 0;
-			num12++;
+			blockX += 3;
+			blockY = 0;
+			row++;
 		}
 		blendTexture.Apply();
 		if (!(bool)origBlendMap)
@@ -975,19 +973,19 @@ public class MountainChain : MonoBehaviour
 		// The blue channel is added to a copy of the material's own blend map, kept from the first
 		// build, so that texture stays unchanged; DeactivateTerrain destroys the copy.
 		TextureScaler.scale(blendTexture, texture2D.width, texture2D.height, FilterMode.Bilinear);
-		num12 = 0;
-		while (num12 < texture2D.width)
+		row = 0;
+		while (row < texture2D.width)
 		{
-			num13 = 0;
-			while (num13 < texture2D.height)
+			column = 0;
+			while (column < texture2D.height)
 			{
-				Color pixel = blendTexture.GetPixel(num12, num13);
-				color = texture2D.GetPixel(num12, num13);
+				Color pixel = blendTexture.GetPixel(row, column);
+				color = texture2D.GetPixel(row, column);
 				color.b += pixel.b;
-				texture2D.SetPixel(num12, num13, color);
-				num13++;
+				texture2D.SetPixel(row, column, color);
+				column++;
 			}
-			num12++;
+			row++;
 		}
 		texture2D.Apply();
 		GetComponent<Renderer>().material.SetTexture("_BlendMap", texture2D);
@@ -1040,80 +1038,80 @@ public class MountainChain : MonoBehaviour
 
 	public virtual void GenerateFlat()
 	{
-		collider2 = new GameObject();
-		collider2.name = "FlatInside";
-		collider2.transform.parent = base.transform;
-		collider2.transform.localPosition = Vector3.zero;
+		flatInside = new GameObject();
+		flatInside.name = "FlatInside";
+		flatInside.transform.parent = base.transform;
+		flatInside.transform.localPosition = Vector3.zero;
 		Mesh mesh = new Mesh();
-		Vector3[] array = new Vector3[arrayLength * 2];
-		int[] array2 = new int[(arrayLength - 1) * 6];
-		Vector2[] array3 = new Vector2[arrayLength * 2];
-		int num = 0;
-		int num2 = 0;
-		num = 0;
-		while (num < arrayLength)
+		Vector3[] vertices = new Vector3[arrayLength * 2];
+		int[] triangles = new int[(arrayLength - 1) * 6];
+		Vector2[] uvs = new Vector2[arrayLength * 2];
+		int row = 0;
+		int side = 0;
+		row = 0;
+		while (row < arrayLength)
 		{
-			num2 = 0;
-			while (num2 < 2)
+			side = 0;
+			while (side < 2)
 			{
-				if (num2 == 0)
+				if (side == 0)
 				{
 					// Bottom row: same x as the grid row, depth of the line column, dropped to
 					// -3000. Top row: the line vertices themselves. Together they form a wall
 					// under the track.
-					array[num] = myMeshVertices[num];
-					array[num].z = myMeshVertices[baseSideOffset * arrayLength + num].z;
-					array[num].y = -3000f;
+					vertices[row] = myMeshVertices[row];
+					vertices[row].z = myMeshVertices[baseSideOffset * arrayLength + row].z;
+					vertices[row].y = -3000f;
 				}
 				else
 				{
-					array[arrayLength + num] = myMeshVertices[baseSideOffset * arrayLength + num];
+					vertices[arrayLength + row] = myMeshVertices[baseSideOffset * arrayLength + row];
 				}
-				num2++;
+				side++;
 			}
-			num++;
+			row++;
 		}
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		num4 = 0;
-		while (num4 < arrayLength - 1)
+		int index = 0;
+		int cellRow = 0;
+		int cellColumn = 0;
+		cellRow = 0;
+		while (cellRow < arrayLength - 1)
 		{
-			num5 = 0;
-			while (num5 < 1)
+			cellColumn = 0;
+			while (cellColumn < 1)
 			{
-				array2[num3++] = num5 * arrayLength + num4;
-				array2[num3++] = (num5 + 1) * arrayLength + num4;
-				array2[num3++] = num5 * arrayLength + num4 + 1;
-				array2[num3++] = (num5 + 1) * arrayLength + num4;
-				array2[num3++] = (num5 + 1) * arrayLength + num4 + 1;
-				array2[num3++] = num5 * arrayLength + num4 + 1;
-				num5++;
+				triangles[index++] = cellColumn * arrayLength + cellRow;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow;
+				triangles[index++] = cellColumn * arrayLength + cellRow + 1;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow;
+				triangles[index++] = (cellColumn + 1) * arrayLength + cellRow + 1;
+				triangles[index++] = cellColumn * arrayLength + cellRow + 1;
+				cellColumn++;
 			}
-			num4++;
+			cellRow++;
 		}
-		float num6 = 1f / (float)(arrayLength - 1);
-		float num7 = 1f;
-		int num8 = 0;
-		int num9 = 0;
-		num8 = 0;
-		while (num8 < arrayLength)
+		float uStep = 1f / (arrayLength - 1);
+		float vStep = 1f;
+		int uvRow = 0;
+		int uvColumn = 0;
+		uvRow = 0;
+		while (uvRow < arrayLength)
 		{
-			num9 = 0;
-			while (num9 < 2)
+			uvColumn = 0;
+			while (uvColumn < 2)
 			{
-				array3[num9 * arrayLength + num8] = new Vector2((float)num8 * num6, (float)num9 * num7);
-				num9++;
+				uvs[uvColumn * arrayLength + uvRow] = new Vector2(uvRow * uStep, uvColumn * vStep);
+				uvColumn++;
 			}
-			num8++;
+			uvRow++;
 		}
-		mesh.vertices = array;
-		mesh.triangles = array2;
-		mesh.uv = array3;
+		mesh.vertices = vertices;
+		mesh.triangles = triangles;
+		mesh.uv = uvs;
 		mesh.RecalculateNormals();
 		mesh.RecalculateBounds();
-		((MeshFilter)collider2.AddComponent(typeof(MeshFilter))).mesh = mesh;
-		MeshRenderer meshRenderer = (MeshRenderer)collider2.AddComponent(typeof(MeshRenderer));
+		((MeshFilter)flatInside.AddComponent(typeof(MeshFilter))).mesh = mesh;
+		MeshRenderer meshRenderer = (MeshRenderer)flatInside.AddComponent(typeof(MeshRenderer));
 		meshRenderer.material = insideMaterial;
 		meshRenderer.castShadows = false;
 		meshRenderer.receiveShadows = false;
