@@ -132,8 +132,8 @@ public class ElementDetonator : MonoBehaviour {
 		}
 		
 		public virtual void  DetonateMe (){
-		Detonator psc = GetComponent(typeof(Detonator)) as Detonator;
-		psc.Explode();
+		Detonator detonator = GetComponent(typeof(Detonator)) as Detonator;
+		detonator.Explode();
 		// Silent in replay when replay sound is turned off.
 		myAudio.PlayOneShot(sndExplosion, (GUISettingss.isOnReplay && !Recorder.Instance.WillPlaySound)?0F:GUISettingss.volumeFX);
 		gameObject.GetComponent<Renderer>().enabled = false;
@@ -147,8 +147,8 @@ public class ElementDetonator : MonoBehaviour {
 			hasDetonated = true;
 		}
 		public virtual void  DetonateMeReplay (){
-		Detonator psc = GetComponent(typeof(Detonator)) as Detonator;
-		psc.Explode();
+		Detonator detonator = GetComponent(typeof(Detonator)) as Detonator;
+		detonator.Explode();
 		if (Recorder.Instance.WillPlaySound)
 			myAudio.PlayOneShot(sndExplosion, (GUISettingss.isOnReplay && !Recorder.Instance.WillPlaySound)?0F:GUISettingss.volumeFX);
 		gameObject.GetComponent<Renderer>().enabled = false;

@@ -50,23 +50,21 @@ public class Lift : MonoBehaviour {
 		// crossing.
 		if (myTransform.parent.parent.localScale.x < 90 && isBig)
 		{
-			int newVal= 10;
 			myJoint.anchor = new Vector3(0F,1.025001F,0F);
 			pushForce *= 0.5F;
-			SoftJointLimit transformedVar = myJoint.linearLimit;
-			transformedVar.limit = (float)newVal;
-			myJoint.linearLimit = transformedVar;
+			SoftJointLimit limit = myJoint.linearLimit;
+			limit.limit = 10f;
+			myJoint.linearLimit = limit;
 			isBig = false;
 		}
 		else
 			if (myTransform.parent.parent.localScale.x > 90 && !isBig)
 			{
 				
-				float newVal = 11.45F;
 				myJoint.anchor = new Vector3(0F,1.025001F,0F);
-				SoftJointLimit transformedVar = myJoint.linearLimit;
-				transformedVar.limit = newVal;
-				myJoint.linearLimit = transformedVar;
+				SoftJointLimit limit = myJoint.linearLimit;
+				limit.limit = 11.45F;
+				myJoint.linearLimit = limit;
 				pushForce *= 2.0F;
 				isBig = true;
 			}

@@ -132,7 +132,7 @@ public class MillController : MonoBehaviour
     
     public virtual float ByteToFloat(byte thePitch)
     {
-        return (float)(thePitch * 0.01f);
+        return thePitch * 0.01f;
     }
 
 }

@@ -46,7 +46,7 @@ public class ThreadmillControl : MonoBehaviour {
 			myJoint = (gameObject.GetComponent(typeof(HingeJoint)) as HingeJoint);
 			timesSoundedArray = new List<QuickSoundData>();
 			// A zero entry at index 0 lets playback always compare against latestFrame+1.
-			timesSoundedArray.Add(new QuickSoundData(0f,(byte)0,(byte)0));
+			timesSoundedArray.Add(new QuickSoundData(0f,0,0));
 			timesSounded = null;
 
 			myPos = myTransform.localPosition;
