@@ -77,8 +77,8 @@ public class TrackElementControl : MonoBehaviour
 	/// layer 8 (neighbour search).
 	/// </summary>
 	private int layerMask = 0x400;
-	private int layerMask2 = 0x100;
-	private string[] strArr;
+	private int neighbourLayerMask = 0x100;
+	private string[] nameParts;
 
 	bool isGrabbing = false;
 	bool mover = false;
@@ -99,7 +99,7 @@ public class TrackElementControl : MonoBehaviour
 	/// </summary>
 	public virtual void Awake()
 	{
-		int childCount;
+		int column;
 		this.isInGame = Application.loadedLevelName.Equals("Game");
 		this.myTransform = base.transform;
 		this.canRotate = true;
@@ -115,9 +115,9 @@ public class TrackElementControl : MonoBehaviour
             if (!isForeverDynamic)
 			{
 				// Each column has a nested "Column" child, and both get the terrain material.
-				for (childCount = 1; childCount <= this.innerAnchor.childCount; childCount++)
+				for (column = 1; column <= this.innerAnchor.childCount; column++)
 				{
-					this.innerBase = this.innerAnchor.Find(string.Concat("Column", childCount.ToString()));
+					this.innerBase = this.innerAnchor.Find(string.Concat("Column", column.ToString()));
 					this.innerBase.GetComponent<Renderer>().sharedMaterial = material;
 					this.innerBase.Find("Column").GetComponent<Renderer>().sharedMaterial = material;
 				}
@@ -126,9 +126,9 @@ public class TrackElementControl : MonoBehaviour
 		else if (this.gameObject.name.Contains("Bridge"))
 		{
 			this.myObstacle.GetComponent<Renderer>().sharedMaterial = material;
-			for (childCount = 1; childCount <= this.innerAnchor.childCount; childCount++)
+			for (column = 1; column <= this.innerAnchor.childCount; column++)
 			{
-				this.innerAnchor.Find(string.Concat("Column", childCount.ToString())).GetComponent<Renderer>().sharedMaterial = material;
+				this.innerAnchor.Find(string.Concat("Column", column.ToString())).GetComponent<Renderer>().sharedMaterial = material;
 				// Writes the same Base material on every pass. It only runs while the anchor has
 				// at least one column.
 				this.myTransform.Find("Base").GetComponent<Renderer>().sharedMaterial = material;
@@ -136,9 +136,9 @@ public class TrackElementControl : MonoBehaviour
 		}
 		else if (!isForeverDynamic)
 		{
-			for (childCount = 1; childCount <= this.innerAnchor.childCount; childCount++)
+			for (column = 1; column <= this.innerAnchor.childCount; column++)
 			{
-				this.innerBase = this.innerAnchor.Find(string.Concat("Column", childCount.ToString()));
+				this.innerBase = this.innerAnchor.Find(string.Concat("Column", column.ToString()));
 				this.innerBase.GetComponent<Renderer>().sharedMaterial = material;
 				this.innerBase.Find("Column").GetComponent<Renderer>().sharedMaterial = material;
 			}
@@ -177,7 +177,7 @@ public class TrackElementControl : MonoBehaviour
 			this.myObstacle.GetComponent<Rigidbody>().mass = (!(this.myTransform.localScale.x > 90f) ? this.myWeight : this.myWeight * 8f);
 		}
 		// Every instance adds its weight to the shared total, including copies spawned in play.
-		GUISettingss.currentTotalWeight = GUISettingss.currentTotalWeight + (float)this.obstacleWeight;
+		GUISettingss.currentTotalWeight = GUISettingss.currentTotalWeight + this.obstacleWeight;
 		// A connecting bridge is two objects. The root (no parent) owns the "Ex-Bridge_Out" end,
 		// placed circleDistanceMin along x. The parented instance is the other end and starts
 		// deselected.
@@ -186,10 +186,9 @@ public class TrackElementControl : MonoBehaviour
 			if (this.myTransform.parent == null)
 			{
 				this.childGO = this.myTransform.Find("Ex-Bridge_Out").gameObject;
-				float num = this.myTransform.position.x + this.circleDistanceMin;
-				Vector3 vector3 = this.childGO.transform.position;
-				vector3.x = num;
-				this.childGO.transform.position = vector3;
+				Vector3 outEndPos = this.childGO.transform.position;
+				outEndPos.x = this.myTransform.position.x + this.circleDistanceMin;
+				this.childGO.transform.position = outEndPos;
 			}
 			else
 			{
@@ -198,17 +197,16 @@ public class TrackElementControl : MonoBehaviour
 				this.isFirstRelease = false;
 				if (this.innerCube)
 				{
-					int num1 = 0;
 					Color color = this.innerCube.GetComponent<Renderer>().material.color;
-					color.a = (float)num1;
+					color.a = 0f;
 					this.innerCube.GetComponent<Renderer>().material.color = color;
 				}
 			}
-			for (childCount = 1; childCount <= this.innerAnchor.childCount; childCount++)
+			for (column = 1; column <= this.innerAnchor.childCount; column++)
 			{
 				// Columns are reparented to the piece itself, so later loops over
 				// innerAnchor.childCount see fewer children.
-				this.innerAnchor.Find(string.Concat("Column", childCount.ToString())).parent = this.myTransform;
+				this.innerAnchor.Find(string.Concat("Column", column.ToString())).parent = this.myTransform;
 			}
 		}
 	}
@@ -236,22 +234,22 @@ public class TrackElementControl : MonoBehaviour
 		// Name formats: a bridge is "Base*x*y*z*d", where x y z is the far end and d is 1 when
 		// builder.isDown. A mill is "Base*mode". The float.Parse calls throw if a bridge name has
 		// fewer than four fields.
-		string[] strArrs = base.gameObject.name.Split('*');
-		if ( this.isConnecting && this.isFirstRelease && strArrs.Length > 1)
+		string[] nameFields = base.gameObject.name.Split('*');
+		if ( this.isConnecting && this.isFirstRelease && nameFields.Length > 1)
 		{
-			Vector3 vector3 = new Vector3(float.Parse(strArrs[1]), float.Parse(strArrs[2]), float.Parse(strArrs[3]));
-			this.vectDist = this.myTransform.position - vector3;
-			this.builder.isDown = (strArrs[4] == "1" ? true : false);
+			Vector3 farEnd = new Vector3(float.Parse(nameFields[1]), float.Parse(nameFields[2]), float.Parse(nameFields[3]));
+			this.vectDist = this.myTransform.position - farEnd;
+			this.builder.isDown = (nameFields[4] == "1" ? true : false);
 			// ReleaseObject runs before the far end is moved, so the saved fields are read first.
 			// Afterwards the child end is detached and placed at its stored position.
 			this.ReleaseObject();
-			this.childGO.transform.position = vector3;
+			this.childGO.transform.position = farEnd;
 			this.childGO.transform.parent = null;
 			this.builder.ForceBuild();
 		}
-		else if (strArrs.Length > 1 && base.gameObject.name.StartsWith("Mill"))
+		else if (nameFields.Length > 1 && base.gameObject.name.StartsWith("Mill"))
 		{
-			this.behaviorMode = int.Parse(strArrs[1]);
+			this.behaviorMode = int.Parse(nameFields[1]);
 			if (this.behaviorMode != 0)
 			{
 				((MillController)base.gameObject.GetComponentInChildren(typeof(MillController))).SetMode(this.behaviorMode);
@@ -290,9 +288,8 @@ public class TrackElementControl : MonoBehaviour
 			}
 			if (this.innerCube != null)
 			{
-				int num = 0;
 				Color color = this.innerCube.GetComponent<Renderer>().material.color;
-				color.a = (float)num;
+				color.a = 0f;
 				this.innerCube.GetComponent<Renderer>().material.color = color;
 			}
 			return;
@@ -387,10 +384,9 @@ public class TrackElementControl : MonoBehaviour
 							this.myTransform.parent = null;
 							if (this.innerCube != null)
 							{
-								int num1 = 0;
-								Color color1 = this.innerCube.GetComponent<Renderer>().material.color;
-								color1.a = (float)num1;
-								this.innerCube.GetComponent<Renderer>().material.color = color1;
+								Color color = this.innerCube.GetComponent<Renderer>().material.color;
+								color.a = 0f;
+								this.innerCube.GetComponent<Renderer>().material.color = color;
 							}
 						}
 					}
@@ -420,9 +416,8 @@ public class TrackElementControl : MonoBehaviour
 			
 			// The angle is stored in origRot because Update restores that rotation every frame.
 			// Changing only the transform would be undone.
-			float num = (origRot.eulerAngles.z - deltaAngle);
 			Vector3 angend = this.origRot.eulerAngles;
-			angend.z = num;
+			angend.z = origRot.eulerAngles.z - deltaAngle;
 			this.origRot.eulerAngles = angend;
 			this.myTransform.rotation = this.origRot;
 			if (!this.isForeverDynamic)
@@ -447,10 +442,9 @@ public class TrackElementControl : MonoBehaviour
 				this.innerBase.localScale = this.innerBase.localScale * 2f;
 				if (this.needsReadjust)
 				{
-					float num = this.innerBase.localPosition.x + 1f;
-					Vector3 vector3 = this.innerBase.localPosition;
-					vector3.x = num;
-					this.innerBase.localPosition = vector3;
+					Vector3 basePos = this.innerBase.localPosition;
+					basePos.x = this.innerBase.localPosition.x + 1f;
+					this.innerBase.localPosition = basePos;
 				}
 			}
 			if (!this.isForeverStatic && this.myObstacle.GetComponent<Rigidbody>() != null)
@@ -468,10 +462,9 @@ public class TrackElementControl : MonoBehaviour
 				this.innerBase.localScale = this.innerBase.localScale * 0.5f;
 				if (this.needsReadjust)
 				{
-					float num1 = this.innerBase.localPosition.x - 1f;
-					Vector3 vector31 = this.innerBase.localPosition;
-					vector31.x = num1;
-					this.innerBase.localPosition = vector31;
+					Vector3 basePos = this.innerBase.localPosition;
+					basePos.x = this.innerBase.localPosition.x - 1f;
+					this.innerBase.localPosition = basePos;
 				}
 			}
 			if (!this.isForeverStatic && this.myObstacle.GetComponent<Rigidbody>() != null)
@@ -514,47 +507,43 @@ public class TrackElementControl : MonoBehaviour
 		if (this.innerAnchor)
 		{
 			this.isDynamic = !this.isDynamic;
-			Transform transforms = null;
+			Transform column = null;
 			if (this.innerAnchor.GetComponent<Renderer>() != null)
 			{
 				this.innerAnchor.GetComponent<Renderer>().enabled = !this.isDynamic;
 			}
 			for (int i = 1; i <= this.innerAnchor.childCount; i++)
 			{
-				transforms = this.innerAnchor.Find(string.Concat("Column", i.ToString()));
-				transforms.GetComponent<Renderer>().enabled = !this.isDynamic;
+				column = this.innerAnchor.Find(string.Concat("Column", i.ToString()));
+				column.GetComponent<Renderer>().enabled = !this.isDynamic;
 				if (!this.gameObject.name.Contains("Bridge"))
 				{
-					transforms.Find("Column").GetComponent<Renderer>().enabled = !this.isDynamic;
-					transforms.rotation = this.anchorRotations;
+					column.Find("Column").GetComponent<Renderer>().enabled = !this.isDynamic;
+					column.rotation = this.anchorRotations;
 					if (!this.isDynamic)
 					{
-						int vector3 = 200;
-						Vector3 vector31 = transforms.Find("Column").localScale;
-						vector31.y = (float)vector3;
-						transforms.Find("Column").localScale = vector31;
+						Vector3 scale = column.Find("Column").localScale;
+						scale.y = 200f;
+						column.Find("Column").localScale = scale;
 					}
 					else
 					{
-						float single = 0.1f;
-						Vector3 vector32 = transforms.Find("Column").localScale;
-						vector32.y = single;
-						transforms.Find("Column").localScale = vector32;
+						Vector3 scale = column.Find("Column").localScale;
+						scale.y = 0.1f;
+						column.Find("Column").localScale = scale;
 					}
 				}
 				else if (!this.isDynamic)
 				{
-					int num1 = 200;
-					Vector3 vector33 = transforms.localScale;
-					vector33.y = (float)num1;
-					transforms.localScale = vector33;
+					Vector3 scale = column.localScale;
+					scale.y = 200f;
+					column.localScale = scale;
 				}
 				else
 				{
-					float single1 = 0.1f;
-					Vector3 vector34 = transforms.localScale;
-					vector34.y = single1;
-					transforms.localScale = vector34;
+					Vector3 scale = column.localScale;
+					scale.y = 0.1f;
+					column.localScale = scale;
 				}
 			}
 		}
@@ -606,10 +595,10 @@ public class TrackElementControl : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 vector2 = Input.mousePosition;
+		Vector2 pointer = Input.mousePosition;
 		if (GUISettingss.ps3)
 		{
-			vector2 = GUIMouse.pos;
+			pointer = GUIMouse.pos;
 		}
 		if (GUISettingss.isCameraReady)
 		{
@@ -621,17 +610,16 @@ public class TrackElementControl : MonoBehaviour
 		{
             if (GUISettingss.vr)
 			{
-				this.offsetVect = new Vector3(vector2.x, vector2.y, 0f) - this.myTransform.position;
+				this.offsetVect = new Vector3(pointer.x, pointer.y, 0f) - this.myTransform.position;
 			}
 			else
 			{
 				this.screenSpace = Camera.main.WorldToScreenPoint(this.myTransform.position);
-				this.offsetVect = Camera.main.ScreenToWorldPoint(new Vector3(vector2.x, vector2.y, this.screenSpace.z)) - this.myTransform.position;
+				this.offsetVect = Camera.main.ScreenToWorldPoint(new Vector3(pointer.x, pointer.y, this.screenSpace.z)) - this.myTransform.position;
 			}
 			this.isSelected = true;
-			float single = 0.7f;
 			Color color = this.innerCube.GetComponent<Renderer>().material.color;
-			color.a = single;
+			color.a = 0.7f;
 			this.innerCube.GetComponent<Renderer>().material.color = color;
 			if (!Input.GetKey(KeyCode.RightShift) && !Input.GetKey(KeyCode.LeftShift) && !InputManager.GetButton("B", 1))
 			{
@@ -645,10 +633,9 @@ public class TrackElementControl : MonoBehaviour
 			if (EditHelper.selectedObjects.Contains(base.gameObject))
 			{
 				this.isSelected = false;
-				int num = 0;
-				Color color1 = this.innerCube.GetComponent<Renderer>().material.color;
-				color1.a = (float)num;
-				this.innerCube.GetComponent<Renderer>().material.color = color1;
+				Color color = this.innerCube.GetComponent<Renderer>().material.color;
+				color.a = 0f;
+				this.innerCube.GetComponent<Renderer>().material.color = color;
 				EditHelper.selectedObjects.Remove(base.gameObject);
 			}
 		}
@@ -656,12 +643,12 @@ public class TrackElementControl : MonoBehaviour
 		{
 			if (GUISettingss.vr)
 			{
-				this.offsetVect = new Vector3(vector2.x, vector2.y, 0f) - this.myTransform.position;
+				this.offsetVect = new Vector3(pointer.x, pointer.y, 0f) - this.myTransform.position;
 			}
 			else
 			{
 				this.screenSpace = Camera.main.WorldToScreenPoint(this.myTransform.position);
-				this.offsetVect = Camera.main.ScreenToWorldPoint(new Vector3(vector2.x, vector2.y, this.screenSpace.z)) - this.myTransform.position;
+				this.offsetVect = Camera.main.ScreenToWorldPoint(new Vector3(pointer.x, pointer.y, this.screenSpace.z)) - this.myTransform.position;
 			}
 
 			// A click on a selected piece makes it the group leader for a multi-piece drag.
@@ -705,17 +692,17 @@ public class TrackElementControl : MonoBehaviour
 
 	public virtual void MoveObject()
 	{
-		Vector2 vector2 = Input.mousePosition;
+		Vector2 pointer = Input.mousePosition;
 		if (GUISettingss.ps3)
 		{
-			vector2 = GUIMouse.pos;
+			pointer = GUIMouse.pos;
 		}
 		if (!this.isSelected)
 		{
 			return;
 		}
 		this.isMoving = true;
-		float single = 0f;
+		float slope = 0f;
 		// A follower takes its leader's integer offset instead of reading the pointer. Because the
 		// offset is in ints, followers move in whole units.
 		if (moving && !mover)
@@ -724,87 +711,79 @@ public class TrackElementControl : MonoBehaviour
 		}
 		else if (GUISettingss.vr)
 		{
-			this.pointVect = new Vector3(vector2.x, vector2.y, 0f) - this.offsetVect;
+			this.pointVect = new Vector3(pointer.x, pointer.y, 0f) - this.offsetVect;
 		}
 		else
 		{
 			this.screenSpace = Camera.main.WorldToScreenPoint(this.myTransform.position);
-			this.pointVect = Camera.main.ScreenToWorldPoint(new Vector3(vector2.x, vector2.y, this.screenSpace.z)) - this.offsetVect;
+			this.pointVect = Camera.main.ScreenToWorldPoint(new Vector3(pointer.x, pointer.y, this.screenSpace.z)) - this.offsetVect;
 		}
 		this.pointVect.z = 0f;
 		// The height is clamped to plus or minus maxCubeHeight, and x to plus or minus (limCamPosX
 		// - 1). pointVect is clamped as well, because the snapping below compares against it.
 		if ((this.pointVect.y <= GUISettingss.maxCubeHeight && this.pointVect.y >= 0f) || (this.pointVect.y >= 0f - GUISettingss.maxCubeHeight && this.pointVect.y < 0f))
 		{
-			float single3 = this.pointVect.y;
-			Vector3 vector32 = this.myTransform.position;
-			vector32.y = single3;
-			this.myTransform.position = vector32;
+			Vector3 position = this.myTransform.position;
+			position.y = this.pointVect.y;
+			this.myTransform.position = position;
 		}
 		else if (this.pointVect.y > GUISettingss.maxCubeHeight && this.pointVect.y >= 0f)
 		{
-			float single2 = GUISettingss.maxCubeHeight;
-			Vector3 vector31 = this.myTransform.position;
-			vector31.y = single2;
-			this.myTransform.position = vector31;
+			Vector3 position = this.myTransform.position;
+			position.y = GUISettingss.maxCubeHeight;
+			this.myTransform.position = position;
 			this.pointVect.y = GUISettingss.maxCubeHeight;
 		}
 		else if (this.pointVect.y < 0f - GUISettingss.maxCubeHeight && this.pointVect.y < 0f)
 		{
-			float single1 = 0f - GUISettingss.maxCubeHeight;
-			Vector3 vector3 = this.myTransform.position;
-			vector3.y = single1;
-			this.myTransform.position = vector3;
+			Vector3 position = this.myTransform.position;
+			position.y = 0f - GUISettingss.maxCubeHeight;
+			this.myTransform.position = position;
 			this.pointVect.y = 0f - GUISettingss.maxCubeHeight;
 		}
 		if ((this.pointVect.x <= GUISettingss.limCamPosX - 1f && this.pointVect.x >= 0f) || (this.pointVect.x >= -GUISettingss.limCamPosX + 1f && this.pointVect.x < 0f))
 		{
-			float single6 = this.pointVect.x;
-			Vector3 vector36 = this.myTransform.position;
-			vector36.x = single6;
-			this.myTransform.position = vector36;
+			Vector3 position = this.myTransform.position;
+			position.x = this.pointVect.x;
+			this.myTransform.position = position;
 		}
 		else if (this.pointVect.x > GUISettingss.limCamPosX - 1f && this.pointVect.x >= 0f)
 		{
-			float single5 = GUISettingss.limCamPosX - 1f;
-			Vector3 vector35 = this.myTransform.position;
-			vector35.x = single5;
-			this.myTransform.position = vector35;
+			Vector3 position = this.myTransform.position;
+			position.x = GUISettingss.limCamPosX - 1f;
+			this.myTransform.position = position;
 			this.pointVect.x = GUISettingss.limCamPosX - 1f;
 		}
 		else if (this.pointVect.x < -GUISettingss.limCamPosX + 1f && this.pointVect.x < 0f)
 		{
-			float single4 = -GUISettingss.limCamPosX + 1f;
-			Vector3 vector34 = this.myTransform.position;
-			vector34.x = single4;
-			this.myTransform.position = vector34;
+			Vector3 position = this.myTransform.position;
+			position.x = -GUISettingss.limCamPosX + 1f;
+			this.myTransform.position = position;
 			this.pointVect.x = -GUISettingss.limCamPosX + 1f;
 		}
 		this.isOnAir = false;
 		// Track snapping is skipped while the pointer is in the bottom 90 pixels, the toolbar
 		// strip where a release deletes the piece.
-		if (vector2.y > 90f || GUISettingss.vr)
+		if (pointer.y > 90f || GUISettingss.vr)
 		{
-			int num2 = 1;
+			int pointIndex = 1;
 			// Indices start at 1 and end at Length-2 because the slope is taken from the two
 			// neighbouring points.
-			while (num2 < (int)GUISettingss.currentTrackPoints.Length - 1)
+			while (pointIndex < GUISettingss.currentTrackPoints.Length - 1)
 			{
-				if (Mathf.Abs(this.myTransform.position.x - GUISettingss.currentTrackPoints[num2].x) <= GUISettingss.deltaObjectPos)
+				if (Mathf.Abs(this.myTransform.position.x - GUISettingss.currentTrackPoints[pointIndex].x) <= GUISettingss.deltaObjectPos)
 				{
-					this.myTransform.position = GUISettingss.currentTrackPoints[num2];
+					this.myTransform.position = GUISettingss.currentTrackPoints[pointIndex];
 					// A pointer above the track point leaves the piece floating at the pointer,
 					// keeping its stored rotation.
 					if (this.myTransform.position.y < this.pointVect.y)
 					{
-						float single7 = this.pointVect.y;
-						Vector3 vector37 = this.myTransform.position;
-						vector37.y = single7;
-						this.myTransform.position = vector37;
-						float num3 = this.pointVect.x;
-						Vector3 vector38 = this.myTransform.position;
-						vector38.x = num3;
-						this.myTransform.position = vector38;
+						Vector3 raised = this.myTransform.position;
+						raised.y = this.pointVect.y;
+						this.myTransform.position = raised;
+						Vector3 shifted = this.myTransform.position;
+						shifted.x = this.pointVect.x;
+						this.myTransform.position = shifted;
 						this.myTransform.rotation = this.origRot;
 						this.isOnAir = true;
 						break;
@@ -817,11 +796,10 @@ public class TrackElementControl : MonoBehaviour
 							// Slope from a central difference. 57.29578 converts radians to
 							// degrees, so a slope of 1 gives 45 degrees. Pieces on the track
 							// cannot be rotated by hand.
-							single = ((GUISettingss.currentTrackPoints[num2 + 1].y - GUISettingss.currentTrackPoints[num2 - 1].y) / (GUISettingss.currentTrackPoints[num2 + 1].x - GUISettingss.currentTrackPoints[num2 - 1].x));
-							float single8 = -(57.29578f * Mathf.Atan(-single));
-							Vector3 vector39 = this.myTransform.eulerAngles;
-							vector39.z = single8;
-							this.myTransform.eulerAngles = vector39;
+							slope = ((GUISettingss.currentTrackPoints[pointIndex + 1].y - GUISettingss.currentTrackPoints[pointIndex - 1].y) / (GUISettingss.currentTrackPoints[pointIndex + 1].x - GUISettingss.currentTrackPoints[pointIndex - 1].x));
+							Vector3 euler = this.myTransform.eulerAngles;
+							euler.z = -(57.29578f * Mathf.Atan(-slope));
+							this.myTransform.eulerAngles = euler;
 							this.canRotate = false;
 						}
 						if (this.isConnecting || this.isForeverDynamic)
@@ -834,7 +812,7 @@ public class TrackElementControl : MonoBehaviour
 				}
 				else
 				{
-					num2++;
+					pointIndex++;
 				}
 			}
 			if (this.isConnecting)
@@ -898,35 +876,33 @@ public class TrackElementControl : MonoBehaviour
 					// (shown as 315..45).
 					if (this.myTransform.rotation.eulerAngles.z <= 180f && this.myTransform.rotation.eulerAngles.z > 46f)
 					{
-						float single9 = 45f;
-						Quaternion quaternion = this.myTransform.rotation;
-						Vector3 vector310 = quaternion.eulerAngles;
-						vector310.z = single9;
-						quaternion.eulerAngles = vector310;
-						this.myTransform.rotation = quaternion;
+						Quaternion rotation = this.myTransform.rotation;
+						Vector3 euler = rotation.eulerAngles;
+						euler.z = 45f;
+						rotation.eulerAngles = euler;
+						this.myTransform.rotation = rotation;
 						this.innerBase.rotation = this.anchorRotations;
 					}
 					else if (this.myTransform.rotation.eulerAngles.z > 180f && this.myTransform.rotation.eulerAngles.z < 314f)
 					{
-						float single10 = 315f;
-						Quaternion quaternion1 = this.myTransform.rotation;
-						Vector3 vector311 = quaternion1.eulerAngles;
-						vector311.z = single10;
-						quaternion1.eulerAngles = vector311;
-						this.myTransform.rotation = quaternion1;
+						Quaternion rotation = this.myTransform.rotation;
+						Vector3 euler = rotation.eulerAngles;
+						euler.z = 315f;
+						rotation.eulerAngles = euler;
+						this.myTransform.rotation = rotation;
 						this.innerBase.rotation = this.anchorRotations;
 					}
 				}
 				// Looks for other unselected pieces within 40 units on layer 8. The first valid
 				// collider seeds the search. Later candidates only need a different name to
 				// replace it when they are closer.
-				this.nearColliders = Physics.OverlapSphere(this.myTransform.position, 40f, this.layerMask2);
+				this.nearColliders = Physics.OverlapSphere(this.myTransform.position, 40f, this.neighbourLayerMask);
 				this.firstChosen = false;
-				if ((int)this.nearColliders.Length != 0)
+				if (this.nearColliders.Length != 0)
 				{
 					this.nearestTransform = null;
 					Collider[] colliderArray = this.nearColliders;
-					for (int i = 0; i < (int)colliderArray.Length; i++)
+					for (int i = 0; i < colliderArray.Length; i++)
 					{
 						Collider collider = colliderArray[i];
 						if (!this.firstChosen)
@@ -959,22 +935,20 @@ public class TrackElementControl : MonoBehaviour
 				{
 					// The angle is rounded to 22.5 degree steps, with 11 as the cutoff. So 30
 					// becomes 22.5, and 35 becomes 45.
-					float single11 = this.origRot.eulerAngles.z % 22.5f;
-					if (single11 > 0f)
+					float remainder = this.origRot.eulerAngles.z % 22.5f;
+					if (remainder > 0f)
 					{
-						if (single11 >= 11f)
+						if (remainder >= 11f)
 						{
-							float single12 = this.origRot.eulerAngles.z + (22.5f - single11);
-							Vector3 vector312 = this.origRot.eulerAngles;
-							vector312.z = single12;
-							this.origRot.eulerAngles = vector312;
+							Vector3 euler = this.origRot.eulerAngles;
+							euler.z = this.origRot.eulerAngles.z + (22.5f - remainder);
+							this.origRot.eulerAngles = euler;
 						}
 						else
 						{
-							float single13 = this.origRot.eulerAngles.z - single11;
-							Vector3 vector313 = this.origRot.eulerAngles;
-							vector313.z = single13;
-							this.origRot.eulerAngles = vector313;
+							Vector3 euler = this.origRot.eulerAngles;
+							euler.z = this.origRot.eulerAngles.z - remainder;
+							this.origRot.eulerAngles = euler;
 						}
 						this.myTransform.rotation = this.origRot;
 					}
@@ -1003,10 +977,10 @@ public class TrackElementControl : MonoBehaviour
 
 	public virtual void ReleaseObject()
 	{
-		Vector2 vector2 = Input.mousePosition;
+		Vector2 pointer = Input.mousePosition;
 		if (GUISettingss.ps3)
 		{
-			vector2 = GUIMouse.pos;
+			pointer = GUIMouse.pos;
 		}
 		if (!this.isSelected)
 		{
@@ -1039,8 +1013,8 @@ public class TrackElementControl : MonoBehaviour
 				// the same fields instead of appending more.
 				if (string.IsNullOrEmpty(this.parentOrigName))
 				{
-					this.strArr = this.parentGO.name.Split('*');
-					this.parentOrigName = this.strArr[0];
+					this.nameParts = this.parentGO.name.Split('*');
+					this.parentOrigName = this.nameParts[0];
 					this.parentGO.name = string.Concat(new string[] { this.parentOrigName, "*", this.myTransform.position.x.ToString(), "*", this.myTransform.position.y.ToString(), "*", this.myTransform.position.z.ToString(), "*", (this.builder.isDown ? "1" : "0") });
 				}
 				else
@@ -1050,19 +1024,19 @@ public class TrackElementControl : MonoBehaviour
 			}
 			else
 			{
-				this.strArr = base.gameObject.name.Split('*');
+				this.nameParts = base.gameObject.name.Split('*');
 				// This branch expects the name to already have x, y and z fields from the first
-				// release; otherwise strArr[1..3] throws.
-				base.gameObject.name = string.Concat(new string[] { this.strArr[0], "*", this.strArr[1], "*", this.strArr[2], "*", this.strArr[3], "*", (this.builder.isDown ? "1" : "0") });
+				// release; otherwise nameParts[1..3] throws.
+				base.gameObject.name = string.Concat(new string[] { this.nameParts[0], "*", this.nameParts[1], "*", this.nameParts[2], "*", this.nameParts[3], "*", (this.builder.isDown ? "1" : "0") });
 			}
 		}
 		// Releasing over the bottom toolbar deletes the whole selection. The strip is 84 pixels on
 		// gamepad and 100 with the mouse.
-		if ((!this.isInGame && GUISettingss.ps3 && !GUISettingss.vr && (double)vector2.y < 84))
+		if ((!this.isInGame && GUISettingss.ps3 && !GUISettingss.vr && (double)pointer.y < 84))
 		{
 			this.DestroyMe();
 		}
-		else if ((!this.isInGame && !GUISettingss.ps3 && !GUISettingss.vr && (double)vector2.y < 100))
+		else if ((!this.isInGame && !GUISettingss.ps3 && !GUISettingss.vr && (double)pointer.y < 100))
 		{
 			this.DestroyMe();
 		}
@@ -1124,74 +1098,66 @@ public class TrackElementControl : MonoBehaviour
 	/// </summary>
 	public virtual void FixObjectIntoGrid(int scale)
 	{
-		float single = this.myTransform.localPosition.x % (float)scale;
-		float single1 = this.myTransform.localPosition.y % (float)scale;
-		if (single != 0f)
+		float remainderX = this.myTransform.localPosition.x % scale;
+		float remainderY = this.myTransform.localPosition.y % scale;
+		if (remainderX != 0f)
 		{
-			if (Mathf.Abs(single) >= (float)scale * 0.5f)
+			if (Mathf.Abs(remainderX) >= scale * 0.5f)
 			{
 				if (this.myTransform.localPosition.x >= 0f)
 				{
-					float localPosition = this.myTransform.localPosition.x + ((float)scale - single);
-					Vector3 localPosition1 = this.myTransform.localPosition;
-					localPosition1.x = localPosition;
-					this.myTransform.localPosition = localPosition1;
+					Vector3 localPos = this.myTransform.localPosition;
+					localPos.x = this.myTransform.localPosition.x + (scale - remainderX);
+					this.myTransform.localPosition = localPos;
 				}
 				else
 				{
-					float single2 = this.myTransform.localPosition.x - ((float)scale + single);
-					Vector3 localPosition2 = this.myTransform.localPosition;
-					localPosition2.x = single2;
-					this.myTransform.localPosition = localPosition2;
+					Vector3 localPos = this.myTransform.localPosition;
+					localPos.x = this.myTransform.localPosition.x - (scale + remainderX);
+					this.myTransform.localPosition = localPos;
 				}
 			}
 			else if (this.myTransform.localPosition.x >= 0f)
 			{
-				float single3 = this.myTransform.localPosition.x - single;
-				Vector3 localPosition3 = this.myTransform.localPosition;
-				localPosition3.x = single3;
-				this.myTransform.localPosition = localPosition3;
+				Vector3 localPos = this.myTransform.localPosition;
+				localPos.x = this.myTransform.localPosition.x - remainderX;
+				this.myTransform.localPosition = localPos;
 			}
 			else
 			{
-				float single4 = this.myTransform.localPosition.x - single;
-				Vector3 localPosition4 = this.myTransform.localPosition;
-				localPosition4.x = single4;
-				this.myTransform.localPosition = localPosition4;
+				Vector3 localPos = this.myTransform.localPosition;
+				localPos.x = this.myTransform.localPosition.x - remainderX;
+				this.myTransform.localPosition = localPos;
 			}
 		}
-		if (single1 != 0f)
+		if (remainderY != 0f)
 		{
-			if (Mathf.Abs(single1) >= (float)scale * 0.5f)
+			if (Mathf.Abs(remainderY) >= scale * 0.5f)
 			{
 				if (this.myTransform.localPosition.y >= 0f)
 				{
-					float single5 = this.myTransform.localPosition.y + ((float)scale - single1);
-					Vector3 localPosition5 = this.myTransform.localPosition;
-					localPosition5.y = single5;
-					this.myTransform.localPosition = localPosition5;
+					Vector3 localPos = this.myTransform.localPosition;
+					localPos.y = this.myTransform.localPosition.y + (scale - remainderY);
+					this.myTransform.localPosition = localPos;
 				}
 				else
 				{
-					float single6 = this.myTransform.localPosition.y - ((float)scale + single1);
-					Vector3 localPosition6 = this.myTransform.localPosition;
-					localPosition6.y = single6;
-					this.myTransform.localPosition = localPosition6;
+					Vector3 localPos = this.myTransform.localPosition;
+					localPos.y = this.myTransform.localPosition.y - (scale + remainderY);
+					this.myTransform.localPosition = localPos;
 				}
 			}
 			else if (this.myTransform.localPosition.y >= 0f)
 			{
-				float single7 = this.myTransform.localPosition.y - single1;
-				Vector3 vector3 = this.myTransform.localPosition;
-				vector3.y = single7;
-				this.myTransform.localPosition = vector3;
+				Vector3 localPos = this.myTransform.localPosition;
+				localPos.y = this.myTransform.localPosition.y - remainderY;
+				this.myTransform.localPosition = localPos;
 			}
 			else
 			{
-				float single8 = this.myTransform.localPosition.y - single1;
-				Vector3 vector31 = this.myTransform.localPosition;
-				vector31.y = single8;
-				this.myTransform.localPosition = vector31;
+				Vector3 localPos = this.myTransform.localPosition;
+				localPos.y = this.myTransform.localPosition.y - remainderY;
+				this.myTransform.localPosition = localPos;
 			}
 		}
 	}
