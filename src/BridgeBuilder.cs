@@ -92,43 +92,39 @@ public class BridgeBuilder : MonoBehaviour {
 		dirVect2 = dirVect/bridgeDetail;
 		// bridgeDetail+1 planks, each hinged to the previous one; the first hinges to parentA.
 		for (i=0; i<bridgeDetail+1; i++){
-			GameObject tmp=(GameObject) Object.Instantiate(refPlank, Vector3.zero, Quaternion.identity);
-			tmp.transform.position = pointA.position+dirVect2*i + new Vector3(0,0.025f,0);
-			tmp.transform.parent = pointA;
-			tmp.transform.LookAt(pointB);
-			joints.Add(tmp);
+			GameObject plank=(GameObject) Object.Instantiate(refPlank, Vector3.zero, Quaternion.identity);
+			plank.transform.position = pointA.position+dirVect2*i + new Vector3(0,0.025f,0);
+			plank.transform.parent = pointA;
+			plank.transform.LookAt(pointB);
+			joints.Add(plank);
 			
 			if (i==0) {
 				// First plank is tilted 60 degrees down, or up when isDown is false.
-				float transformedVar = joints[i].transform.localRotation.eulerAngles.x + 60*(isDown?1:-1);
-				Quaternion transformedVar1 = joints[i].transform.localRotation;
-				Vector3 transformedVar2 = transformedVar1.eulerAngles;
-				transformedVar2.x = transformedVar;
-				transformedVar1.eulerAngles = transformedVar2;
-				joints[i].transform.localRotation = transformedVar1;
+				Quaternion rotation = joints[i].transform.localRotation;
+				Vector3 euler = rotation.eulerAngles;
+				euler.x = joints[i].transform.localRotation.eulerAngles.x + 60*(isDown?1:-1);
+				rotation.eulerAngles = euler;
+				joints[i].transform.localRotation = rotation;
 			}
 			else{
 				if (i==1)
 				{
-					float firstAngle = 0.55f;
-					Vector3 transformedVar3 = joints[i].transform.localPosition;
-					transformedVar3.x = firstAngle;
-					joints[i].transform.localPosition = transformedVar3;
+					Vector3 plankPos = joints[i].transform.localPosition;
+					plankPos.x = 0.55f;
+					joints[i].transform.localPosition = plankPos;
 				}
 				else{
 					// Later planks are spaced 1.05 apart along local x from 0.55, e.g. plank 3
 					// sits at 2.65.
-					float firstAngle = 0.55f + 1.05f*(i-1);
-					Vector3 transformedVar4 = joints[i].transform.localPosition;
-					transformedVar4.x = firstAngle;
-					joints[i].transform.localPosition = transformedVar4;
+					Vector3 plankPos = joints[i].transform.localPosition;
+					plankPos.x = 0.55f + 1.05f*(i-1);
+					joints[i].transform.localPosition = plankPos;
 				}
 				
 				// -0.866 matches the drop of the 60 degree tilt, negated when isDown is false.
-				float transformedVar5 = -0.866f*(isDown?1:-1);
-				Vector3 transformedVar6 = joints[i].transform.localPosition;
-				transformedVar6.y = transformedVar5;
-				joints[i].transform.localPosition = transformedVar6;
+				Vector3 dropPos = joints[i].transform.localPosition;
+				dropPos.y = -0.866f*(isDown?1:-1);
+				joints[i].transform.localPosition = dropPos;
 
 				joints[i].transform.localRotation = Quaternion.Euler(0, 90, 0);
 			}
