@@ -25,10 +25,10 @@ public class EditHelper : MonoBehaviour
 	}
 	
 	public virtual void  Update (){
-		bool key = Input.GetKey (KeyCode.RightControl) || Input.GetKey (KeyCode.LeftControl) ||
+		bool ctrlHeld = Input.GetKey (KeyCode.RightControl) || Input.GetKey (KeyCode.LeftControl) ||
 			Input.GetKey (KeyCode.LeftCommand) || Input.GetKey (KeyCode.RightCommand);
 		// The non-short-circuit & is harmless here because both operands are plain bools.
-		if (Input.GetKeyDown ("a") & key) {
+		if (Input.GetKeyDown ("a") & ctrlHeld) {
 			GameObject[] pList = GameObject.FindGameObjectsWithTag ("TrackObject");
 			foreach (GameObject g in pList) {
 				if (!selectedObjects.Contains (g)) {
@@ -36,13 +36,12 @@ public class EditHelper : MonoBehaviour
 				}
 				TrackElementControl sScript = (TrackElementControl)g.GetComponent ("TrackElementControl");
 				sScript.isSelected = true;
-				float a = 0.7f;
 				Color newColor = sScript.innerCube.GetComponent<Renderer>().material.color;
-				newColor.a = a;
+				newColor.a = 0.7f;
 				sScript.innerCube.GetComponent<Renderer>().material.color = newColor;
 			}
 		}	
-		if (Input.GetKeyDown ("c") & key) {
+		if (Input.GetKeyDown ("c") & ctrlHeld) {
 			for (int j = 0; j < copyObjects.Count; ++j) {
 				// A new copy destroys the previous clipboard clones so they don't pile up in the
 				// scene.
@@ -58,7 +57,7 @@ public class EditHelper : MonoBehaviour
 				copyObjects.Add (temp);
 			}
 		}	
-		if (Input.GetKeyDown ("v") & key) {
+		if (Input.GetKeyDown ("v") & ctrlHeld) {
 			// Paste replaces the selection with the new clones, leaving them selected so they can
 			// be moved as a group.
 			selectedObjects.Clear ();
@@ -70,9 +69,8 @@ public class EditHelper : MonoBehaviour
 				selectedObjects.Add (temp);
 				TrackElementControl sScript = (TrackElementControl)temp.GetComponent ("TrackElementControl");
 				sScript.isSelected = true;
-				float a = 0.7f;
 				Color newColor = sScript.innerCube.GetComponent<Renderer>().material.color;
-				newColor.a = a;
+				newColor.a = 0.7f;
 				sScript.innerCube.GetComponent<Renderer>().material.color = newColor;
 			}
 		}	
@@ -154,9 +152,8 @@ public class EditHelper : MonoBehaviour
 				}
 				TrackElementControl sScript = (TrackElementControl)g.GetComponent ("TrackElementControl");
 				sScript.isSelected = true;
-				float a = 0.7f;
 				Color newColor = sScript.innerCube.GetComponent<Renderer>().material.color;
-				newColor.a = a;
+				newColor.a = 0.7f;
 				sScript.innerCube.GetComponent<Renderer>().material.color = newColor;
 			}
 		}

@@ -121,7 +121,7 @@ public class GUIMouse : MonoBehaviour
 			if (GUISettingss.vr) {
 				if (show ) {
 					cursor3D.SetActive(true);
-					cursor3D.transform.position = (Vector3)pos;
+					cursor3D.transform.position = pos;
 				}
 				else {
 					cursor3D.SetActive(false);

@@ -245,9 +245,8 @@ public class PencilControl : MonoBehaviour
 		}
 		pencil.GetComponent<Renderer>().enabled = false;
 		openGlove.GetComponent<Renderer>().enabled = true;
-		float moveg = moveLocal;
 		Vector3 tempPos = openGlove.localPosition;
-		tempPos.x = moveg;
+		tempPos.x = moveLocal;
 		openGlove.localPosition = tempPos;
 	}
 }
