@@ -88,8 +88,8 @@ public class LineTracer : MonoBehaviour {
 		}
 		
 		if (GUISettingss.isLineEdit && !GUISettingss.lineEnded) {
-			float currAngle = 0f;
-			Vector3 dtemp = Vector3.zero;
+			float slope = 0f;
+			Vector3 step = Vector3.zero;
 			if ((!GUISettingss.ps3 && Input.GetKey (KeyCode.Mouse0)) 
 					||
 						(GUISettingss.ps3 && 
@@ -110,14 +110,14 @@ public class LineTracer : MonoBehaviour {
 					// Resample to a fixed x step. For dx = 250 and minSmoothDistance = 100,
 					// distCounter is 2.5, so the loop adds 3 points 100 apart along the same slope
 					// and may pass the cursor x.
-					currAngle = deltaV3.y / deltaV3.x;
-					dtemp = new Vector3 (minSmoothDistance, minSmoothDistance * currAngle);
+					slope = deltaV3.y / deltaV3.x;
+					step = new Vector3 (minSmoothDistance, minSmoothDistance * slope);
 					distCounter = 0f;
 					if (deltaV3.x > minSmoothDistance) {
 						distCounter = deltaV3.x / minSmoothDistance;
 						for (i = 0; i < distCounter; ++i) {
 							tempPoint = new LineSection();
-							tempPoint.point = (Vector3)tempPoints [tempPoints.Count - 1] + dtemp;
+							tempPoint.point = (Vector3)tempPoints [tempPoints.Count - 1] + step;
 							tempPoint.upDir = Vector3.up;
 							tempPoints.Add (tempPoint.point + Vector3.zero);
 							points.Add (tempPoint);
@@ -132,18 +132,18 @@ public class LineTracer : MonoBehaviour {
 					GUISettingss.lineEnded = true;
 					GUIEditor.focus = GUIEditor.objLen + 3;
 					PencilControl.navRef = 4;
-					float par = Vector3.Angle (endPoint.transform.position - 
+					float endAngle = Vector3.Angle (endPoint.transform.position - 
 												(points [points.Count - 1] as LineSection).point,
 												Vector3.up);
 					Vector3 tempPos = endPoint.transform.position;
 					// If the final segment to endPoint is steeper than minAngle from vertical,
 					// endPoint y is moved so the segment sits exactly at minAngle.
-					if (par < minAngle) {
+					if (endAngle < minAngle) {
 						tempPos.y = (points [points.Count - 1] as LineSection).point.y + 
 									(tempPos.x - (points [points.Count - 1] as LineSection).point.x) / 
 									Mathf.Tan (Mathf.Deg2Rad * minAngle);
 					} else {
-						if (par > 180f - minAngle) {
+						if (endAngle > 180f - minAngle) {
 							tempPos.y = (points [points.Count - 1] as LineSection).point.y - 
 										(tempPos.x - (points [points.Count - 1] as LineSection).point.x) / 
 										Mathf.Tan (Mathf.Deg2Rad * minAngle);
@@ -151,14 +151,14 @@ public class LineTracer : MonoBehaviour {
 					}
 					endPoint.transform.position = tempPos;
 					deltaV3 = endPoint.transform.position - (Vector3)tempPoints [tempPoints.Count - 1];
-					currAngle = deltaV3.y / deltaV3.x;
-					dtemp = new Vector3 (minSmoothDistance, minSmoothDistance * currAngle);
+					slope = deltaV3.y / deltaV3.x;
+					step = new Vector3 (minSmoothDistance, minSmoothDistance * slope);
 					distCounter = 0f;
 					if (deltaV3.x > minSmoothDistance) {
 						distCounter = deltaV3.x / minSmoothDistance;
 						for (i = 0; i < distCounter; ++i) {
 							tempPoint = new LineSection();
-							tempPoint.point = (Vector3)tempPoints [tempPoints.Count - 1] + dtemp;
+							tempPoint.point = (Vector3)tempPoints [tempPoints.Count - 1] + step;
 							tempPoint.upDir = Vector3.up;
 							tempPoints.Add (tempPoint.point + Vector3.zero);
 							points.Add (tempPoint);
@@ -251,8 +251,8 @@ public class LineTracer : MonoBehaviour {
 					} else {
 						tempHeight = 0f;
 						for (k = j - movAvgLength; k <= j + movAvgLength; ++k) {
-							Vector3 temppsv = (Vector3)tempPoints [k];
-							tempHeight += temppsv.y;
+							Vector3 rawPoint = (Vector3)tempPoints [k];
+							tempHeight += rawPoint.y;
 						}
 						tempHeight /= (movAvgLength * 2 + 1);
 					}
