@@ -46,53 +46,53 @@ public class GUIGameMobile : MonoBehaviour
             this.leftRect.x = 0f;
             // Touch.position has its origin at the bottom-left, so y = offset puts these zones at
             // the bottom edge, matching where OnGUI draws them.
-            this.leftRect.y = (float)this.offset;
-            this.leftRect.width = (float)(this.buttonsize * 2);
-            this.leftRect.height = (float)this.buttonsize;
+            this.leftRect.y = this.offset;
+            this.leftRect.width = this.buttonsize * 2;
+            this.leftRect.height = this.buttonsize;
             this.rightID = -1;
             // Anchors the right zone to the right edge of the virtual width, e.g. widthLimit - 360
             // with buttonsize 180.
-            this.rightRect.x = (float)(GUISettingss.widthLimit - this.buttonsize * 2);
-            this.rightRect.y = (float)this.offset;
-            this.rightRect.width = (float)(this.buttonsize * 2);
-            this.rightRect.height = (float)this.buttonsize;
+            this.rightRect.x = GUISettingss.widthLimit - this.buttonsize * 2;
+            this.rightRect.y = this.offset;
+            this.rightRect.width = this.buttonsize * 2;
+            this.rightRect.height = this.buttonsize;
         }
         else
         {
             this.leftID = -1;
             this.leftRect.x = 0f;
-            this.leftRect.y = (float)this.offset;
-            this.leftRect.width = (float)this.buttonsize;
-            this.leftRect.height = (float)(this.buttonsize * 2);
+            this.leftRect.y = this.offset;
+            this.leftRect.width = this.buttonsize;
+            this.leftRect.height = this.buttonsize * 2;
             this.rightID = -1;
-            this.rightRect.x = (float)(GUISettingss.widthLimit - this.buttonsize);
-            this.rightRect.y = (float)this.offset;
-            this.rightRect.width = (float)this.buttonsize;
-            this.rightRect.height = (float)(this.buttonsize * 2);
+            this.rightRect.x = GUISettingss.widthLimit - this.buttonsize;
+            this.rightRect.y = this.offset;
+            this.rightRect.width = this.buttonsize;
+            this.rightRect.height = this.buttonsize * 2;
         }
         this.middleID = -1;
         // Centres the brake/zoom zone horizontally: widthLimit/2 minus half a button.
-        this.middleRect.x = (float)GUISettingss.widthLimit * 0.5f - (float)this.buttonsize * 0.5f;
-        this.middleRect.y = (float)this.offset;
-        this.middleRect.width = (float)this.buttonsize;
-        this.middleRect.height = (float)(this.buttonsize * 2);
+        this.middleRect.x = GUISettingss.widthLimit * 0.5f - this.buttonsize * 0.5f;
+        this.middleRect.y = this.offset;
+        this.middleRect.width = this.buttonsize;
+        this.middleRect.height = this.buttonsize * 2;
         this.resetID = -1;
-        this.resetRect.x = (float)(GUISettingss.widthLimit - this.buttonsize);
+        this.resetRect.x = GUISettingss.widthLimit - this.buttonsize;
         // Virtual screen height is Screen.height * widthLimit / Screen.width, using integer
         // division. For example, 1080 * 960 / 1920 = 540. Subtracting one button puts this zone at
         // the top in touch coordinates, since y grows upward.
-        this.resetRect.y = (float)(Screen.height * GUISettingss.widthLimit / Screen.width - this.buttonsize);
-        this.resetRect.width = (float)this.buttonsize;
-        this.resetRect.height = (float)this.buttonsize;
+        this.resetRect.y = Screen.height * GUISettingss.widthLimit / Screen.width - this.buttonsize;
+        this.resetRect.width = this.buttonsize;
+        this.resetRect.height = this.buttonsize;
         this.ejectID = -1;
         this.ejectRect.x = 0f;
-        this.ejectRect.y = (float)(Screen.height * GUISettingss.widthLimit / Screen.width - this.buttonsize);
-        this.ejectRect.width = (float)this.buttonsize;
-        this.ejectRect.height = (float)this.buttonsize;
+        this.ejectRect.y = Screen.height * GUISettingss.widthLimit / Screen.width - this.buttonsize;
+        this.ejectRect.width = this.buttonsize;
+        this.ejectRect.height = this.buttonsize;
         // The scale factor Screen.width / widthLimit maps virtual units to pixels, and is the same
         // on both axes. For example, 1920 / 960 = 2, so buttonsize 180 covers 360 pixels. The
         // rotation is zero degrees, so it has no effect.
-        Matrix4x4 tMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f));
+        Matrix4x4 tMatrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
         this.leftRect = this.TransformRect(tMatrix, this.leftRect);
         this.rightRect = this.TransformRect(tMatrix, this.rightRect);
         this.middleRect = this.TransformRect(tMatrix, this.middleRect);
@@ -122,12 +122,12 @@ public class GUIGameMobile : MonoBehaviour
     public virtual Rect TransformRect(Matrix4x4 tMatrix, Rect tRect)
     {
         Rect result = default(Rect);
-        Vector3 vector = tMatrix.MultiplyPoint3x4(new Vector3(tRect.x, tRect.y, 1f));
-        result.x = vector.x;
-        result.y = vector.y;
-        vector = tMatrix.MultiplyPoint3x4(new Vector3(tRect.width, tRect.height, 1f));
-        result.width = vector.x;
-        result.height = vector.y;
+        Vector3 scaled = tMatrix.MultiplyPoint3x4(new Vector3(tRect.x, tRect.y, 1f));
+        result.x = scaled.x;
+        result.y = scaled.y;
+        scaled = tMatrix.MultiplyPoint3x4(new Vector3(tRect.width, tRect.height, 1f));
+        result.width = scaled.x;
+        result.height = scaled.y;
         return result;
     }
 
@@ -142,9 +142,9 @@ public class GUIGameMobile : MonoBehaviour
         {
             // Applies the same scale as Start, so labels can be placed in virtual units that line
             // up with the pixel hit zones.
-            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f * (float)Screen.width / (float)GUISettingss.widthLimit, 1f));
-            int num = GUISettingss.widthLimit;
-            int num2 = Screen.width;
+            GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(0f, new Vector3(0f, 1f, 0f)), new Vector3(1f * Screen.width / GUISettingss.widthLimit, 1f * Screen.width / GUISettingss.widthLimit, 1f));
+            int virtualWidth = GUISettingss.widthLimit;
+            int screenWidth = Screen.width;
             GUI.skin = this.skinempty;
             if (GUISettingss.horizControls)
             {
@@ -154,47 +154,47 @@ public class GUIGameMobile : MonoBehaviour
                     {
                         // With invertControls, the balance controls sit on the right and the
                         // throttle on the left. The zones in FixedUpdate follow the same swap.
-                        GUI.Label(new Rect((float)(num - this.buttonsize * 2), (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)(this.buttonsize * 2), (float)this.buttonsize), this.holeHorzImg);
+                        GUI.Label(new Rect(virtualWidth - this.buttonsize * 2, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize * 2, this.buttonsize), this.holeHorzImg);
                         // Stick x = hole left + balance * size/2 + size/2. With size 180, balance
                         // -1 gives offset 0, balance 0 gives 90, and balance 1 gives 180. This
                         // keeps the stick inside the two-button-wide hole.
-                        GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f + GUIGameMobile.balance * (float)this.buttonsize * 0.5f + (float)this.buttonsize * 0.5f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.stickImg);
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                        GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
+                        GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f + GUIGameMobile.balance * this.buttonsize * 0.5f + this.buttonsize * 0.5f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.stickImg);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                        GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
                         // Icons are drawn over the button images at the same rects, so they must
                         // come after the buttons.
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                        GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                        GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                         return;
                     }
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)(this.buttonsize * 2), (float)this.buttonsize), this.holeHorzImg);
-                    GUI.Label(new Rect(GUIGameMobile.balance * (float)this.buttonsize * 0.5f + (float)this.buttonsize * 0.5f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.stickImg);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize * 2, this.buttonsize), this.holeHorzImg);
+                    GUI.Label(new Rect(GUIGameMobile.balance * this.buttonsize * 0.5f + this.buttonsize * 0.5f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.stickImg);
+                    GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
+                    GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                     return;
                 }
                 if (GUISettingss.invertControls)
                 {
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanback);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanfront);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                    GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                    GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                    GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
+                    GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanback);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanfront);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                    GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                    GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                     return;
                 }
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanback);
-                GUI.Label(new Rect((float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanfront);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonLeft);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonRight);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize * 2f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanback);
+                GUI.Label(new Rect(this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanfront);
+                GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonLeft);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonRight);
+                GUI.Label(new Rect(virtualWidth - this.buttonsize * 2f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                 return;
             }
             else
@@ -203,45 +203,45 @@ public class GUIGameMobile : MonoBehaviour
                 {
                     if (GUISettingss.invertControls)
                     {
-                        GUI.Label(new Rect((float)(num - this.buttonsize), (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)(this.buttonsize * 2)), this.holeImg);
+                        GUI.Label(new Rect(virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize * 2), this.holeImg);
                         // In the vertical layout, screen y grows downward, so balance is
                         // subtracted. Balance 1 moves the stick up by half a button from the
                         // hole's middle, at 1.5 buttons above the bottom.
-                        GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2) - (float)this.buttonsize * 1.5f - (float)this.offset - GUIGameMobile.balance * (float)this.buttonsize * 0.5f, (float)this.buttonsize, (float)this.buttonsize), this.stickImg);
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                        GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                        GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 1.5f - this.offset - GUIGameMobile.balance * this.buttonsize * 0.5f, this.buttonsize, this.buttonsize), this.stickImg);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                        GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                         return;
                     }
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)(this.buttonsize * 2)), this.holeImg);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2) - (float)this.buttonsize * 1.5f - (float)this.offset - GUIGameMobile.balance * (float)this.buttonsize * 0.5f, (float)this.buttonsize, (float)this.buttonsize), this.stickImg);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize * 2), this.holeImg);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 1.5f - this.offset - GUIGameMobile.balance * this.buttonsize * 0.5f, this.buttonsize, this.buttonsize), this.stickImg);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                     return;
                 }
                 if (GUISettingss.invertControls)
                 {
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanback);
-                    GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanfront);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                    GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanback);
+                    GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconLeanfront);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                    GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
                     return;
                 }
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanback);
-                GUI.Label(new Rect(0f, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconLeanfront);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonDown);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.buttonUp);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconReverse);
-                GUI.Label(new Rect((float)num - (float)this.buttonsize, (float)(Screen.height * GUISettingss.widthLimit / num2 - this.buttonsize * 2 - this.offset), (float)this.buttonsize, (float)this.buttonsize), this.iconForward);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconLeanback);
+                GUI.Label(new Rect(0f, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconLeanfront);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.buttonDown);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.buttonUp);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize - this.offset, this.buttonsize, this.buttonsize), this.iconReverse);
+                GUI.Label(new Rect((float)virtualWidth - this.buttonsize, Screen.height * GUISettingss.widthLimit / screenWidth - this.buttonsize * 2 - this.offset, this.buttonsize, this.buttonsize), this.iconForward);
             }
         }
     }
@@ -286,7 +286,7 @@ public class GUIGameMobile : MonoBehaviour
                     {
                         if (GUISettingss.invertControls)
                         {
-                            if (touch.position.x < (float)this.leftCenter)
+                            if (touch.position.x < this.leftCenter)
                             {
                                 // Digital throttle adds +1 or -1 rather than assigning. Two
                                 // touches on opposite halves cancel out, and the sum is clamped at
@@ -304,11 +304,11 @@ public class GUIGameMobile : MonoBehaviour
                             // the zone width, clamped to -1..1. For example, with a 720 px zone
                             // the divisor is 180, so a touch 90 px right gives 0.5 and 180 px or
                             // more gives 1.
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - (float)this.leftCenter) / (this.leftRect.width * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - this.leftCenter) / (this.leftRect.width * 0.25f), -1f, 1f);
                         }
                         else
                         {
-                            if (touch.position.x > (float)this.leftCenter)
+                            if (touch.position.x > this.leftCenter)
                             {
                                 GUIGameMobile.balance = 1f;
                             }
@@ -320,7 +320,7 @@ public class GUIGameMobile : MonoBehaviour
                     }
                     else if (GUISettingss.invertControls)
                     {
-                        if (touch.position.y > (float)this.leftCenter)
+                        if (touch.position.y > this.leftCenter)
                         {
                             GUIGameMobile.motorInput += 1f;
                         }
@@ -333,11 +333,11 @@ public class GUIGameMobile : MonoBehaviour
                     {
                         // Touch y grows upward, so a touch above the centre gives positive
                         // balance. This matches the stick drawn in OnGUI.
-                        GUIGameMobile.balance = Mathf.Clamp((touch.position.y - (float)this.leftCenter) / (this.leftRect.height * 0.25f), -1f, 1f);
+                        GUIGameMobile.balance = Mathf.Clamp((touch.position.y - this.leftCenter) / (this.leftRect.height * 0.25f), -1f, 1f);
                     }
                     else
                     {
-                        if (touch.position.y > (float)this.leftCenter)
+                        if (touch.position.y > this.leftCenter)
                         {
                             GUIGameMobile.balance = 1f;
                         }
@@ -356,11 +356,11 @@ public class GUIGameMobile : MonoBehaviour
                         {
                             if (GUISettingss.analogControl)
                             {
-                                GUIGameMobile.balance = Mathf.Clamp((touch.position.x - (float)this.rightCenter) / (this.rightRect.width * 0.25f), -1f, 1f);
+                                GUIGameMobile.balance = Mathf.Clamp((touch.position.x - this.rightCenter) / (this.rightRect.width * 0.25f), -1f, 1f);
                             }
                             else
                             {
-                                if (touch.position.x > (float)this.rightCenter)
+                                if (touch.position.x > this.rightCenter)
                                 {
                                     GUIGameMobile.balance = 1f;
                                 }
@@ -370,7 +370,7 @@ public class GUIGameMobile : MonoBehaviour
                                 }
                             }
                         }
-                        else if (touch.position.x < (float)this.rightCenter)
+                        else if (touch.position.x < this.rightCenter)
                         {
                             GUIGameMobile.motorInput -= 1f;
                         }
@@ -383,11 +383,11 @@ public class GUIGameMobile : MonoBehaviour
                     {
                         if (GUISettingss.analogControl)
                         {
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - (float)this.rightCenter) / (this.rightRect.height * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - this.rightCenter) / (this.rightRect.height * 0.25f), -1f, 1f);
                         }
                         else
                         {
-                            if (touch.position.y > (float)this.rightCenter)
+                            if (touch.position.y > this.rightCenter)
                             {
                                 GUIGameMobile.balance = 1f;
                             }
@@ -397,7 +397,7 @@ public class GUIGameMobile : MonoBehaviour
                             }
                         }
                     }
-                    else if (touch.position.y > (float)this.rightCenter)
+                    else if (touch.position.y > this.rightCenter)
                     {
                         GUIGameMobile.motorInput += 1f;
                     }
@@ -410,7 +410,7 @@ public class GUIGameMobile : MonoBehaviour
                 {
                     this.middleID = i;
                     // The lower half of the middle zone brakes, and the upper half turns zoom on.
-                    if (touch.position.y < (float)this.middleCenter)
+                    if (touch.position.y < this.middleCenter)
                     {
                         GUIGameMobile.brake = 1f;
                     }
@@ -449,22 +449,22 @@ public class GUIGameMobile : MonoBehaviour
                     {
                         if (!GUISettingss.invertControls && i == this.leftID)
                         {
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - (float)this.leftCenter) / (this.leftRect.width * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - this.leftCenter) / (this.leftRect.width * 0.25f), -1f, 1f);
                         }
                         if (GUISettingss.invertControls && i == this.rightID)
                         {
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - (float)this.rightCenter) / (this.rightRect.width * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.x - this.rightCenter) / (this.rightRect.width * 0.25f), -1f, 1f);
                         }
                     }
                     else
                     {
                         if (!GUISettingss.invertControls && i == this.leftID)
                         {
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - (float)this.leftCenter) / (this.leftRect.height * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - this.leftCenter) / (this.leftRect.height * 0.25f), -1f, 1f);
                         }
                         if (GUISettingss.invertControls && i == this.rightID)
                         {
-                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - (float)this.rightCenter) / (this.rightRect.height * 0.25f), -1f, 1f);
+                            GUIGameMobile.balance = Mathf.Clamp((touch.position.y - this.rightCenter) / (this.rightRect.height * 0.25f), -1f, 1f);
                         }
                     }
                 }
