@@ -81,14 +81,14 @@ public class GameCamera : MonoBehaviour {
         // view shows. It does not move the camera.
         if (GUISettingss.isOnReplay)
         {
-            if ((UnityEngine.Object)this.motoColl == (UnityEngine.Object)null)
+            if (this.motoColl == null)
                 this.motoColl = GameObject.Find("Moto(Clone)/Colliders");
-            if ((UnityEngine.Object)this.motoColl == (UnityEngine.Object)null)
+            if (this.motoColl == null)
                 return;
             this.motopos = this.motoColl.transform.position;
             if (GUISettingss.gameMode == 1)
             {
-                if ((UnityEngine.Object)this.moto2Coll == (UnityEngine.Object)null)
+                if (this.moto2Coll == null)
                     this.moto2Coll = GameObject.Find("Moto2/Colliders");
                 this.moto2pos = this.moto2Coll.transform.position;
                 this.motosDist = (this.motopos - this.moto2pos).magnitude;
@@ -99,7 +99,7 @@ public class GameCamera : MonoBehaviour {
             }
             else if (GUISettingss.gameMode == 2)
             {
-                if ((UnityEngine.Object)this.moto2Coll == (UnityEngine.Object)null)
+                if (this.moto2Coll == null)
                     this.moto2Coll = GameObject.Find("Moto2/Colliders");
                 this.moto2pos = this.moto2Coll.transform.position;
                 GUINavegation.showSecondCamera = true;
@@ -116,7 +116,7 @@ public class GameCamera : MonoBehaviour {
             else if (GUISettingss.multiplayer && !GUISettingss.isPlayStarted2 && this.secondCam)
             {
                 // With no skybox set, this frame is skipped entirely.
-                if ((UnityEngine.Object)UnityEngine.RenderSettings.skybox == (UnityEngine.Object)null)
+                if (UnityEngine.RenderSettings.skybox == null)
                     return;
                 if ((double)this.myTransform.position.z >= -(double)this.transitionDistance)
                 {
@@ -132,50 +132,50 @@ public class GameCamera : MonoBehaviour {
                 // rider's hips, which keep moving with the body.
                 if (GUISettingss.isPilotCrashed)
                 {
-                    if ((bool)(UnityEngine.Object)this.moto)
+                    if ((bool)this.moto)
                         this.motopos = this.moto.transform.position;
-                    this.motoColl = (GameObject)null;
+                    this.motoColl = null;
                 }
-                else if ((UnityEngine.Object)this.moto == (UnityEngine.Object)null)
+                else if (this.moto == null)
                 {
                     // The camera's pose is recorded on every frame the rider is still missing, so
                     // myOriginalPos holds the last pose before the rider appeared.
                     this.moto = GameObject.Find("Moto(Clone)/Rider/Hips");
                     this.myOriginalPos = this.myTransform.position;
-                    if ((UnityEngine.Object)this.moto == (UnityEngine.Object)null)
+                    if (this.moto == null)
                         return;
                     this.motoColl = GameObject.Find("Moto(Clone)/Colliders");
                     this.motopos = this.motoColl.transform.position;
                     // The fly-in aims at a point 300 units behind the rider in z.
                     this.initialDirection = this.motopos + new Vector3(0.0f, 0.0f, -300f) - this.myOriginalPos;
                 }
-                else if ((UnityEngine.Object)this.motoColl != (UnityEngine.Object)null)
+                else if (this.motoColl != null)
                     this.motopos = this.motoColl.transform.position;
                 else
                     this.motopos = this.moto.transform.position;
                 if (GUISettingss.isPilot2Crashed)
                 {
-                    if ((bool)(UnityEngine.Object)this.moto2)
+                    if ((bool)this.moto2)
                         this.moto2pos = this.moto2.transform.position;
-                    this.moto2Coll = (GameObject)null;
+                    this.moto2Coll = null;
                 }
                 else
                 {
-                    if (GUISettingss.multiplayer && (UnityEngine.Object)this.moto2 == (UnityEngine.Object)null)
+                    if (GUISettingss.multiplayer && this.moto2 == null)
                     {
                         this.moto2 = GameObject.Find("Moto2/Rider2/Hips");
-                        if ((UnityEngine.Object)this.moto2 == (UnityEngine.Object)null)
+                        if (this.moto2 == null)
                             return;
                         this.moto2Coll = GameObject.Find("Moto2/Colliders");
                         this.moto2pos = this.moto2Coll.transform.position;
-                        if ((bool)(UnityEngine.Object)this.moto)
+                        if ((bool)this.moto)
                             this.initialDirection = (this.motopos + this.moto2pos) * 0.5f + new Vector3(0.0f, 0.0f, -300f) - this.myOriginalPos;
                         else
                             this.initialDirection = this.moto2pos + new Vector3(0.0f, 0.0f, -300f) - this.myOriginalPos;
                     }
-                    if ((UnityEngine.Object)this.moto2 != (UnityEngine.Object)null)
+                    if (this.moto2 != null)
                     {
-                        if ((UnityEngine.Object)this.moto2Coll != (UnityEngine.Object)null)
+                        if (this.moto2Coll != null)
                             this.moto2pos = this.moto2Coll.transform.position;
                         else
                             this.moto2pos = this.moto2.transform.position;
@@ -222,12 +222,12 @@ public class GameCamera : MonoBehaviour {
                             this.motosDisty = Mathf.Abs(this.motopos.y - this.moto2pos.y);
                             // Without a Rigidbody on the hips, velocity comes from Spawner
                             // instead.
-                            if ((UnityEngine.Object)((Component)this.moto.transform).GetComponent<Rigidbody>() != (UnityEngine.Object)null)
-                                this.vel1 = ((Component)this.moto.transform).GetComponent<Rigidbody>().linearVelocity;
+                            if (this.moto.transform.GetComponent<Rigidbody>() != null)
+                                this.vel1 = this.moto.transform.GetComponent<Rigidbody>().linearVelocity;
                             else
                                 this.vel1 = Spawner.vel1;
-                            if ((UnityEngine.Object)((Component)this.moto2.transform).GetComponent<Rigidbody>() != (UnityEngine.Object)null)
-                                this.vel2 = ((Component)this.moto2.transform).GetComponent<Rigidbody>().linearVelocity;
+                            if (this.moto2.transform.GetComponent<Rigidbody>() != null)
+                                this.vel2 = this.moto2.transform.GetComponent<Rigidbody>().linearVelocity;
                             else
                                 this.vel2 = Spawner.vel2;
                             // The screen splits only once the riders are more than 500 units apart
@@ -369,7 +369,7 @@ public class GameCamera : MonoBehaviour {
                             this.tempMidPoint = this.tempTarget.transform.position;
                             // A rider without a Rigidbody is treated as standing still, which
                             // keeps the camera at its base distance of -300.
-                            this.tempMidVel = !((UnityEngine.Object)this.tempTarget.GetComponent<Rigidbody>() != (UnityEngine.Object)null) ? Vector3.zero : this.tempTarget.GetComponent<Rigidbody>().linearVelocity;
+                            this.tempMidVel = !(this.tempTarget.GetComponent<Rigidbody>() != null) ? Vector3.zero : this.tempTarget.GetComponent<Rigidbody>().linearVelocity;
                             this.tempCamPos.x = Mathf.Lerp(this.tempCamPos.x, this.tempMidPoint.x, 0.4f * Time.deltaTime);
                             this.extray = this.tempMidPoint.y + this.tempMidVel.y * 1f;
                             this.tempCamPos.y = Mathf.Lerp(this.tempCamPos.y, this.extray, 0.3f * Time.deltaTime);
@@ -416,7 +416,7 @@ public class GameCamera : MonoBehaviour {
                             GUINavegation.showSecondCamera = true;
                             this.motopos = this.moto2pos;
                             this.moto = this.moto2;
-                            if ((UnityEngine.Object)this.moto == (UnityEngine.Object)null)
+                            if (this.moto == null)
                                 return;
                         }
                         float zoomAxis = -InputManager.GetAxis("RY", 1);
@@ -452,8 +452,8 @@ public class GameCamera : MonoBehaviour {
                             if ((double)this.myZLim > -(150.0 + 50.0 * (double)this.sideCam))
                                 this.myZLim = -(float)(150.0 + 50.0 * (double)this.sideCam);
                         }
-                        if ((UnityEngine.Object)((Component)this.moto.transform).GetComponent<Rigidbody>() != (UnityEngine.Object)null)
-                            velocity = ((Component)this.moto.transform).GetComponent<Rigidbody>().linearVelocity;
+                        if (this.moto.transform.GetComponent<Rigidbody>() != null)
+                            velocity = this.moto.transform.GetComponent<Rigidbody>().linearVelocity;
                         else if (GUISettingss.vr)
                             velocity = Spawner.vel2;
                         else
@@ -552,7 +552,7 @@ public class GameCamera : MonoBehaviour {
                     if (!(this.GetComponent<AudioSource>().isPlaying | GUINavegation.paused))
                     {
                         AudioListener.volume = 1f;
-                        if (((Behaviour)this.GetComponent<AudioSource>()).enabled)
+                        if (this.GetComponent<AudioSource>().enabled)
                             this.myAudio.Play();
                     }
                 }
@@ -598,12 +598,12 @@ public class GameCamera : MonoBehaviour {
         // stopping or at the end of playback, and resumes otherwise.
         if (Recorder.Instance.IsPause || Recorder.Instance.IsPlaybackEnded || Recorder.Instance.isStopping)
         {
-            if ((bool)(UnityEngine.Object)this.myAudio && ((Behaviour)this.myAudio).enabled && this.myAudio.isPlaying)
+            if ((bool)this.myAudio && this.myAudio.enabled && this.myAudio.isPlaying)
                 this.myAudio.Pause();
         }
         else
         {
-            if (!(bool)(UnityEngine.Object)this.myAudio || !((Behaviour)this.myAudio).enabled || this.myAudio.isPlaying)
+            if (!(bool)this.myAudio || !this.myAudio.enabled || this.myAudio.isPlaying)
                 return;
             this.myAudio.Play();
         }
