@@ -31,10 +31,10 @@ public class RandomCamera : MonoBehaviour
 			{
 				path[i] = RandomPoint();
 			}
-			GameObject gameObject = new GameObject();
-			gameObject.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-			gameObject.transform.position = path[i];
-			markers[i] = gameObject.transform;
+			GameObject marker = new GameObject();
+			marker.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
+			marker.transform.position = path[i];
+			markers[i] = marker.transform;
 		}
 		// Fraction per second is speed over path length, so the camera moves at roughly `speed`
 		// units per second.
@@ -46,11 +46,11 @@ public class RandomCamera : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.VisionOS && !Application.isEditor && startTime == 0f)
 		{
-			Transform transform = Camera.main.transform;
-			if (transform.position.y > 0.5f)
+			Transform cameraTransform = Camera.main.transform;
+			if (cameraTransform.position.y > 0.5f)
 			{
 				startTime = Time.time;
-				vosStartHeight = transform.position.y;
+				vosStartHeight = cameraTransform.position.y;
 				center.position = new Vector3(center.position.x, vosStartHeight, center.position.z);
 			}
 		}
@@ -89,19 +89,19 @@ public class RandomCamera : MonoBehaviour
 			// Enumerating a Transform visits its direct children; each needs a Rigidbody.
 			foreach (object obj in cubes)
 			{
-				Transform transform2 = (Transform)obj;
+				Transform cube = (Transform)obj;
 				// Forces have no effect on a kinematic body, so this must come before
 				// AddExplosionForce.
-				transform2.GetComponent<Rigidbody>().isKinematic = false;
-				transform2.GetComponent<Rigidbody>().WakeUp();
-				transform2.GetComponent<Rigidbody>().AddExplosionForce(200f, position, 20f, 0f);
+				cube.GetComponent<Rigidbody>().isKinematic = false;
+				cube.GetComponent<Rigidbody>().WakeUp();
+				cube.GetComponent<Rigidbody>().AddExplosionForce(200f, position, 20f, 0f);
 			}
 			foreach (object obj2 in games)
 			{
-				Transform transform3 = (Transform)obj2;
-				transform3.GetComponent<Rigidbody>().isKinematic = false;
-				transform3.GetComponent<Rigidbody>().WakeUp();
-				transform3.GetComponent<Rigidbody>().AddExplosionForce(200f, position, 20f, 0f);
+				Transform game = (Transform)obj2;
+				game.GetComponent<Rigidbody>().isKinematic = false;
+				game.GetComponent<Rigidbody>().WakeUp();
+				game.GetComponent<Rigidbody>().AddExplosionForce(200f, position, 20f, 0f);
 			}
 			godown = true;
 		}
@@ -126,12 +126,12 @@ public class RandomCamera : MonoBehaviour
 
 	private float GetPathLength()
 	{
-		float num = 0f;
+		float length = 0f;
 		for (int i = 1; i < path.Length; i++)
 		{
-			num += Vector3.Distance(path[i - 1], path[i]);
+			length += Vector3.Distance(path[i - 1], path[i]);
 		}
-		return num;
+		return length;
 	}
 
 	private Vector3 RandomPoint()
