@@ -84,7 +84,7 @@ public class CameraControl : MonoBehaviour {
 			limX = myTransform.position.z*mX + bX;
 			limY = myTransform.position.z*mY + bY;
 			
-			bool key = Input.GetKey (KeyCode.RightControl) || Input.GetKey (KeyCode.LeftControl) ||
+			bool modifierHeld = Input.GetKey (KeyCode.RightControl) || Input.GetKey (KeyCode.LeftControl) ||
 				Input.GetKey (KeyCode.LeftCommand) || Input.GetKey (KeyCode.RightCommand);
 			direction = Vector3.zero;
 			if (GUISettingss.ps3 && GUIMouse.show) {
@@ -150,10 +150,10 @@ public class CameraControl : MonoBehaviour {
 			}
 			// Ctrl/Cmd+A is select-all in EditHelper, so plain A/Z zoom is skipped while a
 			// modifier is held.
-			if (Input.GetKey ("a") && !key) {
+			if (Input.GetKey ("a") && !modifierHeld) {
 				direction.z = 0.5f;
 			}
-			if (Input.GetKey ("z") && !key) {
+			if (Input.GetKey ("z") && !modifierHeld) {
 				direction.z = -0.5f;
 			}
 			
@@ -162,40 +162,34 @@ public class CameraControl : MonoBehaviour {
 			// X and Y overshoot eases back toward the limit at 2*deltaTime per frame instead of
 			// snapping, so a pan past the edge springs back.
 			if (myTransform.position.x < -limX){
-				float tempX1 = Mathf.Lerp (myTransform.position.x, -limX, 2*Time.deltaTime);
 				Vector3 tempV1 = myTransform.position;
-				tempV1.x = tempX1;
+				tempV1.x = Mathf.Lerp (myTransform.position.x, -limX, 2*Time.deltaTime);
 				myTransform.position = tempV1;
 			}
 			if (myTransform.position.x > limX){
-				float tempX1 = Mathf.Lerp (myTransform.position.x, limX, 2*Time.deltaTime);
 				Vector3 tempV1 = myTransform.position;
-				tempV1.x = tempX1;
+				tempV1.x = Mathf.Lerp (myTransform.position.x, limX, 2*Time.deltaTime);
 				myTransform.position = tempV1;
 			}
 			if (myTransform.position.y < -limY){
-				float tempY1 = Mathf.Lerp (myTransform.position.y, -limY, 2*Time.deltaTime);
 				Vector3 tempV2 = myTransform.position;
-				tempV2.y = tempY1;
+				tempV2.y = Mathf.Lerp (myTransform.position.y, -limY, 2*Time.deltaTime);
 				myTransform.position = tempV2;
 			}
 			if (myTransform.position.y > limY){
-				float tempY2 = Mathf.Lerp (myTransform.position.y, limY, 2*Time.deltaTime);
 				Vector3 tempV3 = myTransform.position;
-				tempV3.y = tempY2;
+				tempV3.y = Mathf.Lerp (myTransform.position.y, limY, 2*Time.deltaTime);
 				myTransform.position = tempV3;
 			}
 			// Depth is hard-clamped to the range between maxCamPosZ and minCamPosZ.
 			if (myTransform.position.z < GUISettingss.maxCamPosZ){
-				float tempZ1 = GUISettingss.maxCamPosZ;
 				Vector3 tempV4 = myTransform.position;
-				tempV4.z = tempZ1;
+				tempV4.z = GUISettingss.maxCamPosZ;
 				myTransform.position = tempV4;
 			}
 			if (myTransform.position.z > GUISettingss.minCamPosZ){
-				float tempZ2 = GUISettingss.minCamPosZ;
 				Vector3 tempV5 = myTransform.position;
-				tempV5.z = tempZ2;
+				tempV5.z = GUISettingss.minCamPosZ;
 				myTransform.position = tempV5;
 			}
 			
@@ -299,15 +293,13 @@ public class CameraControl : MonoBehaviour {
 			initialDirection = (moto.transform.position + new Vector3 (0f, 0f, -300f)) - myTransform.position;
 			myTransform.position += initialDirection.normalized * Time.deltaTime*GUISettingss.cameraSpeed*0.5f;
 			if (myTransform.position.x < moto.transform.position.x){
-				float tempX2 = moto.transform.position.x;
 				Vector3 tempV6 = myTransform.position;
-				tempV6.x = tempX2;
+				tempV6.x = moto.transform.position.x;
 				myTransform.position = tempV6;
 			}
 			if (myTransform.position.z > -300){
-				int tempZ3 = -300;
 				Vector3 tempV7 = myTransform.position;
-				tempV7.z = tempZ3;
+				tempV7.z = -300f;
 				myTransform.position = tempV7;
 			}
 			if (Mathf.Abs (myTransform.position.x - moto.transform.position.x) <= 50 && myTransform.position.z >= -300) {
