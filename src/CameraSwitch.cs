@@ -31,12 +31,12 @@ public class CameraSwitch : MonoBehaviour
             // offset is added to its current position, so it adds up if Start runs again.
             if (GUIPlane && Application.platform == RuntimePlatform.VisionOS)
             {
-                float newY = 1.6f;
+                float yOffset = 1.6f;
                 if(Application.loadedLevelName == "About")
                 {
-                    newY = 1.5f;
+                    yOffset = 1.5f;
                 }
-				GUIPlane.transform.localPosition += new Vector3(0, newY, 0);
+				GUIPlane.transform.localPosition += new Vector3(0, yOffset, 0);
 			}
             
             if (Application.loadedLevelName == "Game" || Application.loadedLevelName == "Editor")

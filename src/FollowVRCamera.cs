@@ -26,19 +26,16 @@ public class FollowVRCamera : MonoBehaviour
 	{
 		if (Application.loadedLevelName == "Game") 
 		{
-			float newPosition = OVRCamera.position.x;
 			Vector3 temp1 = transform.position;
-			temp1.x = newPosition;
+			temp1.x = OVRCamera.position.x;
 			transform.position = temp1;
 
-			newPosition = OVRCamera.position.y;
 			Vector3 temp2 = transform.position;
-			temp2.y = newPosition;
+			temp2.y = OVRCamera.position.y;
 			transform.position = temp2;
 
-			float newZ = -60f;
 			Vector3 temp3 = transform.position;
-			temp3.z = newZ;
+			temp3.z = -60f;
 			transform.position = temp3;
 		}
 	}

@@ -19,9 +19,8 @@ public class FollowVRVertical : MonoBehaviour {
 		{
 			// The factor is 0.075 times deltaTime, about 0.00125 per frame at 60 fps, so it closes
 			// only a tiny share of the gap each frame.
-			float newY = Mathf.Lerp (transform.position.y, OVRCamera.position.y, Time.deltaTime * 0.075f);
 			Vector3 temp1 = transform.position;
-			temp1.y = newY;
+			temp1.y = Mathf.Lerp (transform.position.y, OVRCamera.position.y, Time.deltaTime * 0.075f);
 			transform.position = temp1;
 		}
 	}
