@@ -25,11 +25,11 @@ public class MountainPath : MonoBehaviour
 	public float scale = 0.09f;
 	public Transform waterfall;
 	public Transform retainer;
-	private GameObject collider2;
+	private GameObject flatInside;
 	private List<System.Object> plantsArr;
 	private Vector3[] innerArray;
-	private float origVal1;
-	private float origVal2;
+	private float origBaseSideOffset;
+	private float origSideOffset;
 	private GameObject intCubeCol;
 	private List<List<System.Object>> mountainData;
 	private bool isActive;
@@ -49,8 +49,8 @@ public class MountainPath : MonoBehaviour
 	public virtual void Start()
 	{
 		plantsArr = new List<System.Object>();
-		this.origVal1 = this.baseSideOffset;
-		this.origVal2 = this.sideOffset;
+		this.origBaseSideOffset = this.baseSideOffset;
+		this.origSideOffset = this.sideOffset;
 		if (!(MeshFilter) this.GetComponent(typeof(MeshFilter)))
 		{
 			this.gameObject.AddComponent(typeof(MeshFilter));
@@ -85,8 +85,8 @@ public class MountainPath : MonoBehaviour
 		}
 		this.GenerateCollider();
 		this.innerArray = null;
-		((Component)myColliderObj).gameObject.active = false;
-		((Component)myColliderObj).gameObject.active = true;
+		myColliderObj.gameObject.active = false;
+		myColliderObj.gameObject.active = true;
 	}
 
 	public virtual void DeactivateTerrain()
@@ -94,28 +94,28 @@ public class MountainPath : MonoBehaviour
 		this.isActive = false;
 		if (this.hasChanged)
 		{
-			this.sideOffset = (int)this.origVal2;
-			this.baseSideOffset = (int)this.origVal1;
+			this.sideOffset = (int)this.origSideOffset;
+			this.baseSideOffset = (int)this.origBaseSideOffset;
 		}
-		((MeshFilter) ((MeshFilter) this.GetComponent(typeof(MeshFilter)))).mesh.Clear();
+		((MeshFilter) this.GetComponent(typeof(MeshFilter))).mesh.Clear();
 		UnityEngine.Object.Destroy(this.blendTexture);
 		UnityEngine.Object.Destroy(this.trackTexture);
-		if ((UnityEngine.Object) myColliderObj != (UnityEngine.Object) null)
+		if (myColliderObj != null)
 		{
-			UnityEngine.Object.Destroy(((Component)myColliderObj).gameObject);
+			UnityEngine.Object.Destroy(myColliderObj.gameObject);
 		}
 
-		foreach ( Transform i in plantsArr)
+		foreach ( Transform plant in plantsArr)
 		{
-			UnityEngine.Object.Destroy(((Component)i).gameObject);
+			UnityEngine.Object.Destroy(plant.gameObject);
 
 		}
 		if (plantsArr != null)
 			plantsArr = new List<System.Object>();
     
-		if (this.collider2)
-			UnityEngine.Object.Destroy(((MeshFilter) this.collider2.GetComponent(typeof(MeshFilter))).sharedMesh);
-		UnityEngine.Object.Destroy(this.collider2);
+		if (this.flatInside)
+			UnityEngine.Object.Destroy(((MeshFilter) this.flatInside.GetComponent(typeof(MeshFilter))).sharedMesh);
+		UnityEngine.Object.Destroy(this.flatInside);
 	}
 
 	public virtual void Create2DArray()
@@ -165,7 +165,7 @@ public class MountainPath : MonoBehaviour
 	/// </summary>
 	public virtual void AddNoise()
 	{
-		float height = (float) 0;
+		float height = 0;
 		for (int i = sideDownOffset; i < this.arrayLength - sideDownOffset; i++)
 		{
 			for (int j = 0; j < this.arrayWidth; j++)
@@ -182,7 +182,7 @@ public class MountainPath : MonoBehaviour
 					// The fractal value is clamped to 1300..1600 and scaled by how far the column
 					// sits beyond the track, so the wall rises with distance: one column past
 					// gives 1/baseSideOffset of it. Adding Time.time makes each activation differ.
-					height = Mathf.Clamp((float) (100 * (float) this.fractal.HybridMultifractal(i * this.scale + Time.time, j * this.scale + Time.time, this.offset)) + 1200, 1300, 1600) * (0 + (j - this.baseSideOffset) - 2) / this.baseSideOffset;
+					height = Mathf.Clamp(100 * this.fractal.HybridMultifractal(i * this.scale + Time.time, j * this.scale + Time.time, this.offset) + 1200, 1300, 1600) * (0 + (j - this.baseSideOffset) - 2) / this.baseSideOffset;
 					this.mountainData[i][j] = float.Parse(this.mountainData[i][this.baseSideOffset].ToString()) + height;
 				}
 			}
@@ -226,7 +226,7 @@ public class MountainPath : MonoBehaviour
 		// needed.
 		float stepX = this.innerArray[1].x - this.innerArray[0].x;
 		float startX = this.innerArray[0].x - stepX * this.sideOffset;
-		float startZ = GUISettingss.lineWidth * (float) (-0.5f - this.baseSideOffset);
+		float startZ = GUISettingss.lineWidth * (-0.5f - this.baseSideOffset);
 		for (int i = 0; i < this.arrayLength; i++)
 		{
 			for (int j = 0; j < this.arrayWidth + 2 + 1; j++)
@@ -502,7 +502,7 @@ public class MountainPath : MonoBehaviour
 		{
 			start = this.myMeshVertices[this.baseSideOffset * this.arrayLength + i];
 			segment = this.myMeshVertices[this.baseSideOffset * this.arrayLength + i + 1] - start;
-			float length1 = segment.magnitude;
+			float length = segment.magnitude;
 			// Z is changed only after the length is taken and does not affect the XY slope angle.
 			segment.z = 200;
 			angle = (180 / Mathf.PI) * Mathf.Atan2(segment.y, segment.x);
@@ -511,10 +511,9 @@ public class MountainPath : MonoBehaviour
 			TerrainControl.trace.Add(segment);
 			this.intCubeCol = (GameObject)UnityEngine.Object.Instantiate(this.cubeCol, segment, Quaternion.Euler(0, 0, angle));
 			this.intCubeCol.transform.position = this.intCubeCol.transform.position - this.intCubeCol.transform.up * 12.5f;
-			this.intCubeCol.transform.parent = ((Component) myColliderObj).transform;
-			float scaleX = length1;
+			this.intCubeCol.transform.parent = myColliderObj.transform;
 			Vector3 colliderScale = this.intCubeCol.transform.localScale;
-			colliderScale.x = scaleX;
+			colliderScale.x = length;
 			this.intCubeCol.transform.localScale = colliderScale;
 			((BoxCollider) this.intCubeCol.GetComponent(typeof(BoxCollider))).material = this.physMaterial;
 		}
@@ -522,14 +521,14 @@ public class MountainPath : MonoBehaviour
 	public virtual void ModifyBlendmap()
 	{
 		blendTexture = new Texture2D(256, 256);
-		float time = (float) 0;
+		float time = 0;
 		float blendLacunarity = (float) 6.28;
 		float blendH = (float) 0.58;
 		float blendOctaves = (float) 8.319;
 		float blendOffset = (float) 1.04;
 		float blendScale = (float) 0.09;
 		perlin = new Perlin();
-		float noiseValue = (float) 0;
+		float noiseValue = 0;
 		fractal = new FractalNoise(blendH, blendLacunarity, blendOctaves, perlin);
 		for (int i = 0; i < 256; i++)
 		{
@@ -538,19 +537,19 @@ public class MountainPath : MonoBehaviour
 				// Time.deltaTime does not change within a frame, so every pixel gets the same
 				// offset.
 				time = Time.deltaTime;
-				noiseValue = (float) fractal.HybridMultifractal(i * blendScale + time * 0.6f, j * blendScale + time * 0.6f, blendOffset);
+				noiseValue = fractal.HybridMultifractal(i * blendScale + time * 0.6f, j * blendScale + time * 0.6f, blendOffset);
 				// Values under 0.3 become fully transparent and over 0.6 fully opaque; only the
 				// band between blends.
 				if (noiseValue < 0.3)
-					noiseValue = (float) 0;
+					noiseValue = 0;
 				if (noiseValue > 0.6)
-					noiseValue = (float) 1;
+					noiseValue = 1;
 				Color color = new Color(1, 1, 1, noiseValue);
 				blendTexture.SetPixel(i, j, color);
 			}
 		}
 		blendTexture.Apply();
-		((UnityEngine.Renderer)GetComponent<Renderer>()).material.SetTexture("_BlendMap", blendTexture);
+		GetComponent<Renderer>().material.SetTexture("_BlendMap", blendTexture);
 	}
 
 	/// <summary>
@@ -560,7 +559,7 @@ public class MountainPath : MonoBehaviour
 	public virtual void CreateTrackmap()
 	{
 		trackTexture = new Texture2D(this.arrayLength * 10, (this.arrayWidth + 2) * 20);
-		float red = (float) 0;
+		float red = 0;
 		int x = 0;
 		int y = 0;
 		int px = 0;
@@ -572,10 +571,10 @@ public class MountainPath : MonoBehaviour
 		{
 			for (y = 0; y < this.arrayWidth + 2; ++y)
 			{
-				red = (float) 0;
+				red = 0;
 				if (y == this.baseSideOffset || y == this.baseSideOffset + 1)
 				{
-					red = (float) 1;
+					red = 1;
 				}
 				for (px = pixelX;px < pixelX + 10; ++px)
 				{
@@ -590,7 +589,7 @@ public class MountainPath : MonoBehaviour
 			pixelY = 0;
 		}
 		trackTexture.Apply();
-		Texture2D blendMap =  (Texture2D) (UnityEngine.Object.Instantiate((Texture) ((UnityEngine.Renderer)GetComponent<Renderer>()).material.GetTexture("_BlendMap")));
+		Texture2D blendMap =  (Texture2D) (UnityEngine.Object.Instantiate((Texture) GetComponent<Renderer>().material.GetTexture("_BlendMap")));
 		TextureScaler.scale(trackTexture, blendMap.width, blendMap.height, FilterMode.Bilinear);
 		for (x = 0; x < blendMap.width; ++x)
 		{
@@ -603,7 +602,7 @@ public class MountainPath : MonoBehaviour
 			}
 		}
 		blendMap.Apply();
-		((UnityEngine.Renderer)GetComponent<Renderer>()).material.SetTexture("_BlendMap", blendMap);
+		GetComponent<Renderer>().material.SetTexture("_BlendMap", blendMap);
 	}
 
 	/// <summary>
@@ -612,10 +611,10 @@ public class MountainPath : MonoBehaviour
 	/// </summary>
 	public virtual void GenerateFlat()
 	{
-		this.collider2 = new GameObject();
-		((UnityEngine.Object) this.collider2).name = "FlatInside";
-		this.collider2.transform.parent = this.transform;
-		this.collider2.transform.localPosition = Vector3.zero;
+		this.flatInside = new GameObject();
+		this.flatInside.name = "FlatInside";
+		this.flatInside.transform.parent = this.transform;
+		this.flatInside.transform.localPosition = Vector3.zero;
 		Mesh flatMesh = new Mesh();
 		Vector3[] vertices = new Vector3[this.arrayLength * 2];
 		int[] triangles = new int[(this.arrayLength - 1) * 6];
@@ -632,7 +631,7 @@ public class MountainPath : MonoBehaviour
 					// curtain hangs straight.
 					vertices[column] = this.myMeshVertices[column];
 					vertices[column].z = this.myMeshVertices[this.baseSideOffset * this.arrayLength + column].z;
-					vertices[column].y = (float) -3000;
+					vertices[column].y = -3000;
 				}
 				else 
 				{
@@ -673,12 +672,12 @@ public class MountainPath : MonoBehaviour
 		flatMesh.vertices = vertices;
 		flatMesh.triangles = triangles;
 		flatMesh.uv = uvs;
-		NormalSolver.RecalculateNormals(flatMesh, (float) 10);
+		NormalSolver.RecalculateNormals(flatMesh, 10);
 		flatMesh.RecalculateBounds();
-		((MeshFilter) this.collider2.AddComponent(typeof(MeshFilter))).mesh = flatMesh;
-		MeshRenderer flatRenderer = (MeshRenderer) this.collider2.AddComponent(typeof(MeshRenderer));
-		((UnityEngine.Renderer) flatRenderer).material = this.insideMaterial;
-		((UnityEngine.Renderer) flatRenderer).castShadows = false;
-		((UnityEngine.Renderer) flatRenderer).receiveShadows = false;
+		((MeshFilter) this.flatInside.AddComponent(typeof(MeshFilter))).mesh = flatMesh;
+		MeshRenderer flatRenderer = (MeshRenderer) this.flatInside.AddComponent(typeof(MeshRenderer));
+		flatRenderer.material = this.insideMaterial;
+		flatRenderer.castShadows = false;
+		flatRenderer.receiveShadows = false;
 	}
 }
