@@ -16,14 +16,14 @@ public class DesertDunes : MonoBehaviour
 	public Material MeshMaterial, insideMaterial;
 	public PhysicsMaterial physMaterial;
 	public float lacunarity = 6.18f, h = 0.69f, octaves = 8.379f, offset = 0.75f, scaleX = 0.02f, scaleY = 0.1f;
-	private GameObject collider2;
+	private GameObject flatInside;
 	private List<object> plantsArr;
 	private Vector3[] innerArray;
 	private float origBaseOffset;
 	private GameObject intCubeCol;
 	private List<List<object>> mountainData;
 	private bool isActive;
-	private int arrayLength, arrayWidth, origVal1, origVal2;
+	private int arrayLength, arrayWidth, origBaseSideOffset, origSideOffset;
 	private float TerrainAmplitude;
 	private int sideDownOffset;
 	private Perlin perlin;
@@ -53,8 +53,8 @@ public class DesertDunes : MonoBehaviour
 
 		// Keeps the unscaled offsets so that DeactivateTerrain can undo the widening done in
 		// Create2DArray.
-		origVal1 = baseSideOffset;
-		origVal2 = sideOffset;
+		origBaseSideOffset = baseSideOffset;
+		origSideOffset = sideOffset;
 
 		origBaseOffset = baseSideOffset + 1;
 
@@ -114,8 +114,8 @@ public class DesertDunes : MonoBehaviour
 	public virtual void  DeactivateTerrain () {
 		if (isActive) {
 			if (hasChanged) {
-				sideOffset = origVal2;
-				baseSideOffset = origVal1;
+				sideOffset = origSideOffset;
+				baseSideOffset = origBaseSideOffset;
 			}
 			hasChanged = false;
 			isActive = false;
@@ -128,8 +128,8 @@ public class DesertDunes : MonoBehaviour
 			if(plantsArr != null){
 				plantsArr = new List<object>();
 			}
-			UnityEngine.Object.Destroy(collider2.GetComponent<MeshFilter>().sharedMesh);
-			UnityEngine.Object.Destroy(collider2);
+			UnityEngine.Object.Destroy(flatInside.GetComponent<MeshFilter>().sharedMesh);
+			UnityEngine.Object.Destroy(flatInside);
 			UnityEngine.Object.Destroy(blendMapCopy);
 		}
 		else
@@ -170,26 +170,26 @@ public class DesertDunes : MonoBehaviour
 				// Padding rows take the height of the first or last track point across the whole
 				// row, so the ends are flat before smoothing.
 				if (i < sideOffset) {
-					tempMountainData [i] [j] = (System.Object) innerArray [0].y;
+					tempMountainData [i] [j] = innerArray [0].y;
 				} else if (i >= arrayLength - sideOffset - 1) {
-					tempMountainData [i] [j] = (System.Object) innerArray [innerArray.Length - 1].y;
+					tempMountainData [i] [j] = innerArray [innerArray.Length - 1].y;
 				} else {
 					// Columns baseSideOffset to baseSideOffset + 2 carry the track height itself,
 					// so the road is three cells wide. SmoothMore and SmoothSingle only write the
 					// columns on either side of these.
 					if (j == baseSideOffset) {
 						if (i >= sideOffset) {
-							tempMountainData [i] [j] = (System.Object) innerArray [i - sideOffset].y;
+							tempMountainData [i] [j] = innerArray [i - sideOffset].y;
 						}
 					}
 					if (j == baseSideOffset + 1) {
 						if (i >= sideOffset) {
-							tempMountainData [i] [j] = (System.Object) innerArray [i - sideOffset].y;
+							tempMountainData [i] [j] = innerArray [i - sideOffset].y;
 						}
 					}
 					if (j == baseSideOffset + 2) {
 						if (i >= sideOffset) {
-							tempMountainData [i] [j] = (System.Object) innerArray [i - sideOffset].y;
+							tempMountainData [i] [j] = innerArray [i - sideOffset].y;
 						}
 					}
 				}
@@ -347,9 +347,9 @@ public class DesertDunes : MonoBehaviour
 		Vector2[] uv = new Vector2[arrayLength * (arrayWidth + 2 + 1)];
 
 		float xDif = (innerArray [1].x - innerArray [0].x);
-		float yDif = ((float)GUISettingss.lineWidth * (float)mountainWidthFactor) * (1/((float)lineSmoothFactor+1));
+		float yDif = (GUISettingss.lineWidth * mountainWidthFactor) * (1/((float)lineSmoothFactor+1));
 		float xOrigin = (innerArray [0].x - (xDif * sideOffset));
-		float zOrigin = -((float)mountainWidthFactor * GUISettingss.lineWidth) * origBaseOffset;
+		float zOrigin = -(mountainWidthFactor * GUISettingss.lineWidth) * origBaseOffset;
 		
 		int i = 0;
 		int j = 0;
@@ -390,12 +390,12 @@ public class DesertDunes : MonoBehaviour
 				myMeshVertices [j * arrayLength + i] = 
 					new Vector3 (xOrigin + i * xDif,
 				             	float.Parse (mountainData [i] [j].ToString ()),
-				              	zOrigin / (float)mountainWidthFactor + j * GUISettingss.lineWidth * (1/((float)lineSmoothFactor+1)));
+				              	zOrigin / mountainWidthFactor + j * GUISettingss.lineWidth * (1/((float)lineSmoothFactor+1)));
 			} else
 				myMeshVertices [j * arrayLength + i] = 
 						new Vector3 (xOrigin + i * xDif,
 				             		float.Parse (mountainData [i] [j].ToString ()), 
-				              		zOrigin / (float)mountainWidthFactor + (j - baseSideOffset + origBaseOffset - 1) * GUISettingss.lineWidth);
+				              		zOrigin / mountainWidthFactor + (j - baseSideOffset + origBaseOffset - 1) * GUISettingss.lineWidth);
 		}
 
 		int cnt = 0;
@@ -448,8 +448,8 @@ public class DesertDunes : MonoBehaviour
 
 		int chunkNum = -1;
 		
-		int modZeldaChance = 5;
-		int modZeldaOffset = 10;
+		int plantChance = 5;
+		int jitter = 10;
 		
 		int difZ = 6;
 		int difX = 6;
@@ -472,7 +472,7 @@ public class DesertDunes : MonoBehaviour
 				
 				// The random row jitter is one-sided near row 0, so posX is not pushed below the
 				// start. Odd columns are shifted a further offset/3 rows.
-				posX = (i + UnityEngine.Random.Range (( i - modZeldaOffset > 0 ? -modZeldaOffset : 0), modZeldaOffset) + ( j%2 == 0 ? 0 : ( modZeldaOffset/3 ) ));
+				posX = (i + UnityEngine.Random.Range (( i - jitter > 0 ? -jitter : 0), jitter) + ( j%2 == 0 ? 0 : ( jitter/3 ) ));
 
 				posZ = j + UnityEngine.Random.Range (( j - 1 > 0 ? -1 : 0), 1);
 				
@@ -486,7 +486,7 @@ public class DesertDunes : MonoBehaviour
 					if(chunkNum > 0 && chunkNum < canPlant.Length ){
 						if ( canPlant[(posZ-baseSideOffset-6) * (int)canPlantPerpendicularLength + (posX - sideDownOffset)]  
 								    	&& 
-									UnityEngine.Random.Range (1, 10) < modZeldaChance) {
+									UnityEngine.Random.Range (1, 10) < plantChance) {
 									decORplant = ((Transform) UnityEngine.Object.Instantiate (decorations [z]));								
 
 									decORplant.parent = parent;
@@ -494,7 +494,7 @@ public class DesertDunes : MonoBehaviour
 
 									decORplant.localScale = Vector3.one * UnityEngine.Random.Range (20f, 25f);
 									decORplant.localRotation = Quaternion.Euler (0, UnityEngine.Random.Range (0, 360), 0);
-									plantsArr.Add ((System.Object)decORplant);						
+									plantsArr.Add (decORplant);						
 								} else {
 									decORplant = ((Transform) UnityEngine.Object.Instantiate (storm));
 
@@ -505,7 +505,7 @@ public class DesertDunes : MonoBehaviour
 									}
 
 								
-									plantsArr.Add ((System.Object)decORplant);						
+									plantsArr.Add (decORplant);						
 								}
 					}
 				}
@@ -520,7 +520,7 @@ public class DesertDunes : MonoBehaviour
 			tempPyramid.localPosition = new Vector3(0,pondHeight - 50f, 4700);
 			
 			tempPyramid.localRotation = Quaternion.Euler (0, UnityEngine.Random.Range (0, 360), 0);
-			plantsArr.Add ((System.Object)tempPyramid);
+			plantsArr.Add (tempPyramid);
 		}
 
 		// canPlant is discarded here, so this method must run after GenerateMesh and only once per
@@ -553,7 +553,7 @@ public class DesertDunes : MonoBehaviour
 			// Each box spans from one track vertex to the next. The z is set to 200 only after the
 			// length is taken, so r covers x and y only. The midpoint then sits 100 units along z.
 			d = myMeshVertices [baseSideOffset * arrayLength + i + 1] - p1;
-			r = (float)d.magnitude;
+			r = d.magnitude;
 			d.z = 200;
 
 			// The tilt comes from the x/y slope of the segment only.
@@ -569,7 +569,7 @@ public class DesertDunes : MonoBehaviour
 			intCubeCol.transform.parent = myColliderObj.transform;
 
 			tempScale = intCubeCol.transform.localScale;
-			tempScale.x = (float)r;
+			tempScale.x = r;
 
 			intCubeCol.transform.localScale = tempScale;
 
@@ -703,15 +703,15 @@ public class DesertDunes : MonoBehaviour
 	}
 	
 	public virtual void GenerateFlat(){
-		collider2 = new GameObject();
-    collider2.name = "FlatInside";
-   	collider2.transform.parent = this.transform;
-   	collider2.transform.localPosition = Vector3.zero;
+		flatInside = new GameObject();
+    flatInside.name = "FlatInside";
+   	flatInside.transform.parent = this.transform;
+   	flatInside.transform.localPosition = Vector3.zero;
     Mesh mesh = new Mesh();
    
    	// Two rows of vertices: the lower one at y = -3000, the upper one along the track column
    	// baseSideOffset. Together they form a wall hanging below the track.
-   	Vector3[] MyMeshVertices = new Vector3[(arrayLength)*2];
+   	Vector3[] flatVertices = new Vector3[(arrayLength)*2];
    
    	int[] triangles = new int[(arrayLength-1)*6];
    	Vector2[] uv = new Vector2[(arrayLength)*2];
@@ -721,11 +721,11 @@ public class DesertDunes : MonoBehaviour
    	for (i = 0;i<arrayLength;i++){
    	    for ( j = 0; j<2;j++){
    	       if (j == 0){
-   	       	MyMeshVertices[ i] =
+   	       	flatVertices[ i] =
    	                       new Vector3(myMeshVertices[i].x, -3000, myMeshVertices[(baseSideOffset*arrayLength) + i].z);
    	        } 
    	    else
-   	       	MyMeshVertices[((arrayLength)+ i)] =
+   	       	flatVertices[((arrayLength)+ i)] =
    	    	 			 new Vector3( myMeshVertices[(baseSideOffset*arrayLength)+i].x, 
    	       	             			myMeshVertices[(baseSideOffset*arrayLength)+i].y, 
    	       	             			myMeshVertices[(baseSideOffset*arrayLength)+i].z);
@@ -760,14 +760,14 @@ public class DesertDunes : MonoBehaviour
            }  
    }
    
-   mesh.vertices = MyMeshVertices;
+   mesh.vertices = flatVertices;
    mesh.triangles = triangles;
    mesh.uv = uv;
 
    mesh.RecalculateNormals();
    mesh.RecalculateBounds();
-   ((MeshFilter)collider2.AddComponent(typeof(MeshFilter))).mesh = mesh;
-   MeshRenderer renderer = (MeshRenderer)collider2.AddComponent(typeof(MeshRenderer));
+   ((MeshFilter)flatInside.AddComponent(typeof(MeshFilter))).mesh = mesh;
+   MeshRenderer renderer = (MeshRenderer)flatInside.AddComponent(typeof(MeshRenderer));
    renderer.material = insideMaterial;
    renderer.castShadows = false;
    renderer.receiveShadows = false;
