@@ -254,7 +254,7 @@ public class WoodTrack : MonoBehaviour {
 		}
 		mesh.vertices = MeshVertices;
 		mesh.triangles = triangles;
-		(GetComponent<Renderer>() as Renderer).material = MeshMaterial;
+		GetComponent<Renderer>().material = MeshMaterial;
 		mesh.uv = uv;
 		NormalSolver.RecalculateNormals(mesh, 60f);
 		RecalculateTangents(mesh);
@@ -289,16 +289,16 @@ public class WoodTrack : MonoBehaviour {
 		triangles2[index2++] = 7;
 		triangles2[index2++] = 4;
 		uv2[0] = new Vector2(0f, 0f);
-		uv2[1] = new Vector2(0f, (float)(512f / 2048f));
-		uv2[2] = new Vector2(0.05f, (float)(512f / 2048f));
+		uv2[1] = new Vector2(0f, 512f / 2048f);
+		uv2[2] = new Vector2(0.05f, 512f / 2048f);
 		uv2[3] = new Vector2(0.05f, 0f);
 		uv2[4] = new Vector2(0f, 0f);
-		uv2[5] = new Vector2(0f, (float)(512f / 2048f));
-		uv2[6] = new Vector2(0.05f, (float)(512f / 2048f));
+		uv2[5] = new Vector2(0f, 512f / 2048f);
+		uv2[6] = new Vector2(0.05f, 512f / 2048f);
 		uv2[7] = new Vector2(0.05f, 0f);
 		mesh2.vertices = MeshVertices2;
 		mesh2.triangles = triangles2;
-		(endings.GetComponent<Renderer>() as Renderer).material = MeshMaterial;
+		endings.GetComponent<Renderer>().material = MeshMaterial;
 		mesh2.uv = uv2;
 		mesh2.RecalculateNormals();
 		RecalculateTangents(mesh2);
@@ -335,12 +335,11 @@ public class WoodTrack : MonoBehaviour {
 			angle = 57.29578f * Mathf.Atan2(vDist.y, vDist.x);
 			vDist = vertex + vDist * .5f;
 			TerrainControl.trace.Add(vDist);
-			intCubeCol = (GameObject)Instantiate (cubeCol, vDist, Quaternion.Euler (0f, 0f, angle)) as GameObject;
+			intCubeCol = Instantiate (cubeCol, vDist, Quaternion.Euler (0f, 0f, angle));
 			// Box is moved half its height down so its top lines up with the surface.
 			intCubeCol.transform.position = intCubeCol.transform.position - intCubeCol.transform.up * 12.5f;
 			intCubeCol.transform.parent = myColliderObj.transform;
-			float newScale = distance;
-			intCubeCol.transform.localScale = new Vector3(newScale, intCubeCol.transform.localScale.y, intCubeCol.transform.localScale.z);
+			intCubeCol.transform.localScale = new Vector3(distance, intCubeCol.transform.localScale.y, intCubeCol.transform.localScale.z);
 			((BoxCollider)intCubeCol.GetComponent(typeof(BoxCollider))).material = physMaterial;
 		}	
 	}
@@ -355,24 +354,24 @@ public class WoodTrack : MonoBehaviour {
 		float offset = GUISettingss.currentTrackPoints[0].x - 380f;
 		// Walks the raw track points plus original padding; indices are scaled by linesPerSegment
 		// to reach the smoothed rows.
-		int small = (int)(GUISettingss.currentTrackPoints.Length + ((int)origSideOffset * 2));
+		int paddedPointCount = GUISettingss.currentTrackPoints.Length + ((int)origSideOffset * 2);
 		int linesPerSegment = lineSmoothFactor + 1;
 		int counter = 0;
 		// A pillar every four points; the first and last ones use the full block piece.
-		for (int i = 2; i < small - 2; i += 4) {
-			float theY = Mathf.Min(new float[]{
+		for (int i = 2; i < paddedPointCount - 2; i += 4) {
+			float lowestY = Mathf.Min(new float[]{
 				float.Parse(mountainData[(i - 2) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i - 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[i * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 1) * linesPerSegment][1].ToString()), float.Parse(mountainData[(i + 2) * linesPerSegment][1].ToString())
 			});
 			// Floors stack down from the lowest of five nearby heights; a negative sum gives no
 			// floors.
-			numOfFloors = (int)((theY + GUISettingss.maxLineHeight + trackHeightOffset) / GUISettingss.blockSize);
-			for (int c = 0; c < numOfFloors; c++){
+			numOfFloors = (int)((lowestY + GUISettingss.maxLineHeight + trackHeightOffset) / GUISettingss.blockSize);
+			for (int floor = 0; floor < numOfFloors; floor++){
 				counter++;
-				if (i == 2 || i > small - 6){
-					tempElement = (GameObject)Instantiate(cubeFullElement, new Vector3(offset + (i * step), theY - nudge - (GUISettingss.blockSize * c), 0f), Quaternion.identity);
+				if (i == 2 || i > paddedPointCount - 6){
+					tempElement = Instantiate(cubeFullElement, new Vector3(offset + (i * step), lowestY - nudge - (GUISettingss.blockSize * floor), 0f), Quaternion.identity);
 				}
 				else {
-					tempElement = (GameObject)Instantiate(cubeElement, new Vector3(offset + (i * step), theY - nudge - (GUISettingss.blockSize * c), 0f), Quaternion.identity);
+					tempElement = Instantiate(cubeElement, new Vector3(offset + (i * step), lowestY - nudge - (GUISettingss.blockSize * floor), 0f), Quaternion.identity);
 				}
 				tempElement.transform.localScale = new Vector3(160f, 160f, 160f);
 				tempElement.transform.parent = supports.transform;
@@ -385,12 +384,11 @@ public class WoodTrack : MonoBehaviour {
 			// Ramp height follows the rise over four points, and a falling or flat slope turns it
 			// 180 degrees.
 			float slope = 0.9f * (float.Parse(mountainData[(i + 2) * linesPerSegment][1].ToString()) - float.Parse(mountainData[(i - 2) * linesPerSegment][1].ToString()));
-			tempElement = (GameObject)Instantiate(rampElement, new Vector3(offset + (i * step), theY - nudge + (GUISettingss.blockSize * Mathf.Abs(slope) / 160f), 0f), Quaternion.identity);
+			tempElement = Instantiate(rampElement, new Vector3(offset + (i * step), lowestY - nudge + (GUISettingss.blockSize * Mathf.Abs(slope) / 160f), 0f), Quaternion.identity);
 			tempElement.transform.parent = supports.transform;
 			if (slope <= 0f){
-				int ang = 180;
 				Vector3 rotation = tempElement.transform.eulerAngles;
-				rotation.y = ang;
+				rotation.y = 180;
 				tempElement.transform.eulerAngles = rotation;
 			}
 			tempElement.transform.localScale = new Vector3(160f, (Mathf.Abs(slope)), 160f);
