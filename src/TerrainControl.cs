@@ -114,7 +114,7 @@ public class TerrainControl : MonoBehaviour {
 					// Matching step through the point array, so each post takes the height of a
 					// track point near its x; with 100 points and 4 posts it reads points 20, 40,
 					// 60 and 80.
-					int step = (int)(GUISettingss.currentTrackPoints.Length / (numOfPosts + 1));
+					int step = GUISettingss.currentTrackPoints.Length / (numOfPosts + 1);
 					int curIndex = step;
 					for (int i = 0; i < numOfPosts; i++){
 						pos.y = GUISettingss.currentTrackPoints[curIndex].y + postHeight;
@@ -160,11 +160,11 @@ public class TerrainControl : MonoBehaviour {
 					// Random.Range with ints excludes the upper bound, so 5 to 9 flocks.
 					int quantity = UnityEngine.Random.Range (5, 10);
 					for (int i = 0; i < quantity; i++){
-						GameObject sound = (GameObject)Instantiate(birds[index], new Vector3(UnityEngine.Random.Range(-GUISettingss.birdLimitX * 0.8f, GUISettingss.birdLimitX * 0.8f),  GUISettingss.birdLimitY * 1.5f, UnityEngine.Random.Range(-GUISettingss.birdLimitZ * 0.7f, GUISettingss.birdLimitZ * 3.0f)), Quaternion.identity);
+						GameObject flock = (GameObject)Instantiate(birds[index], new Vector3(UnityEngine.Random.Range(-GUISettingss.birdLimitX * 0.8f, GUISettingss.birdLimitX * 0.8f),  GUISettingss.birdLimitY * 1.5f, UnityEngine.Random.Range(-GUISettingss.birdLimitZ * 0.7f, GUISettingss.birdLimitZ * 3.0f)), Quaternion.identity);
 						// Only the first flock keeps its AudioSource, so a single bird sound plays
 						// however many flocks spawn.
 						if (i > 0){
-							Destroy((AudioSource)sound.GetComponentInChildren(typeof(AudioSource)));
+							Destroy((AudioSource)flock.GetComponentInChildren(typeof(AudioSource)));
 						}
 					}
 				}
