@@ -11,7 +11,7 @@ public class BirdControl : MonoBehaviour {
 	private float currPath;
 	private int availablePaths =2;
 	private Vector3 rotationVect;
-	private Transform myTransform;
+	private Transform parentTransform;
 
 	private float flapAnimSpeed = 2.0f;
 	private float idleAnimSpeed = 1.0f;
@@ -40,7 +40,7 @@ public class BirdControl : MonoBehaviour {
 			distanceLimit = Random.Range(300.0f,600.0f);
 		}
 		// Movement and rotation are applied to the parent, not to this object.
-		myTransform = transform.parent;
+		parentTransform = transform.parent;
 		GetComponent<Animation>().CrossFade("Planeo");
 
 		timerLimit = Random.Range(60.0f,180.0f);
@@ -84,26 +84,26 @@ public class BirdControl : MonoBehaviour {
 
 				// eulerAngles run 0–360, so 20..340 means tilted more than 20° either way; the
 				// drift on that axis then reverses sign.
-				if(myTransform.rotation.eulerAngles.x > 20 && myTransform.rotation.eulerAngles.x < 340){
+				if(parentTransform.rotation.eulerAngles.x > 20 && parentTransform.rotation.eulerAngles.x < 340){
 					rotationVect.x = -rotationVect.x;
 				}
 				
-				if(myTransform.rotation.eulerAngles.z > 20 && myTransform.rotation.eulerAngles.z < 340){
+				if(parentTransform.rotation.eulerAngles.z > 20 && parentTransform.rotation.eulerAngles.z < 340){
 					rotationVect.z = -rotationVect.z;
 				}
 
-				myTransform.Rotate(rotationVect * angleSpeed * Time.deltaTime);
+				parentTransform.Rotate(rotationVect * angleSpeed * Time.deltaTime);
 			}else{
 				currDistance += linearSpeed * Time.deltaTime;
 			}
 			
-			myTransform.position += myTransform.forward * Time.deltaTime * linearSpeed;
+			parentTransform.position += parentTransform.forward * Time.deltaTime * linearSpeed;
 		}
 
 		// Climbs at linearSpeed while below 75% of birdLimitY, e.g. below 75 when the limit is
 		// 100.
-		if(myTransform.position.y < GUISettingss.birdLimitY*0.75f){
-			myTransform.position = new Vector3(myTransform.position.x,myTransform.position.y + Time.deltaTime*linearSpeed,myTransform.position.z);
+		if(parentTransform.position.y < GUISettingss.birdLimitY*0.75f){
+			parentTransform.position = new Vector3(parentTransform.position.x,parentTransform.position.y + Time.deltaTime*linearSpeed,parentTransform.position.z);
 		}
 
 		timer =  Time.time - offsetTime; 

@@ -18,7 +18,7 @@ public class RockRandomizer : MonoBehaviour
         perlin = new Perlin();
         Mesh theMesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh;
         Vector3[] vertices = theMesh.vertices;
-        Vector3[] vert2 = theMesh.vertices;
+        Vector3[] originalVertices = theMesh.vertices;
 
         myCollider = (MeshCollider)GetComponent(typeof(MeshCollider));
         if (myCollider)
@@ -36,7 +36,7 @@ public class RockRandomizer : MonoBehaviour
             // quadratic in vertex count.
             for (int it = 0; it<i; it++)
             {
-                if (vert2[it] == vert2[i])
+                if (originalVertices[it] == originalVertices[i])
                 {
                     vertices[i] = vertices[it];
                     foundMatch = true;
