@@ -200,13 +200,13 @@ public class GUINavegation : MonoBehaviour
 		else {
 			// With the bar hidden by setting, it appears when the mouse enters the top 10% of the
 			// screen; Input.mousePosition is bottom-up, hence the 0.9 offset.
-			Rect rect1 = new Rect(0, Screen.height*0.9f,Screen.width, Screen.height*0.1f);
-			if(rect1.Contains(Input.mousePosition))
+			Rect topArea = new Rect(0, Screen.height*0.9f,Screen.width, Screen.height*0.1f);
+			if(topArea.Contains(Input.mousePosition))
 			{
 				showBar = true;
 			}
-			Rect rect2 = new Rect(0, 0, Screen.width, Screen.height*0.9f);
-			if(rect2.Contains(Input.mousePosition))
+			Rect belowTopArea = new Rect(0, 0, Screen.width, Screen.height*0.9f);
+			if(belowTopArea.Contains(Input.mousePosition))
 			{
 				showBar = false;
 			}
@@ -216,8 +216,8 @@ public class GUINavegation : MonoBehaviour
 
 
 		// Control or Command with K toggles gamepad mode; About is excluded.
-		bool shiftDown = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
-		if (Input.GetKeyDown("k") && shiftDown && Application.loadedLevelName!="About") {
+		bool ctrlDown = Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.LeftCommand) || Input.GetKey(KeyCode.RightCommand);
+		if (Input.GetKeyDown("k") && ctrlDown && Application.loadedLevelName!="About") {
 			GUISettingss.ps3 = !GUISettingss.ps3;
 		}
 		if (GUISettingss.ps3) {
@@ -526,7 +526,7 @@ public class GUINavegation : MonoBehaviour
 					maxwidth = GUISettingss.widthLimit;
 					halfmaxwidth = GUISettingss.widthLimit*0.5f;
 					maxheight = GUISettingss.widthLimit*Screen.height/Screen.width;
-					GUI.matrix = Matrix4x4.TRS( Vector3.zero,Quaternion.AngleAxis(0, new Vector3(0,1,0)), new Vector3((float)Screen.width/(float)GUISettingss.widthLimit,(float)Screen.width/(float)GUISettingss.widthLimit,1) );
+					GUI.matrix = Matrix4x4.TRS( Vector3.zero,Quaternion.AngleAxis(0, new Vector3(0,1,0)), new Vector3((float)Screen.width/GUISettingss.widthLimit,(float)Screen.width/GUISettingss.widthLimit,1) );
 
 				}
 				else {
