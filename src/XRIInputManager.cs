@@ -320,7 +320,6 @@ public class XRIInputManager : MonoBehaviour
     //get position values
     public static Vector3 GetPos()
     {
-        var position = controllerPosition;
-        return position;
+        return controllerPosition;
     }
 }
