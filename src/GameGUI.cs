@@ -40,7 +40,7 @@ public class GameGUI : MonoBehaviour
     Camera mainCamera;
     bool isInstructionsGone;
     GameObject rider;
-    int iter;
+    int trackTimeIndex;
     bool isTimeBeaten;
     Rect loadErrorRect;
     bool isWindows;
@@ -887,9 +887,9 @@ public class GameGUI : MonoBehaviour
 
     public virtual string FormatTime(float dataTime)
     {
-        minutes = (int)((int)(dataTime * (1f / 60f)));
-        seconds = (int)((int)(dataTime % 60f));
-        fracSec = (int)((int)((dataTime - Mathf.Floor(dataTime)) * 100f));
+        minutes = (int)(dataTime * (1f / 60f));
+        seconds = (int)(dataTime % 60f);
+        fracSec = (int)((dataTime - Mathf.Floor(dataTime)) * 100f);
         return string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, fracSec);
     }
 
@@ -945,18 +945,18 @@ public class GameGUI : MonoBehaviour
     }
     public virtual float GetTrackTime()
     {
-        iter = GUISettingss.trackTimeList.Count;
+        trackTimeIndex = GUISettingss.trackTimeList.Count;
         for (int x = 0; x < GUISettingss.trackTimeList.Count; x++)
         {
             if ((((string)GUISettingss.trackTimeList[x]).Split("|"[0])[0]).Equals(GUISettingss.trackName))
             {
-                iter = x;
+                trackTimeIndex = x;
                 break;
             }
         }
-        if (iter < GUISettingss.trackTimeList.Count)
+        if (trackTimeIndex < GUISettingss.trackTimeList.Count)
         {
-            return float.Parse(((string)GUISettingss.trackTimeList[iter]).Split("|"[0])[1]);
+            return float.Parse(((string)GUISettingss.trackTimeList[trackTimeIndex]).Split("|"[0])[1]);
         }
         else
         {
@@ -969,14 +969,14 @@ public class GameGUI : MonoBehaviour
         if (!timecheck)
         {
             timecheck = true;
-            if (iter == GUISettingss.trackTimeList.Count)
+            if (trackTimeIndex == GUISettingss.trackTimeList.Count)
             {
                 GUISettingss.trackTimeList.Add("");
             }
             if (timer < bestTime)
             {
                 bestTime = timer;
-                GUISettingss.trackTimeList[iter] = GUISettingss.trackName + "|" + timer.ToString();
+                GUISettingss.trackTimeList[trackTimeIndex] = GUISettingss.trackName + "|" + timer.ToString();
                 isTimeBeaten = true;
             }
             if (GUISettingss.trackType != 2)
@@ -1072,18 +1072,18 @@ public class GameGUI : MonoBehaviour
     {
         string toSend = GUISettingss.trackName.Replace(" ", "_");
         string toHash = Md5.Md5Sum(toSend + "HASH_SALT_PLACEHOLDER");
-        WWW getrating = new WWW("https://www.tracks-server.example/Motorbike/SetRating.php?Track=" + Uri.EscapeDataString(toSend) + "&Rating=" + myRating.ToString() + "&Hash=" + toHash);
-        yield return getrating;
-        if (getrating.error != null)
+        WWW setrating = new WWW("https://www.tracks-server.example/Motorbike/SetRating.php?Track=" + Uri.EscapeDataString(toSend) + "&Rating=" + myRating.ToString() + "&Hash=" + toHash);
+        yield return setrating;
+        if (setrating.error != null)
         {
-            Debug.Log("Error " + getrating.error);
+            Debug.Log("Error " + setrating.error);
             rating = -1f;
             rated = true;
             navRef = 2;
         }
         else
         {
-            rating = float.Parse(getrating.text, System.Globalization.CultureInfo.InvariantCulture);
+            rating = float.Parse(setrating.text, System.Globalization.CultureInfo.InvariantCulture);
             rated = true;
             navRef = 2;
             GUISettingss.ratedTracks.Add(GUISettingss.trackName);
