@@ -25,30 +25,30 @@ public class GhostDuplicator : MonoBehaviour
 
 	public virtual void Begin()
 	{
-		string text = "";
-		Transform transform = base.transform;
-		while (!transform.name.Contains("Moto"))
+		string targetPath = "";
+		Transform node = base.transform;
+		while (!node.name.Contains("Moto"))
 		{
-			text = transform.name + ((!text.Equals("")) ? ("/" + text) : text);
-			transform = transform.parent;
+			targetPath = node.name + ((!targetPath.Equals("")) ? ("/" + targetPath) : targetPath);
+			node = node.parent;
 		}
-		myID = ((!transform.name.Contains("2")) ? 1 : 2);
-		transform = null;
+		myID = ((!node.name.Contains("2")) ? 1 : 2);
+		node = null;
 		if (myID == 1)
 		{
-			text = "Moto_Static(Clone)/" + text;
+			targetPath = "Moto_Static(Clone)/" + targetPath;
 		}
 		else
 		{
-			text = "Moto_Static(Clone)2/" + text;
+			targetPath = "Moto_Static(Clone)2/" + targetPath;
 		}
 		if (!isReal)
 		{
-			text = text.Substring(0, text.Length - 1);
+			targetPath = targetPath.Substring(0, targetPath.Length - 1);
 		}
-		if (GameObject.Find(text) != null)
+		if (GameObject.Find(targetPath) != null)
 		{
-			myTarget = GameObject.Find(text).transform;
+			myTarget = GameObject.Find(targetPath).transform;
 			myRoot = myTarget.root;
 		}
 		canBegin = true;
@@ -62,13 +62,13 @@ public class GhostDuplicator : MonoBehaviour
 		}
 		if (GUISettingss.isOnReplay && myRoot == null)
 		{
-			if ((bool)myTarget)
+			if (myTarget)
 			{
 				UnityEngine.Object.Destroy(myTarget.gameObject);
 			}
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
-		if ((bool)myTarget)
+		if (myTarget)
 		{
 			myTransform.position = myTarget.position;
 			myTransform.rotation = myTarget.rotation;
