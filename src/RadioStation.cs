@@ -343,8 +343,8 @@ public class RadioStation : MonoBehaviour
 
         // One song per line with comma fields. The line "7,a,200" gives file "7.mp3" and a
         // duration of 200 s.
-        string[] getsongs = songs.Split("\n"[0]);
-        string song = getsongs[Random.Range(0, getsongs.Length)];
+        string[] songLines = songs.Split("\n"[0]);
+        string song = songLines[Random.Range(0, songLines.Length)];
         string[] valores = song.Split(","[0]);
         string songnumber = valores[0].Replace(" ", "");
         songfilename = songnumber + ext;
@@ -353,7 +353,7 @@ public class RadioStation : MonoBehaviour
         // file to be cached. It yields on each try so the frame is not blocked.
         while (played(song) || valores.Length < 3 || (offline && !File.Exists(songspath + separator + songfilename)))
         {
-            song = getsongs[Random.Range(0, getsongs.Length)];
+            song = songLines[Random.Range(0, songLines.Length)];
             valores = song.Split(","[0]);
             songnumber = valores[0].Replace(" ", "");
             songfilename = songnumber + ext;
@@ -365,7 +365,7 @@ public class RadioStation : MonoBehaviour
 
 
         // Once every line that the loop above can pick has been played, the cycle starts again.
-        if (System.Array.FindAll(getsongs, line => line.Split(","[0]).Length > 2 && (!offline || File.Exists(songspath + separator + line.Split(","[0])[0].Replace(" ", "") + ext))).Length == playedSongs.Count)
+        if (System.Array.FindAll(songLines, line => line.Split(","[0]).Length > 2 && (!offline || File.Exists(songspath + separator + line.Split(","[0])[0].Replace(" ", "") + ext))).Length == playedSongs.Count)
         {
             playedSongs.Clear();
         }
@@ -447,24 +447,24 @@ public class RadioStation : MonoBehaviour
 
 
     /// <summary>
-    /// Compares whole song lines, whatever the parameter name says.
+    /// Compares whole song lines.
     /// </summary>
-    bool played(string songnumber)
+    bool played(string songLine)
     {
-        bool b = false;
+        bool found = false;
         if (playedSongs == null)
         {
-            return b;
+            return found;
         }
 
         for (int i = 0; i < playedSongs.Count; i++)
         {
-            if (playedSongs[i] == songnumber)
+            if (playedSongs[i] == songLine)
             {
-                b = true;
+                found = true;
             }
         }
-        return b;
+        return found;
     }
 
 
