@@ -117,13 +117,13 @@ public class RecordedSoundNew: MonoBehaviour
         }
     }
 
-    public virtual byte FloatToByte(float thePitch)
+    public virtual byte FloatToByte(float value)
     {
-        return (byte)(thePitch > 2.55f ? 255 : (int)(thePitch * 100));
+        return (byte)(value > 2.55f ? 255 : (int)(value * 100));
     }
     
-    public virtual float ByteToFloat(byte thePitch)
+    public virtual float ByteToFloat(byte value)
     {
-        return (float)(thePitch * 0.01f);
+        return value * 0.01f;
     }
 }

@@ -49,18 +49,18 @@ public class Splash : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		}
 		GUISettingss.onlineTrackList = TrackRepository.Instance.TrackList;
-		string[] customTrackList = TrackRepository.Instance.GetCustomTrackList();
-		GUISettingss.customTrackList = new string[customTrackList.Length];
-		for (int i = 0; i < customTrackList.Length; i++)
+		string[] trackNames = TrackRepository.Instance.GetCustomTrackList();
+		GUISettingss.customTrackList = new string[trackNames.Length];
+		for (int i = 0; i < trackNames.Length; i++)
 		{
 			// Underscores become spaces for display.
-			GUISettingss.customTrackList[i] = customTrackList[i].Replace("_", " ");
+			GUISettingss.customTrackList[i] = trackNames[i].Replace("_", " ");
 		}
-		customTrackList = TrackRepository.Instance.GetTrackList();
-		GUISettingss.trackList = new string[customTrackList.Length];
-		for (int j = 0; j < customTrackList.Length; j++)
+		trackNames = TrackRepository.Instance.GetTrackList();
+		GUISettingss.trackList = new string[trackNames.Length];
+		for (int j = 0; j < trackNames.Length; j++)
 		{
-			GUISettingss.trackList[j] = customTrackList[j].Replace("_", " ");
+			GUISettingss.trackList[j] = trackNames[j].Replace("_", " ");
 		}
 		copyDone = true;
 		yield break;

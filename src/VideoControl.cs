@@ -62,7 +62,7 @@ public class VideoControl : MonoBehaviour
 	{
 		// One frame per 5/framerate seconds of game time, about 0.167 s at 30, rounded up to fixed
 		// steps.
-		if (VideoControl.saveVideo && movieStarted && Time.fixedTime > capTime + 5f / (float)framerate)
+		if (VideoControl.saveVideo && movieStarted && Time.fixedTime > capTime + 5f / framerate)
 		{
 			capTime = Time.fixedTime;
 			StartCoroutine(quabeTixCapture.AddFrame());
