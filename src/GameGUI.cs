@@ -88,7 +88,7 @@ public class GameGUI : MonoBehaviour
         videoSaved = false;
         rated = true;
         navRef = 2;
-        if (GUISettingss.trackType == 1)
+        if (GUISettingss.trackType == Track.ONLINE_TYPE)
         {
             rated = false;
             navRef = 15;
@@ -342,19 +342,19 @@ public class GameGUI : MonoBehaviour
         timecheck = false;
         GUISettingss.listIndex++;
         supLimit = 0;
-        if (GUISettingss.trackType == 0)
+        if (GUISettingss.trackType == Track.ORIGINAL_TYPE)
         {
             supLimit = GUISettingss.trackList.Length;
         }
         else
         {
-            if (GUISettingss.trackType == 1)
+            if (GUISettingss.trackType == Track.ONLINE_TYPE)
             {
                 supLimit = GUISettingss.onlineTrackList.Length;
             }
             else
             {
-                if (GUISettingss.trackType == 3)
+                if (GUISettingss.trackType == Track.PS3_TYPE)
                 {
                     supLimit = GUISettingss.ps3TrackList.Length;
                 }
@@ -368,19 +368,19 @@ public class GameGUI : MonoBehaviour
         {
             GUISettingss.listIndex = 0;
         }
-        if (GUISettingss.trackType == 0)
+        if (GUISettingss.trackType == Track.ORIGINAL_TYPE)
         {
             GUISettingss.trackName = GUISettingss.trackList[GUISettingss.listIndex];
         }
         else
         {
-            if (GUISettingss.trackType == 1)
+            if (GUISettingss.trackType == Track.ONLINE_TYPE)
             {
                 GUISettingss.trackName = GUISettingss.onlineTrackList[GUISettingss.listIndex];
             }
             else
             {
-                if (GUISettingss.trackType == 3)
+                if (GUISettingss.trackType == Track.PS3_TYPE)
                 {
                     GUISettingss.trackName = GUISettingss.ps3TrackList[GUISettingss.listIndex];
                 }
@@ -806,7 +806,7 @@ public class GameGUI : MonoBehaviour
                         }
                     }
 
-                    if ((rating > -1f) && (GUISettingss.trackType == 1) && (GUISettingss.gameMode < 2))
+                    if ((rating > -1f) && (GUISettingss.trackType == Track.ONLINE_TYPE) && (GUISettingss.gameMode < 2))
                     {
                         if (!rated)
                         {
@@ -979,7 +979,7 @@ public class GameGUI : MonoBehaviour
                 GUISettingss.trackTimeList[trackTimeIndex] = GUISettingss.trackName + "|" + timer.ToString();
                 isTimeBeaten = true;
             }
-            if (GUISettingss.trackType != 2)
+            if (GUISettingss.trackType != Track.CUSTOM_TYPE)
             {
                 string toHash = Md5.Md5Sum(timer.ToString(System.Globalization.CultureInfo.InvariantCulture) + "HASH_SALT_PLACEHOLDER");
                 WWW gettime = new WWW("https://www.tracks-server.example/Motorbike/GetTime.php?Track=" + Uri.EscapeDataString(GUISettingss.trackName.Replace(" ", "_")) + "&Time=" + timer.ToString(System.Globalization.CultureInfo.InvariantCulture) + "&Hash=" + toHash);

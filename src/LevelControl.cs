@@ -586,11 +586,11 @@ public class LevelControl : MonoBehaviour {
 
 	public virtual void UpdateTime(float trackTime){
 		track.bestTime = trackTime;
-		if(GUISettingss.trackType == 0){
+		if(GUISettingss.trackType == Track.ORIGINAL_TYPE){
 			track.SaveTrack();
-		}else if(GUISettingss.trackType == 1){
+		}else if(GUISettingss.trackType == Track.ONLINE_TYPE){
 			track.SaveOnlineTrack();
-		}else if(GUISettingss.trackType == 3){
+		}else if(GUISettingss.trackType == Track.PS3_TYPE){
 			track.SavePS3Track();
 		}else{
 			track.SaveCustomTrack();
@@ -599,11 +599,11 @@ public class LevelControl : MonoBehaviour {
 
 	public virtual void GetIndexFromName(){
 		string[] names = null;
-		if(GUISettingss.trackType == 0){
+		if(GUISettingss.trackType == Track.ORIGINAL_TYPE){
 			names = GUISettingss.trackList;
-		}else if(GUISettingss.trackType == 1){
+		}else if(GUISettingss.trackType == Track.ONLINE_TYPE){
 			names = GUISettingss.onlineTrackList;
-		}else if(GUISettingss.trackType == 3){
+		}else if(GUISettingss.trackType == Track.PS3_TYPE){
 			names = GUISettingss.ps3TrackList;
 		}else{
 			names = GUISettingss.customTrackList;
