@@ -64,20 +64,19 @@ public class ForkFront : MonoBehaviour
 		}
 		else
 		{
-			float y = frontWheel.localPosition.y;
 			Vector3 localPosition = myTransform.localPosition;
-			localPosition.y = y;
+			localPosition.y = frontWheel.localPosition.y;
 			myTransform.localPosition = localPosition;
 		}
 		visualwheel.position = myTransform.position;
 		flatwheel.position = myTransform.position;
-		float num2 = (myTransform.localPosition.y - prevpos) / Time.deltaTime;
+		float suspensionSpeed = (myTransform.localPosition.y - prevpos) / Time.deltaTime;
 		if (!isSuspension && myTransform.localPosition.y > -0.55f)
 		{
 			isSuspension = true;
-			newVolume = GUISettingss.volumeFX * num2 * 0.8f;
+			newVolume = GUISettingss.volumeFX * suspensionSpeed * 0.8f;
 			myAudio.volume = newVolume;
-			newPitch = 0.5f + num2;
+			newPitch = 0.5f + suspensionSpeed;
 			myAudio.pitch = newPitch;
 			myAudio.PlayOneShot(compSound, newVolume);
 			if (isInGame)
@@ -85,12 +84,12 @@ public class ForkFront : MonoBehaviour
 				recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newVolume, newPitch);
 			}
 		}
-		else if (isSuspension && myTransform.localPosition.y <= -0.55f && num2 < 0f)
+		else if (isSuspension && myTransform.localPosition.y <= -0.55f && suspensionSpeed < 0f)
 		{
 			isSuspension = false;
-			newVolume = GUISettingss.volumeFX * (0f - num2) * 1.2f;
+			newVolume = GUISettingss.volumeFX * (0f - suspensionSpeed) * 1.2f;
 			myAudio.volume = newVolume;
-			newPitch = 0.6f - num2;
+			newPitch = 0.6f - suspensionSpeed;
 			myAudio.pitch = newPitch;
 			myAudio.PlayOneShot(decompSound, newVolume);
 			if (isInGame)

@@ -51,10 +51,9 @@ public class ForkRear : MonoBehaviour
 			return;
 		}
 		myTransform.LookAt(backWheel);
-		int num = 0;
 		Quaternion localRotation = myTransform.localRotation;
 		Vector3 eulerAngles = localRotation.eulerAngles;
-		eulerAngles.z = num;
+		eulerAngles.z = 0f;
 		localRotation.eulerAngles = eulerAngles;
 		myTransform.localRotation = localRotation;
 		myAngle = myTransform.localRotation.eulerAngles.x;
@@ -64,25 +63,25 @@ public class ForkRear : MonoBehaviour
 		}
 		if (!(myAngle < 180f))
 		{
-			float num2 = (0f - (myAngle - prevangle)) / (Time.deltaTime * 40f);
+			float suspensionSpeed = (0f - (myAngle - prevangle)) / (Time.deltaTime * 40f);
 			if (!isSuspension && myAngle < 352f)
 			{
 				isSuspension = true;
-				newPitch = 0.5f + num2;
+				newPitch = 0.5f + suspensionSpeed;
 				myAudio.pitch = newPitch;
-				newVolume = GUISettingss.volumeFX * num2 * 0.8f;
+				newVolume = GUISettingss.volumeFX * suspensionSpeed * 0.8f;
 				myAudio.PlayOneShot(compSound, newVolume);
 				if (isInGame)
 				{
 					recorder.RecordSoundData(Time.time - Recorder.Instance.StartTime, 0, newVolume, newPitch);
 				}
 			}
-			else if (isSuspension && myAngle >= 352f && num2 < 0f)
+			else if (isSuspension && myAngle >= 352f && suspensionSpeed < 0f)
 			{
 				isSuspension = false;
-				newPitch = 0.6f - num2;
+				newPitch = 0.6f - suspensionSpeed;
 				myAudio.pitch = newPitch;
-				newVolume = GUISettingss.volumeFX * (0f - num2) * 1.2f;
+				newVolume = GUISettingss.volumeFX * (0f - suspensionSpeed) * 1.2f;
 				myAudio.PlayOneShot(decompSound, newVolume);
 				if (isInGame)
 				{
