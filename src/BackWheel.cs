@@ -22,13 +22,11 @@ public class BackWheel : MonoBehaviour
 		{
 			if (myCollider != null)
 			{
-				float num = transform.localScale.x * 0.825f;
 				Vector3 localScale = transform.localScale;
-				localScale.x = num;
+				localScale.x = transform.localScale.x * 0.825f;
 				transform.localScale = localScale;
-				float num2 = transform.localScale.y * 0.825f;
 				Vector3 localScale2 = transform.localScale;
-				localScale2.y = num2;
+				localScale2.y = transform.localScale.y * 0.825f;
 				transform.localScale = localScale2;
 			}
 		}

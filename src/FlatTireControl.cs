@@ -55,20 +55,20 @@ public class FlatTireControl : MonoBehaviour
 		}
 		else
 		{
-			Quaternion localRotation2 = myTransform.localRotation;
-			localRotation2.eulerAngles = new Vector3(0f - rotX, 90f, 0f);
-			myTransform.localRotation = localRotation2;
+			Quaternion localRotation = myTransform.localRotation;
+			localRotation.eulerAngles = new Vector3(0f - rotX, 90f, 0f);
+			myTransform.localRotation = localRotation;
 		}
 		if (!hasShown && ((!isBackWheel && ((Moto2.frontPopped && !Moto2.isFrontOnAir) || (Moto2.frontPopped2 && !Moto2.isFrontOnAir2))) || (isBackWheel && ((Moto2.rearPopped && !Moto2.isRearOnAir) || (Moto2.rearPopped2 && !Moto2.isRearOnAir2)))))
 		{
 			if (playerNumber == 0)
 			{
-				Transform transform = base.transform;
-				while (!transform.name.Contains("Moto"))
+				Transform checkParent = base.transform;
+				while (!checkParent.name.Contains("Moto"))
 				{
-					transform = transform.parent;
+					checkParent = checkParent.parent;
 				}
-				playerNumber = ((!transform.name.Contains("2")) ? 1 : 2);
+				playerNumber = ((!checkParent.name.Contains("2")) ? 1 : 2);
 			}
 			if ((playerNumber == 1 && (Moto2.frontPopped2 || Moto2.rearPopped2)) || (playerNumber == 2 && (Moto2.frontPopped || Moto2.rearPopped)))
 			{

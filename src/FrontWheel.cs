@@ -26,13 +26,11 @@ public class FrontWheel : MonoBehaviour
 			{
 				if (myCollider != null)
 				{
-					float num = transform.localScale.x * 0.825f;
 					Vector3 localScale = transform.localScale;
-					localScale.x = num;
+					localScale.x = transform.localScale.x * 0.825f;
 					transform.localScale = localScale;
-					float num2 = transform.localScale.y * 0.825f;
 					Vector3 localScale2 = transform.localScale;
-					localScale2.y = num2;
+					localScale2.y = transform.localScale.y * 0.825f;
 					transform.localScale = localScale2;
 				}
 			}
@@ -42,7 +40,7 @@ public class FrontWheel : MonoBehaviour
 
 	public void Update()
 	{
-		if ((bool)llanta)
+		if (llanta)
 		{
 			llanta.localPosition = new Vector3(0f, 0f, 0f);
 		}
