@@ -26,7 +26,7 @@ public class PilotHead : MonoBehaviour {
 		myParentJoint = (CharacterJoint) transform.parent.GetComponent(typeof(CharacterJoint));
 		bike=transform.root.GetComponent<Rigidbody>();
 		riderAnim=(RiderAnimControl)transform.root.Find("Rider").GetComponent(typeof(RiderAnimControl));
-		bikeWheel=((Transform)transform.root.Find("TRIAL/Manubrio/FrontWheel")).GetComponent<Rigidbody>();
+		bikeWheel=transform.root.Find("TRIAL/Manubrio/FrontWheel").GetComponent<Rigidbody>();
 	}
 	
 	// Update is called once per frame
@@ -36,26 +36,22 @@ public class PilotHead : MonoBehaviour {
 		if(isParalized)
 		{
 			wasParalyzed=true;
-			int b=30;
 			SoftJointLimit sjl = myJoint.lowTwistLimit;
-			sjl.limit=(float)b;
+			sjl.limit=30;
 			myJoint.lowTwistLimit=sjl;
-			b=40;
 			sjl = myJoint.highTwistLimit;
-			sjl.limit=(float)b;
+			sjl.limit=40;
 			myJoint.highTwistLimit=sjl;
 			return;
 		}
 		if(wasParalyzed)
 		{
 			wasParalyzed=false;
-			int b=-10;
 			SoftJointLimit sjl = myJoint.lowTwistLimit;
-			sjl.limit=(float)b;
+			sjl.limit=-10;
 			myJoint.lowTwistLimit=sjl;
-			b=0;
 			sjl = myJoint.highTwistLimit;
-			sjl.limit=(float)b;
+			sjl.limit=0;
 			myJoint.highTwistLimit=sjl;
 		}
 		if(riderAnim.playerNumber==1 && GUISettingss.isPilotCrashed || riderAnim.playerNumber==2 && GUISettingss.isPilot2Crashed || myJoint==null || riderAnim.playerNumber==1 && !GUISettingss.isCameraReady || riderAnim.playerNumber==2 && !GUISettingss.isCameraReady2 || bike==null || bikeWheel==null || GUISettingss.isOnReplay)
@@ -71,13 +67,11 @@ public class PilotHead : MonoBehaviour {
 			{
 			// Opens the head swing to 20 and the parent's to 60 and twists both. The torque is
 			// scaled by deltaTime, so it does not depend on frame rate.
-			int c=20;
 			SoftJointLimit sjl = myJoint.swing2Limit;
-			sjl.limit=(float)c;
+			sjl.limit=20;
 			myJoint.swing2Limit=sjl;
-			c=60;
 			sjl = myParentJoint.swing2Limit;
-			sjl.limit=(float)c;
+			sjl.limit=60;
 			myParentJoint.swing2Limit=sjl;
 				myRigidbody.AddTorque(transform.up * Time.deltaTime*rotSpeed);
 				myParentRigidbody.AddTorque(transform.up * Time.deltaTime*rotSpeed);
@@ -91,25 +85,23 @@ public class PilotHead : MonoBehaviour {
 		// s.
 		if(myJoint.swing2Limit.limit-Time.deltaTime*50>0)
 		{
-			float refA = myJoint.swing2Limit.limit-Time.deltaTime*50;
+			float headSwing = myJoint.swing2Limit.limit-Time.deltaTime*50;
 			SoftJointLimit sjl = myJoint.swing2Limit;
-			sjl.limit=refA;
+			sjl.limit=headSwing;
 			myJoint.swing2Limit=sjl;
-			float refB = myParentJoint.swing2Limit.limit-Time.deltaTime*50;
+			float parentSwing = myParentJoint.swing2Limit.limit-Time.deltaTime*50;
 			sjl = myParentJoint.swing2Limit;
-			sjl.limit=refB;
+			sjl.limit=parentSwing;
 			myParentJoint.swing2Limit=sjl;
 		}
 		else
 		{
-			int refA=0;
 			SoftJointLimit sjl = myJoint.swing2Limit;
-			sjl.limit=(float)refA;
+			sjl.limit=0;
 			myJoint.swing2Limit=sjl;
 			
-			int refB=0;
 			 sjl = myParentJoint.swing2Limit;
-			sjl.limit=(float)refB;
+			sjl.limit=0;
 			myParentJoint.swing2Limit=sjl;
 		}
 		riderAnim.animString="Riding";
