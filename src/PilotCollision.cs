@@ -64,26 +64,22 @@ public class PilotCollision : MonoBehaviour {
 		// velocity whenever it is moved back.
 		if(myTransform.position.y>3000)
 		{	myTransform.GetComponent<Rigidbody>().linearVelocity=Vector3.zero;
-			int b=3000;
-			myTransform.position = new Vector3(myTransform.position.x, (float)b, myTransform.position.z);
+			myTransform.position = new Vector3(myTransform.position.x, 3000f, myTransform.position.z);
 		}
 		
 		if(myTransform.position.y<-1500)
 		{	myTransform.GetComponent<Rigidbody>().linearVelocity=Vector3.zero;
-			int b=-1500;
-			myTransform.position = new Vector3(myTransform.position.x, (float)b, myTransform.position.z);
+			myTransform.position = new Vector3(myTransform.position.x, -1500f, myTransform.position.z);
 		}
 		
 		if(myTransform.position.x<-2550)
 		{	myTransform.GetComponent<Rigidbody>().linearVelocity=Vector3.zero;
-			int b=-2550;
-			myTransform.position = new Vector3((float)b, myTransform.position.y, myTransform.position.z);
+			myTransform.position = new Vector3(-2550f, myTransform.position.y, myTransform.position.z);
 		}
 		
 		if(myTransform.position.x>2550)
 		{	myTransform.GetComponent<Rigidbody>().linearVelocity=Vector3.zero;
-			int b=2550;
-			myTransform.position = new Vector3((float)b, myTransform.position.y, myTransform.position.z);
+			myTransform.position = new Vector3(2550f, myTransform.position.y, myTransform.position.z);
 		}
 		
 	}

@@ -45,24 +45,20 @@ public class ShoulderControl : MonoBehaviour {
 		if(myRigidbody.isKinematic||pilotHead.isParalized)return;
 		// After a crash the shoulder twist is held at ±10 and no torque is applied.
 		if(raiderAnim.playerNumber==1&&GUISettingss.isPilotCrashed){
-			int limit = -10;
 			SoftJointLimit lowTwist = myJoint.lowTwistLimit;
-			lowTwist.limit = limit;
+			lowTwist.limit = -10;
 			myJoint.lowTwistLimit = lowTwist;
-			int limit2 = 10;
 			SoftJointLimit highTwist = myJoint.highTwistLimit;
-			highTwist.limit = limit2;
+			highTwist.limit = 10;
 			myJoint.highTwistLimit = highTwist;
 			return;
 		}
 		if(raiderAnim.playerNumber==2&&GUISettingss.isPilot2Crashed){
-			int limit = -10;
 			SoftJointLimit lowTwist = myJoint.lowTwistLimit;
-			lowTwist.limit = limit;
+			lowTwist.limit = -10;
 			myJoint.lowTwistLimit = lowTwist;
-			int limit2 = 10;
 			SoftJointLimit highTwist = myJoint.highTwistLimit;
-			highTwist.limit = limit2;
+			highTwist.limit = 10;
 			myJoint.highTwistLimit = highTwist;
 			return;
 		}
