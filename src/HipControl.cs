@@ -38,7 +38,7 @@ public class HipControl : MonoBehaviour {
 		{
 			if(findHips.gameObject.name == "Hips")
 			{
-				pilotHead = (PilotHead)((GameObject)findHips.Find("Spine/Chest/Neck/Head").gameObject ).GetComponent(typeof(PilotHead));
+				pilotHead = (PilotHead)findHips.Find("Spine/Chest/Neck/Head").gameObject.GetComponent(typeof(PilotHead));
 			}
 			raiderAnim = (RiderAnimControl)transform.root.Find("Rider").GetComponent(typeof(RiderAnimControl));
 			

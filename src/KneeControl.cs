@@ -30,7 +30,7 @@ public class KneeControl : MonoBehaviour {
 		{
 			if(findHips.gameObject.name == "Hips")
 			{
-				pilotHead = (PilotHead)((GameObject)findHips.Find("Spine/Chest/Neck/Head").gameObject ).GetComponent(typeof(PilotHead));
+				pilotHead = (PilotHead)findHips.Find("Spine/Chest/Neck/Head").gameObject.GetComponent(typeof(PilotHead));
 			}
 			else
 			{
