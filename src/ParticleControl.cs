@@ -476,7 +476,7 @@ public class Spawner : MonoBehaviour
 						vel2 = this.speed * this.dir;
 				}
 				
-				if (((float)UnityEngine.Vector3.Distance(this.tempGO.transform.position, cadera.position)) < 190f)
+				if (UnityEngine.Vector3.Distance(this.tempGO.transform.position, cadera.position) < 190f)
 				{
 					UnityEngine.Object.Destroy(this.tempGO);
 					((Moto2)this.myBike.transform.parent.GetComponent(typeof(Moto2))).SetMove(true);
@@ -637,7 +637,7 @@ public class Spawner : MonoBehaviour
 		obj.layer = newLayer;
 		foreach (Transform child in obj.transform)
 		{
-			SetLayerRecursively(((Transform)child).gameObject, newLayer);
+			SetLayerRecursively(child.gameObject, newLayer);
 		}
 	}
 	
@@ -647,7 +647,7 @@ public class Spawner : MonoBehaviour
 		
 		foreach (Transform child in obj.transform)
 		{
-			AddNameRecursively(((Transform)child).gameObject, val);
+			AddNameRecursively(child.gameObject, val);
 		}
 	}
 	
@@ -755,7 +755,7 @@ public class StyleControlBike : MonoBehaviour
 		// 1's style here.
 		if (!(this.transform.parent).name.Contains("Static"))
 		{
-			this.ChangeStyle(((int)GUISettingss.bikeStyle[0]));
+			this.ChangeStyle(GUISettingss.bikeStyle[0]);
 		}
 		
 		// If no style was applied within 0.05 seconds, this whole object is destroyed.
@@ -869,11 +869,11 @@ public class ElbowControl : MonoBehaviour
 		{
 			if (this.raiderAnim.playerNumber == 1)
 			{
-				this.rightLeft = (((float)Moto2.balance1));
+				this.rightLeft = Moto2.balance1;
 			}
 			if (this.raiderAnim.playerNumber == 2)
 			{
-				this.rightLeft = (((float)Moto2.balance2));
+				this.rightLeft = Moto2.balance2;
 			}
 			// Ryder's elbow movement calculation
 			this.rightLeft = Mathf.Clamp(this.rightLeft, -1f, 1f);
