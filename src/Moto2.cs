@@ -44,7 +44,7 @@ public class Moto2 : MonoBehaviour
 	private AudioSource myAudio;
 	private float myAngle;
 	private float prevAngle;
-	private int state;
+	private int flipStage;
 	private int flipType;
 	private int i;
 	private Transform tempFW;
@@ -53,7 +53,7 @@ public class Moto2 : MonoBehaviour
 	private int fireworksLimit = 10;
 	private Vector3 fireworkPos;
 	private Vector2 newPosition;
-	private int tempRnd;
+	private int fireworkDelay;
 	
 	private bool canMove = true;//for menu
 	
@@ -256,7 +256,7 @@ public class Moto2 : MonoBehaviour
 		if(!isInGame){
 			return;
 		}
-		// Flips are tracked by the euler z angle in three quarter-turn stages (state 0→1→2→0).
+		// Flips are tracked by the euler z angle in three quarter-turn stages (flipStage 0→1→2→0).
 		// flipType stops a forward half-flip from being finished by a backward rotation.
 		myAngle=myTransform.rotation.eulerAngles.z;
 		if(isFrontOnAir && isRearOnAir){//both wheels clear
@@ -270,13 +270,13 @@ public class Moto2 : MonoBehaviour
 			// Both the angle and the angular velocity must increase, so the wrap from 359 to 0
 			// never counts as forward progress.
 			if(prevAngle<myAngle && myRigidbody.angularVelocity.z>0){//rotating forward
-				if(myAngle>=90 && myAngle<180 && state==0){//1 flip half way
-					state=1;
+				if(myAngle>=90 && myAngle<180 && flipStage==0){//1 flip half way
+					flipStage=1;
 					flipType=1;
-				}else if(myAngle>=180 && myAngle<270 && state==1 && flipType==1){//2
-					state=2;
-				}else if(myAngle>=270 && state==2 && flipType==1){//1 flip
-					state=0;
+				}else if(myAngle>=180 && myAngle<270 && flipStage==1 && flipType==1){//2
+					flipStage=2;
+				}else if(myAngle>=270 && flipStage==2 && flipType==1){//1 flip
+					flipStage=0;
 					flipCounter++;
 					//play fireworks
 					for(i=0;i<fireworksLimit;i++){
@@ -286,35 +286,35 @@ public class Moto2 : MonoBehaviour
 						fireworkIndex=Random.Range(0,fireworks.Length);
 						// The integer Random.Range excludes its upper bound, so the lifetime is 1
 						// to 6.
-						tempRnd=Random.Range(1,7);
+						fireworkDelay=Random.Range(1,7);
 						newPosition = Random.insideUnitCircle * Random.Range(100,200);
 						
 						// Fireworks are placed ahead of the bike along 5 s of its current
 						// velocity, at a 100–200 radius offset and 150 further along z.
 						fireworkPos=myRigidbody.position + myRigidbody.linearVelocity*5.0f + new Vector3(newPosition.x, newPosition.y, 150);
 						tempFW=Instantiate(fireworks[fireworkIndex], fireworkPos, Quaternion.identity) as Transform;
-						((FireworkControl)tempFW.GetComponent(typeof(FireworkControl))).timeLimit=tempRnd;
+						((FireworkControl)tempFW.GetComponent(typeof(FireworkControl))).timeLimit=fireworkDelay;
 					}
 				}
 			}else if(prevAngle>myAngle && myRigidbody.angularVelocity.z<0){//same but rotating the opposite way
-				if(myAngle<=270 && myAngle>180 && state==0){
-					state=1;
+				if(myAngle<=270 && myAngle>180 && flipStage==0){
+					flipStage=1;
 					flipType=2;
-				}else if(myAngle<=180 && myAngle>90 && state==1 && flipType==2){
-					state=2;
-				}else if(myAngle<=90 && state==2 && flipType==2){
-					state=0;
+				}else if(myAngle<=180 && myAngle>90 && flipStage==1 && flipType==2){
+					flipStage=2;
+				}else if(myAngle<=90 && flipStage==2 && flipType==2){
+					flipStage=0;
 					flipCounter++;
 				
 					for(i=0;i<fireworksLimit;i++){
 						
 						fireworkIndex=Random.Range(0,fireworks.Length);
-						tempRnd=Random.Range(1,7);
+						fireworkDelay=Random.Range(1,7);
 						newPosition = Random.insideUnitCircle * Random.Range(100,200);
 						
 						fireworkPos=myRigidbody.position + myRigidbody.linearVelocity*5.0f + new Vector3(newPosition.x, newPosition.y, 150);
 						tempFW=Instantiate(fireworks[fireworkIndex], fireworkPos, Quaternion.identity) as Transform;
-						((FireworkControl)tempFW.GetComponent(typeof(FireworkControl))).timeLimit=tempRnd;
+						((FireworkControl)tempFW.GetComponent(typeof(FireworkControl))).timeLimit=fireworkDelay;
 					}
 				}
 			}
@@ -324,7 +324,7 @@ public class Moto2 : MonoBehaviour
 			if(riderAnim.animString!="Look Back"){
 				riderAnim.animString="Riding";
 			}
-			state=0;
+			flipStage=0;
 			flipCounter=0;
 			flipType=0;
 			fireworkPos=Vector3.zero;
