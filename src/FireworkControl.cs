@@ -5,7 +5,7 @@ public class FireworkControl : MonoBehaviour {
 	public int myIndex;
 	public float timeLimit = 55.0f;
 	private AudioSource myAudio;
-	private ParticleSystem bikeParticleEmitter;
+	private ParticleSystem particleEmitter;
 
 	private float timer;
 	private float offsetTime;
@@ -14,14 +14,14 @@ public class FireworkControl : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start () {
 		fireworkRecorder = (RecordedFirework) GameObject.Find("Fireworks").GetComponent(typeof(RecordedFirework));
-		bikeParticleEmitter = (ParticleSystem) GetComponent(typeof(ParticleSystem));
+		particleEmitter = (ParticleSystem) GetComponent(typeof(ParticleSystem));
 		myAudio = GetComponent<AudioSource>();
 		if(myAudio){
 			myAudio.pitch = Random.Range(0.75f,1.5f);
 		}
 		// On replay the burst plays at once and Update is disabled.
 		if(GUISettingss.isOnReplay){
-			bikeParticleEmitter.Play();
+			particleEmitter.Play();
 			if(myAudio){
 				myAudio.volume = GUISettingss.volumeFX;
 				myAudio.Play();
@@ -46,7 +46,7 @@ public class FireworkControl : MonoBehaviour {
 				// myIndex must fit in sbyte (-128..127).
 				fireworkRecorder.RecordData((sbyte)myIndex,transform.position);
 			}
-			bikeParticleEmitter.Play();
+			particleEmitter.Play();
 			myAudio.volume = GUISettingss.volumeFX;
 			myAudio.Play();
 

@@ -40,9 +40,9 @@ public class NoBounce : MonoBehaviour
 		// Only rotation and height are copied from the parent collider; local x and z stay as they
 		// are, so the wheel cannot drift sideways or bounce apart.
 		myTransform.localRotation=parentCollider.transform.localRotation;//follow parent collider rotation
-		float tempfloat=parentCollider.transform.localPosition.y;//follow parent collider height
+		float parentHeight=parentCollider.transform.localPosition.y;//follow parent collider height
 		Vector3 tempVect=myTransform.localPosition;
-		tempVect.y=tempfloat;
+		tempVect.y=parentHeight;
 		myTransform.localPosition=tempVect;
 	}
 		 
