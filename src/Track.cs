@@ -34,7 +34,7 @@ public class Track
 
     private string trackDirectory;
 
-    private string secondTrackDirectory;
+    private string onlineTrackDirectory;
 
     private string customTrackDirectory;
 
@@ -67,25 +67,25 @@ public class Track
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             this.customTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
             this.trackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Original Tracks";
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
             this.customTrackDirectory = Application.persistentDataPath + "/Custom Tracks";
-            this.secondTrackDirectory = Application.persistentDataPath + "/Online Tracks";
+            this.onlineTrackDirectory = Application.persistentDataPath + "/Online Tracks";
             this.trackDirectory = Application.persistentDataPath + "/Original Tracks";
         }
         else
         {
             this.customTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
             this.trackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
             this.ps3TrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/PS3 Tracks";
         }
         this.obstacles = new List<TrackObstacle>();
         this.path = this.trackDirectory;
-        this.trackType = 2;
+        this.trackType = CUSTOM_TYPE;
     }
 
     public Track(string trackName, int trackType)
@@ -93,19 +93,19 @@ public class Track
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             this.customTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
             this.trackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Original Tracks";
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
             this.customTrackDirectory = Application.persistentDataPath + "/Custom Tracks";
-            this.secondTrackDirectory = Application.persistentDataPath + "/Online Tracks";
+            this.onlineTrackDirectory = Application.persistentDataPath + "/Online Tracks";
             this.trackDirectory = Application.persistentDataPath + "/Original Tracks";
         }
         else
         {
             this.customTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
             this.trackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
             this.ps3TrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/PS3 Tracks";
         }
@@ -120,19 +120,19 @@ public class Track
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             this.customTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
             this.trackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Original Tracks";
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
             this.customTrackDirectory = Application.persistentDataPath + "/Custom Tracks";
-            this.secondTrackDirectory = Application.persistentDataPath + "/Online Tracks";
+            this.onlineTrackDirectory = Application.persistentDataPath + "/Online Tracks";
             this.trackDirectory = Application.persistentDataPath + "/Original Tracks";
         }
         else
         {
             this.customTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
             this.trackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
             this.ps3TrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/PS3 Tracks";
         }
@@ -140,7 +140,7 @@ public class Track
         this.trackData = trackData;
         this.obstacles = new List<TrackObstacle>();
         this.path = this.trackDirectory;
-        this.trackType = 1;
+        this.trackType = ONLINE_TYPE;
     }
 
     public Track(string trackName, byte[] trackData, bool isPS3)
@@ -148,19 +148,19 @@ public class Track
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             this.customTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Online Tracks";
             this.trackDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Library/Caches") + "/Motorbike/Original Tracks";
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
             this.customTrackDirectory = Application.persistentDataPath + "/Custom Tracks";
-            this.secondTrackDirectory = Application.persistentDataPath + "/Online Tracks";
+            this.onlineTrackDirectory = Application.persistentDataPath + "/Online Tracks";
             this.trackDirectory = Application.persistentDataPath + "/Original Tracks";
         }
         else
         {
             this.customTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Custom Tracks";
-            this.secondTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
+            this.onlineTrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Online Tracks";
             this.trackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/Original Tracks";
             this.ps3TrackDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/Motorbike/PS3 Tracks";
         }
@@ -168,7 +168,7 @@ public class Track
         this.trackData = trackData;
         this.obstacles = new List<TrackObstacle>();
         this.path = this.trackDirectory;
-        this.trackType = 3;
+        this.trackType = PS3_TYPE;
     }
 
     public void SetObstacles(GameObject[] obstacles, bool[] dynamics)
@@ -205,7 +205,7 @@ public class Track
 
     public void SaveOnlineTrack()
     {
-        this.path = this.secondTrackDirectory;
+        this.path = this.onlineTrackDirectory;
         this.SaveTrackData();
     }
 
@@ -313,15 +313,15 @@ public class Track
 
     public bool LoadTrackInt()
     {
-        if (this.trackType == 0)
+        if (this.trackType == ORIGINAL_TYPE)
         {
             return this.LoadTrack();
         }
-        if (this.trackType == 1)
+        if (this.trackType == ONLINE_TYPE)
         {
             return this.LoadOfflineTrack();
         }
-        if (this.trackType == 3)
+        if (this.trackType == PS3_TYPE)
         {
             return this.LoadPS3Track();
         }
@@ -336,7 +336,7 @@ public class Track
 
     public bool LoadOfflineTrack()
     {
-        this.path = this.secondTrackDirectory;
+        this.path = this.onlineTrackDirectory;
         return this.OnlineTrackExists() && this.LoadTrackData();
     }
 
@@ -559,7 +559,7 @@ public class Track
 
     public bool OnlineTrackExists()
     {
-        this.path = this.secondTrackDirectory;
+        this.path = this.onlineTrackDirectory;
         string file = this.GetTrackFilePath();
         return file != null && File.Exists(file);
     }
@@ -590,7 +590,7 @@ public class Track
 
     public string GetOfflineDirectoryPath()
     {
-        return this.secondTrackDirectory;
+        return this.onlineTrackDirectory;
     }
 
     public string GetCustomDirectoryPath()
