@@ -22,7 +22,7 @@ public class RecordedObject : MonoBehaviour
     private Vector3 destPos;
     private Quaternion destRot;
 
-    private float v1, v2, t;
+    private float elapsed, interval, t;
     private MonoBehaviour theScript;
     private GameObject theObj;
     private bool deleteParent;
@@ -33,19 +33,19 @@ public class RecordedObject : MonoBehaviour
     public void StartList(float factor, string scriptName, bool deleteParent, bool canRespawn)
     {
         this.canRespawn = canRespawn;
-        string temp = gameObject.name;
+        string key = gameObject.name;
 
         // The suffix keeps objects under the second root from sharing keys with the first.
         if (transform.root.name.Equals("Moto2") || transform.root.name.Contains("Static(Clone)2"))
         {
-            temp += "_2";
+            key += "_2";
         }
 		// Spikes get the grandparent name appended, and the object is renamed so the key stays
 		// unique.
-		if (temp == "Spikes")
+		if (key == "Spikes")
         {
-			temp = temp + "_" + transform.parent.parent.name;
-			gameObject.name = temp;
+			key = key + "_" + transform.parent.parent.name;
+			gameObject.name = key;
 		}
         
 
@@ -53,11 +53,11 @@ public class RecordedObject : MonoBehaviour
         // from its current count.
         if (canRespawn)
         {
-            if (!Recorder.Instance.MainTable.ContainsKey(temp))
+            if (!Recorder.Instance.MainTable.ContainsKey(key))
             {
-                Recorder.Instance.MainTable[temp] = new List<RecordData>();
+                Recorder.Instance.MainTable[key] = new List<RecordData>();
             }
-            framesData = Recorder.Instance.MainTable[temp];
+            framesData = Recorder.Instance.MainTable[key];
             latestFrame = framesData.Count;
         }
         else
@@ -240,18 +240,18 @@ public class RecordedObject : MonoBehaviour
         {
             if (latestFrame == 0)
             {
-                v1 = timefr;
-                v2 = framesData[latestFrame].timefr;
+                elapsed = timefr;
+                interval = framesData[latestFrame].timefr;
             }
             else
             {
-                v1 = timefr - framesData[latestFrame - 1].timefr;
-                v2 = framesData[latestFrame].timefr - framesData[latestFrame - 1].timefr;
+                elapsed = timefr - framesData[latestFrame - 1].timefr;
+                interval = framesData[latestFrame].timefr - framesData[latestFrame - 1].timefr;
             }
             // Fraction of the current interval elapsed, scaled by factor. For example, with
             // samples at 1.0 and 1.5, time 1.2 and factor 1: t = 0.2 / 0.5 = 0.4. Lerp and Slerp
             // clamp t to 0..1.
-            t = v1 / v2 * factor;
+            t = elapsed / interval * factor;
 
             destPos = new Vector3(framesData[latestFrame].dataPos[0], framesData[latestFrame].dataPos[1], framesData[latestFrame].dataPos[2]);
             destRot = new Quaternion(framesData[latestFrame].dataRot[0], framesData[latestFrame].dataRot[1], framesData[latestFrame].dataRot[2], framesData[latestFrame].dataRot[3]);
