@@ -187,6 +187,6 @@ public class RecordedAnimatedObject : MonoBehaviour
 
     private float ByteToFloat(byte bValue)
     {
-        return (float)bValue * 0.01f;
+        return bValue * 0.01f;
     }
 }

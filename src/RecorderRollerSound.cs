@@ -114,7 +114,7 @@ public class RecorderRollerSound : MonoBehaviour
         }
     }
 
-    private float v1, v2, t, tempPitch;
+    private float elapsed, interval, t, tempPitch;
 
     public void PlayFrameData(float timefr)
     {
@@ -148,18 +148,18 @@ public class RecorderRollerSound : MonoBehaviour
 
             if (latestFrame == 0)
             {
-                v1 = timefr;
-                v2 = framesData[latestFrame].timefr;
+                elapsed = timefr;
+                interval = framesData[latestFrame].timefr;
             }
             else
             {
-                v1 = timefr - framesData[latestFrame - 1].timefr;
-                v2 = framesData[latestFrame].timefr - framesData[latestFrame - 1].timefr;
+                elapsed = timefr - framesData[latestFrame - 1].timefr;
+                interval = framesData[latestFrame].timefr - framesData[latestFrame - 1].timefr;
             }
 
             // Fraction of the way through the current frame, e.g. 0.25 s into a 0.5 s gap gives
-            // 0.5; it can exceed 1 or divide by zero when v2 is 0.
-            t = v1 / v2;
+            // 0.5; it can exceed 1 or divide by zero when interval is 0.
+            t = elapsed / interval;
 
             mySource.volume = mVolume;
             mySource.pitch = Mathf.Lerp(mySource.pitch, ByteToFloat(framesData[latestFrame].sPitch), t);
@@ -175,7 +175,7 @@ public class RecorderRollerSound : MonoBehaviour
 
     private float ByteToFloat(byte thePitch)
     {
-        tempPitch = (float)thePitch;
+        tempPitch = thePitch;
         return tempPitch * 0.01f;
     }
 }
