@@ -52,7 +52,7 @@ public class Recorder : MonoBehaviour {
 	/// Length of one recording frame in seconds; currentFrame rises by one each time more than 0.2
 	/// s has passed, so about five per second.
 	/// </summary>
-	private float myTimeScale = 0.2f;
+	private float frameLength = 0.2f;
 	
 	private static Recorder instance;
 
@@ -187,7 +187,7 @@ public class Recorder : MonoBehaviour {
 	}
 	public void Update(){
 		if (replay) {
-			if (isRecording && (Time.time - currLatestTime > myTimeScale)) {
+			if (isRecording && (Time.time - currLatestTime > frameLength)) {
 				currLatestTime = Time.time;
 				currentFrame++;
 			}

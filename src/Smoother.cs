@@ -162,6 +162,6 @@ public class Smoother
         float h11 = t3 - t2;
 
         // multiplying and adding each of them
-        return (float)(h00 * p2 + h10 * p3 + h01 * tangent1 + h11 * tangent2);
+        return h00 * p2 + h10 * p3 + h01 * tangent1 + h11 * tangent2;
     }
 }
