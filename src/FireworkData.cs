@@ -18,11 +18,11 @@ public class FireworkData
         this.isFired = false;
     }
 
-    public FireworkData(float timefr, sbyte fType, Vector3 obj)
+    public FireworkData(float timefr, sbyte fType, Vector3 pos)
     {
         this.timefr = timefr;
         this.fType = fType;
-        this.pos = new float[] { obj.x, obj.y, obj.z };
+        this.pos = new float[] { pos.x, pos.y, pos.z };
         this.isFired = true;
     }
 }
