@@ -189,17 +189,17 @@ public class BarDetonator : MonoBehaviour{
 		}
 		
 		
-		public virtual byte  FloatToByte ( float thePitch  ){
+		public virtual byte  FloatToByte ( float value  ){
 		// Values above 1 clamp to 100 so the byte stores hundredths, e.g. pitch 1.4 becomes 1.0 on
 		// replay and 0.73 becomes 73.
-		if (thePitch > 1F)
+		if (value > 1F)
 			return 100;
 		else
-			return (byte)(thePitch*100F);
+			return (byte)(value*100F);
 		}
 		
-		public virtual float  ByteToFloat ( byte thePitch  ){
-		return System.Convert.ToSingle(thePitch*0.01F);
+		public virtual float  ByteToFloat ( byte value  ){
+		return value*0.01F;
 		}
 		public virtual void  SetLayer ( int newLayer   ){
 		gameObject.layer = newLayer;

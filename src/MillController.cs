@@ -123,16 +123,16 @@ public class MillController : MonoBehaviour
         mode = newMode;
     }
 
-    public virtual byte FloatToByte(float thePitch)
+    public virtual byte FloatToByte(float value)
     {
         // Values above 1 are stored as 100, so 0.57 becomes 57 and reads back as 0.57; pitches
         // over 1 replay as 1.
-        return (byte)(thePitch > 1 ? 100 : (int)(thePitch * 100));
+        return (byte)(value > 1 ? 100 : (int)(value * 100));
     }
     
-    public virtual float ByteToFloat(byte thePitch)
+    public virtual float ByteToFloat(byte value)
     {
-        return thePitch * 0.01f;
+        return value * 0.01f;
     }
 
 }

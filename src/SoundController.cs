@@ -170,15 +170,15 @@ public class SoundController : MonoBehaviour {
 		}
     }
 
-    public virtual byte FloatToByte(float thePitch)
+    public virtual byte FloatToByte(float value)
     {
         // Anything above 1 is stored as 100, so a pitch of 1.4 comes back as 1.0 on replay; values
         // below 1 keep two decimals, e.g. 0.75 becomes 75.
-        return (thePitch > 1f) ? (byte)100 : (byte)(thePitch * 100);
+        return (value > 1f) ? (byte)100 : (byte)(value * 100);
     }
 
-    public virtual float ByteToFloat(byte thePitch)
+    public virtual float ByteToFloat(byte value)
     {
-        return thePitch * 0.01f;
+        return value * 0.01f;
     }
 }

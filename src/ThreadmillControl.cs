@@ -211,14 +211,14 @@ public class ThreadmillControl : MonoBehaviour {
 		}
 	}
 
-    public virtual byte FloatToByte(float thePitch)
+    public virtual byte FloatToByte(float value)
     {
         // Pitches above 1, up to 1.4, are stored as 100, so replay plays them at 1.0.
-        return (thePitch > 1f) ? (byte)100 : (byte)(thePitch * 100);
+        return (value > 1f) ? (byte)100 : (byte)(value * 100);
     }
 
-   public virtual float ByteToFloat(byte thePitch)
+   public virtual float ByteToFloat(byte value)
     {
-        return thePitch * 0.01f;
+        return value * 0.01f;
     }
 }

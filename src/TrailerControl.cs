@@ -105,14 +105,14 @@ public class TrailerControl : MonoBehaviour
     /// Values above 1.0 clamp to 100, others truncate, so pitch 1.05 becomes 100 and 0.957 becomes
     /// 95.
     /// </summary>
-    public virtual byte FloatToByte(float thePitch)
+    public virtual byte FloatToByte(float value)
     {
-        return (byte)(thePitch > 1.0f ? 100 : (int)(thePitch * 100));
+        return (byte)(value > 1.0f ? 100 : (int)(value * 100));
     }
 
-    public virtual float ByteToFloat(byte thePitch)
+    public virtual float ByteToFloat(byte value)
     {
         // Inverse of FloatToByte, so 95 reads back as 0.95 and clamped pitches return as 1.0.
-        return thePitch * 0.01f;
+        return value * 0.01f;
     }
 }
